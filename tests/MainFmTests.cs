@@ -1,0 +1,27 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace MIROTRO.Tests
+{
+	public class MainFmTests
+	{
+		[Fact]
+		public void SettingsEditedInTheWindowSurviveARestart()
+		{
+			// The main window reads SESA.spi from its own folder; write one so no message box waits.
+			SpSetUp sp = new SpSetUp();
+			sp.curDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
+			sp.SavSpSetUp();
+			MainFm m = new MainFm();
+			FmSpSetUp fm = m.Create_fmSpSetUp();
+			fm.nudPort.Value = 7;
+			fm.Close();
+			m.Dispose();
+
+			MainFm again = new MainFm();
+			Assert.Equal(7m, again.spSetUp.numPort);
+			again.Dispose();
+		}
+	}
+}
