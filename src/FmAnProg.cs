@@ -7,8 +7,6 @@ using System.Windows.Forms;
 
 using System.Data;
 using System.Data.SqlClient;
-using MIROTRO.SpSetUp;
-using MIROTRO.Met;
 
 using System.Globalization;
 using System.Resources;
