@@ -18,8 +18,8 @@ public int        elsgd = 0;
 // Настройки базы данных
 public string     dfltPrvdr = "SQL";
 public string     dfltTablNam = "Results";
-public string     conStrSql = "Data Source=127.0.0.1;Integrated Security=SSPI;Initial Catalog=";
-public string     SqlPath = "MIROTRO";
+public string     conStrSql = "Data Source=127.0.0.1,1433;Initial Catalog=mirotro;User ID=sa;Password=sa;";
+public string     SqlPath = "";
 public string     conStrAcc = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=";
 public string     AccPath = "";
 public string     rowFormatDb = "COM";

@@ -2,6 +2,9 @@ using System;
 using System.IO;
 using Xunit;
 
+// The windows share the settings file in the test folder and one message loop: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MIROTRO.Tests
 {
 	public class MainFmTests

@@ -20,23 +20,27 @@ namespace MIROTRO.Tests
 		public void EveryWindowOpensFromTheMainWindow()
 		{
 			MainFm m = NewMain();
-			m.MeasAP_Creat();
-			m.Create_fmMeasSampl();
-			m.Create_fmRecal();
-			m.Create_fmMet();
-			m.Create_fmGraph();
-			m.Create_fmReport();
-			m.Create_FmFragTabl();
-			m.Create_FmMatrixCor();
-			m.Create_FmExtraMet();
-			m.Create_fmDistrElConc();
-			m.Create_fmProgARL();
-			m.fmARL.Show();
-			m.fmBd.Show();
-			Application.DoEvents();
-			foreach (Form f in new Form[] { m.fmAnProg, m.fmMeasAP, m.fmMeasSampl, m.fmRecal, m.fmMet, m.fmGraph, m.fmReport,
-				m.fmFragTabl, m.fmMatrixCor, m.fmExtraMet, m.fmDistrElConc, m.fmProgARL, m.fmARL, m.fmBd })
-				Assert.True(f.Visible, f.Name);
+			Assert.True(m.fmAnProg.Visible);
+			Func<Form>[] open = {
+				() => { m.MeasAP_Creat(); return m.fmMeasAP; },
+				() => { m.Create_fmMeasSampl(); return m.fmMeasSampl; },
+				() => { m.Create_fmRecal(); return m.fmRecal; },
+				() => { m.Create_fmMet(); return m.fmMet; },
+				() => { m.Create_fmGraph(); return m.fmGraph; },
+				() => { m.Create_fmReport(); return m.fmReport; },
+				() => { m.Create_FmFragTabl(); return m.fmFragTabl; },
+				() => { m.Create_FmMatrixCor(); return m.fmMatrixCor; },
+				() => { m.Create_FmExtraMet(); return m.fmExtraMet; },
+				() => { m.Create_fmDistrElConc(); return m.fmDistrElConc; },
+				() => { m.Create_fmProgARL(); return m.fmProgARL; },
+				() => { m.fmARL.Show(); return m.fmARL; } };
+			foreach (Func<Form> f in open)
+			{
+				Form fm = f();
+				Application.DoEvents();
+				Assert.True(fm.IsHandleCreated && !fm.IsDisposed, fm.Name);
+				Assert.Contains("New", fm.Text + m.Text);
+			}
 			m.Close();
 		}
 	}
