@@ -63,6 +63,7 @@ namespace MIROTRO
 		private System.Windows.Forms.MenuItem miOpen;
 		private System.Windows.Forms.MenuItem miSave;
 		private System.Windows.Forms.MenuItem miSaveAs;
+		private System.Windows.Forms.MenuItem miPrint;
 		private System.Windows.Forms.MenuItem miExit;
 		private System.Windows.Forms.MenuItem miWin;
 		private System.Windows.Forms.MenuItem miAnProg;
@@ -123,6 +124,7 @@ namespace MIROTRO
 			this.miOpen = new System.Windows.Forms.MenuItem();
 			this.miSave = new System.Windows.Forms.MenuItem();
 			this.miSaveAs = new System.Windows.Forms.MenuItem();
+			this.miPrint = new System.Windows.Forms.MenuItem();
 			this.miExit = new System.Windows.Forms.MenuItem();
 			this.miWin = new System.Windows.Forms.MenuItem();
 			this.miAnProg = new System.Windows.Forms.MenuItem();
@@ -144,7 +146,7 @@ namespace MIROTRO
 			this.mmMain.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] { this.miFile, this.miWin, this.miSetUp });
 			this.miFile.Text = "File";
 			this.miFile.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
-				this.miNew, this.miOpen, this.miSave, this.miSaveAs, this.miExit });
+				this.miNew, this.miOpen, this.miSave, this.miSaveAs, this.miPrint, this.miExit });
 			this.miNew.Text = "New";
 			this.miNew.Click += new System.EventHandler(this.miNew_Click);
 			this.miOpen.Text = "Open";
@@ -153,6 +155,8 @@ namespace MIROTRO
 			this.miSave.Click += new System.EventHandler(this.miSave_Click);
 			this.miSaveAs.Text = "Save As";
 			this.miSaveAs.Click += new System.EventHandler(this.miSaveAs_Click);
+			this.miPrint.Text = "Print the report";
+			this.miPrint.Click += delegate { Create_fmReport(); fmReport.PrintReport(); };
 			this.miExit.Text = "Exit";
 			this.miExit.Click += new System.EventHandler(this.miExit_Click);
 			this.miWin.Text = "Windows";
@@ -274,6 +278,14 @@ namespace MIROTRO
 
 		private void miSave_Click(object sender, System.EventArgs e)
 		{
+			SavAP();
+		}
+
+		/// <summary>
+		/// Запись программы в ее файл
+		/// </summary>
+		public void SavAP()
+		{
 			fmAnProg.SetPropAP();
 			fmAnProg.anProg.SavAnProg();
 		}
@@ -284,7 +296,7 @@ namespace MIROTRO
 			dlg.Filter = "Programs (*.apr)|*.apr";
 			if (dlg.ShowDialog() != DialogResult.OK) return;
 			fmAnProg.anProg.filNamAP = dlg.FileName;
-			miSave_Click(sender, e);
+			SavAP();
 			LoadAP();
 		}
 
@@ -299,6 +311,10 @@ namespace MIROTRO
 			fmAnProg.fClosEnbl = 1; fmARL.fClosEnbl = 1; fmBd.fClosEnbl = 1; fmMeasAP.fClosEnbl = 1;
 			if (fmRecal != null) fmRecal.fClosEnbl = 1;
 			if (fmMeasSampl != null) fmMeasSampl.fClosEnbl = 1;
+			// The windows are closed while they still have their owner, which their Closing
+			// handlers read; the measurements go with the program, so nothing is asked.
+			notShow = 1; fShowQuerClosSampl = 0;
+			foreach (Form fm in OwnedForms) fm.Close();
 		}
 
 		private void miAnProg_Click(object sender, System.EventArgs e)

@@ -34,12 +34,15 @@ namespace MIROTRO
 			if (headBackColor!=null) this.headBackColor=headBackColor;
 			DataTable dt=grid.DataSource as DataTable;
 			Font font=grid.Font;
-			Rectangle page=PageBounds();
+			// The page is drawn in points: Mono's libgdiplus places text in device units whatever
+			// the page unit, and its printer pages are in points, so only there text and lines meet.
+			g.PageUnit=GraphicsUnit.Point;
+			RectangleF page=PageBounds(g);
 			float y=page.Top;
 
 			if (curRow==0 && txt!=null && txt!="")
 			{
-				SizeF sz=g.MeasureString(txt,font,page.Width);
+				SizeF sz=g.MeasureString(txt,font,(int)page.Width);
 				g.DrawString(txt,font,Brushes.Black,new RectangleF(page.Left,y,page.Width,sz.Height));
 				y+=sz.Height;
 			}
@@ -79,12 +82,18 @@ namespace MIROTRO
 		}
 
 		/// <summary>
-		/// The printable area from the document's default page settings (margins and
-		/// orientation), in hundredths of an inch like the PrintPage graphics.
+		/// The printable area in points from the document's default page settings (margins and
+		/// orientation, in hundredths of an inch). Without an installed printer these settings
+		/// cannot be read; then the page is the Graphics itself (e.g. a bitmap) with 1-inch margins.
 		/// </summary>
-		private Rectangle PageBounds()
+		private RectangleF PageBounds(Graphics g)
 		{
 			PageSettings ps=doc.DefaultPageSettings;
+			if (!ps.PrinterSettings.IsValid)
+			{
+				RectangleF r=g.VisibleClipBounds;
+				return new RectangleF(r.X+72,r.Y+72,r.Width-144,r.Height-144);
+			}
 			int w=ps.PaperSize.Width;
 			int h=ps.PaperSize.Height;
 			if (ps.Landscape)
@@ -92,7 +101,7 @@ namespace MIROTRO
 				int t=w; w=h; h=t;
 			}
 			Margins m=ps.Margins;
-			return new Rectangle(m.Left,m.Top,w-m.Left-m.Right,h-m.Top-m.Bottom);
+			return new RectangleF(m.Left*0.72f,m.Top*0.72f,(w-m.Left-m.Right)*0.72f,(h-m.Top-m.Bottom)*0.72f);
 		}
 
 		/// <summary>

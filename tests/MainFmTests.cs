@@ -12,19 +12,17 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void SettingsEditedInTheWindowSurviveARestart()
 		{
-			// The main window reads SESA.spi from its own folder; write one so no message box waits.
-			SpSetUp sp = new SpSetUp();
-			sp.curDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
-			sp.SavSpSetUp();
-			MainFm m = new MainFm();
+			// The main window reads SESA.spi from its own folder; NewMain writes one so no message box waits.
+			MainFm m = WindowsTests.NewMain();
 			FmSpSetUp fm = m.Create_fmSpSetUp();
 			fm.nudPort.Value = 7;
 			fm.Close();
-			m.Dispose();
+			m.Close();
 
 			MainFm again = new MainFm();
 			Assert.Equal(7m, again.spSetUp.numPort);
-			again.Dispose();
+			again.Show();
+			again.Close();
 		}
 	}
 }

@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using Xunit;
+
+namespace MIROTRO.Tests
+{
+	public class CalibrationTests
+	{
+		/// <summary>
+		/// One line "Fe" and the standards with the given concentrations, typed into the
+		/// Analytical conditions table, then the Standards window opened on it.
+		/// </summary>
+		internal static MainFm ProgWithStandards(params string[] conc)
+		{
+			MainFm m = WindowsTests.NewMain();
+			AnProg ap = m.fmAnProg.anProg;
+			ap.nEt = conc.Length;
+			for (int i = 0; i < conc.Length; i++)
+			{
+				if (i > 0) ap.dtAnProg.Rows.Add(new string[2]);
+				ap.dtAnProg.Rows[i + 1][0] = "Stand. " + (i + 1);
+				ap.dtAnProg.Rows[i + 1][1] = conc[i];
+			}
+			Assert.Equal(0, ap.CreatArrC());
+			m.dtMeasAPCreated = 0;
+			m.MeasAP_Creat();
+			return m;
+		}
+
+		/// <summary>
+		/// A reading typed by hand into the open (last) row of each standard; as with a measured
+		/// one, a new empty row follows it.
+		/// </summary>
+		internal static void HandWrite(MainFm m, params float[] intens)
+		{
+			FmMeasAP ap = m.fmMeasAP;
+			for (int i = 0; i < intens.Length; i++)
+			{
+				int r = m.fmAnProg.anProg.nMeas[i] - 1;
+				ap.dtMeasAP[i].Rows[r][0] = intens[i].ToString();
+				ap.dtMeasAP[i].Rows.Add(new string[1]);
+				ap.dtMAPDel[i].Rows.Add(new string[] { "0" });
+				m.fmAnProg.anProg.nMeas[i]++;
+			}
+			ap.Form_dtTmpRows();
+		}
+
+		[Fact]
+		public void StandardsTypedInGiveTheFittedLine()
+		{
+			MainFm m = ProgWithStandards("0.1", "0.5", "1.0");
+			Assert.Equal(1.0f, m.fmAnProg.anProg.cEt[2, 0]);
+			HandWrite(m, 1100, 3100, 5600);
+			Assert.Equal(3, m.fmMeasAP.CalcAB(0));
+			Assert.Equal(5000f, m.fmMeasAP.tgA[0], 1);
+			Assert.Equal(600f, m.fmMeasAP.shiftB[0], 1);
+			m.Close();
+		}
+
+		[Fact]
+		public void PolynomialFitsExactData()
+		{
+			double[] x = { 1, 2, 3, 4, 5, 6 }, y = new double[6], w = { 1, 1, 1, 1, 1, 1 }, c = null;
+			for (int i = 0; i < 6; i++) y[i] = 1 + 2 * x[i] + 3 * x[i] * x[i];
+			FmMeasAP.bpl(ref x, ref y, ref w, 6, 2, ref c);
+			Assert.Equal(1, c[0], 9); Assert.Equal(2, c[1], 9); Assert.Equal(3, c[2], 9);
+			double[] x1 = { 10, 20, 30, 40 }, y1 = { 0.11, 0.19, 0.32, 0.39 }, w1 = { 1, 1, 1, 1 };
+			FmMeasAP.bpl(ref x1, ref y1, ref w1, 4, 1, ref c);
+			Assert.Equal(0.010, c[0], 6); Assert.Equal(0.0097, c[1], 6);
+		}
+
+		[Fact]
+		public void ProgramSavedAndOpenedShowsTheSameTable()
+		{
+			MainFm m = ProgWithStandards("0.1", "0.5", "1.0");
+			string fil = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".apr");
+			m.fmAnProg.anProg.filNamAP = fil;
+			m.SavAP();
+			m.Close();
+
+			MainFm again = WindowsTests.NewMain();
+			again.OpenAP(fil);
+			AnProg ap = again.fmAnProg.anProg;
+			Assert.Equal(3, ap.nEt);
+			Assert.Equal("0.5", ap.dtAnProg.Rows[2][1]);
+			Assert.Same(ap.dtAnProg, again.fmAnProg.dgAP.DataSource);
+			Assert.Contains(Path.GetFileNameWithoutExtension(fil), again.fmMeasAP.Text);
+			again.Close();
+			File.Delete(fil);
+		}
+	}
+}
