@@ -108,10 +108,10 @@ namespace MIROTRO
 			serialPort1.ReadTimeout = 5000;
 			try { serialPort1.Open(); }
 			catch { }
-			fmComPort = new FmComPort(); fmComPort.Owner = this;
-			fmBd = new FmBd(); fmBd.Owner = this;
-			fmARL = new FmARL(); fmARL.Owner = this;
-			fmAnProg = new FmAnProg(); fmAnProg.Owner = this;
+			fmComPort = NewFm(new FmComPort());
+			fmBd = NewFm(new FmBd());
+			fmARL = NewFm(new FmARL());
+			fmAnProg = NewFm(new FmAnProg());
 			fmAnProg.anProg.filNamAP = spSetUp.curDir + "\\New.apr";
 			LoadAP();
 		}
@@ -173,7 +173,8 @@ namespace MIROTRO
 			this.miMet.Text = "Methods";
 			this.miMet.Click += delegate { Create_fmMet(); };
 			this.miGraph.Text = "Graph";
-			this.miGraph.Click += delegate { Create_fmGraph(); };
+			// As in FmGraph_Fill, a curve needs at least two standards.
+			this.miGraph.Click += delegate { if (fmAnProg.anProg.nEt > 1) Create_fmGraph(); };
 			this.miReport.Text = "Report";
 			this.miReport.Click += delegate { Create_fmReport(); };
 			this.miSetUp.Text = "Settings";

@@ -8,6 +8,8 @@ namespace MIROTRO.Tests
 	{
 		internal static MainFm NewMain()
 		{
+			// Mono keeps the windows of an earlier test's main window open; they go first.
+			foreach (Form f in new System.Collections.ArrayList(Application.OpenForms)) f.Dispose();
 			SpSetUp sp = new SpSetUp();
 			sp.curDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
 			sp.SavSpSetUp();
@@ -19,7 +21,9 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void EveryWindowOpensFromTheMainWindow()
 		{
-			MainFm m = NewMain();
+			// The graph needs two standards with readings to scale its axes.
+			MainFm m = CalibrationTests.ProgWithStandards("0.1", "0.5", "1.0");
+			CalibrationTests.HandWrite(m, 1100, 3100, 5600);
 			Assert.True(m.fmAnProg.Visible);
 			Func<Form>[] open = {
 				() => { m.MeasAP_Creat(); return m.fmMeasAP; },

@@ -1,0 +1,198 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MIROTRO.Tests
+{
+	// The database window (Settings / Data base) against the SQL Server stand-in stubs/tds (README, Stand-ins).
+	public class DbTests
+	{
+		static readonly string Cs = Environment.GetEnvironmentVariable("MIROTRO_SQL")
+			?? "Data Source=127.0.0.1,1433;Initial Catalog=mirotro;User ID=sa;Password=sa;";
+
+		static DataTable Sql(string q)
+		{
+			DataTable t = new DataTable();
+			using (SqlConnection c = new SqlConnection(Cs))
+			{
+				try { c.Open(); } catch (Exception e) { throw new Exception("No SQL stand-in at " + Cs + ": run the .ci/run snippet", e); }
+				new SqlDataAdapter(q, c).Fill(t);
+			}
+			return t;
+		}
+
+		static List<string> Tables() => Sql("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES]").Rows.Cast<DataRow>().Select(r => r[1].ToString()).ToList();
+		static string Rows(DataTable dt, params string[] cols) => string.Join("|", dt.Rows.Cast<DataRow>().Select(r => string.Join(";", cols.Select(c => r[c].ToString().Trim()))));
+
+		// Runs a user action, answers OK to every message box it shows and returns their texts.
+		static List<string> Answer(Action act)
+		{
+			List<string> seen = new List<string>();
+			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer { Interval = 50, Enabled = true };
+			tm.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+				{
+					seen.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+					f.DialogResult = DialogResult.OK;
+				}
+			};
+			try { act(); } finally { tm.Dispose(); }
+			return seen;
+		}
+
+		static List<string> Click(Form f, string button) => Answer(((Button)f.Controls.Find(button, true)[0]).PerformClick);
+
+		// A mouse press on the first cell of a grid row.
+		static List<string> Press(DataGrid dg, MouseButtons b, int row)
+		{
+			Rectangle r = dg.GetCellBounds(row, 0);
+			return Answer(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dg, new object[] { new MouseEventArgs(b, 1, r.X + 3, r.Y + 3, 0) }));
+		}
+
+		// A program with Fe1 (comparison line), Cr2 and two standards (Cr 1 and 3). The standards and
+		// the samples S1, S2 are measured in the program's debug mode, which makes up the readings.
+		static MainFm Measured()
+		{
+			AnProg ap = new AnProg();
+			ap.dtAnProg.Columns[1].ColumnName = "Fe1"; ap.dtAnProg.Columns.Add(new DataColumn("Cr2", typeof(string)));
+			ap.nEl = 2; ap.nEt = 2;
+			ap.dtAnProg.Rows[0][1] = ap.dtAnProg.Rows[0][2] = "Fe1"; ap.dtAnProg.Rows[1][2] = "1";
+			ap.dtAnProg.Rows.Add(new string[] { "Stand. 2", " ", "3" });
+			ap.filNamAP = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, "DbProg.apr");
+			ap.SavAnProg();
+			MainFm m = WindowsTests.NewMain();
+			m.OpenAP(ap.filNamAP);
+			m.fDebug = 1; m.fd = 1; m.MeasAP_Creat();
+			m.nActivForm = 1;
+			for (int et = 0; et < 2; et++)
+			{
+				m.fmMeasAP.fMeasChsd = 1; m.fmMeasAP.nTabToMeas = et; m.fmMeasAP.nRowToMeas = 0;
+				Assert.Equal(1, m.GetData());
+			}
+			m.Create_fmMeasSampl(); m.nActivForm = 2;
+			FmMeasSampl ms = m.fmMeasSampl;
+			for (int s = 0; s < 2; s++)
+			{
+				ms.fMeasChsd = 1; ms.nTabToMeas = s; ms.nRowToMeas = 0;
+				Assert.Equal(1, m.GetData());
+				ms.samplNam[s] = "S" + (s + 1);
+				ms.msDate[s] = DateTime.Now.ToString("dd.MM.yyyy"); ms.msTim[s] = DateTime.Now.ToString("H:mm:ss");
+			}
+			ms.Form_dtTmpRows();
+			return m;
+		}
+
+		// Mono leaves owned windows open when their main window closes (here and in other tests); one
+		// whose owner is gone throws when repainted, which would cut short a message box of this test.
+		static void Clear() => Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Dispose());
+
+		// Runs act on the database window of a measured program, opened on a new table name, with
+		// the culture (ru-RU dates) and the settings file ARL.spi (Add the table saves it) restored after.
+		static void Run(int specDb, Action<MainFm, FmBd, DataGrid, string> act)
+		{
+			CultureInfo cult = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
+			string t = "t" + Guid.NewGuid().ToString("N").Substring(0, 8), spi = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ARL.spi");
+			byte[] keep = File.Exists(spi) ? File.ReadAllBytes(spi) : null;
+			MainFm m = null;
+			try
+			{
+				Clear();
+				m = Measured();
+				m.specDb = specDb; m.arl.conStrSql = Cs; m.arl.SqlPath = ""; m.arl.dfltPrvdr = "SQL";
+				m.arl.rowFormatDb = "COM"; m.arl.elStructDb = "MOD"; m.arl.dfltTablNam = t;
+				// The window reads its table when it opens; this one does not exist yet.
+				Assert.Equal(new string[] { "Can not open the table : " + t + ". Check DB parameters by menu item: Settings/Data base" }, Answer(m.fmBd.Show));
+				// Under Mono it opens taller than 550, which hides New table and Delete the table.
+				m.fmBd.Height = 540; Click(m.fmBd, "bNewTable");
+				act(m, m.fmBd, (DataGrid)m.fmBd.Controls.Find("dgDb", true)[0], t);
+			}
+			finally
+			{
+				Thread.CurrentThread.CurrentCulture = cult;
+				if (Tables().Contains(t)) Sql("DROP TABLE " + t);
+				if (m != null) { m.fShowQuerClosSampl = 0; m.Close(); }
+				Clear();
+				if (keep != null) File.WriteAllBytes(spi, keep); else File.Delete(spi);
+			}
+		}
+
+		[Fact]
+		public void ComTableIsCreatedWrittenReadCorrectedAndDropped()
+		{
+			Run(0, (m, bd, dg, t) =>
+			{
+				Assert.Empty(Click(bd, "bCreatTabl"));
+				Assert.Same(bd.dtDb, dg.DataSource);
+				string[] cols = { "Spectrometer", "Date", "Time", "Sample", "Fe", "Cr" };
+				Assert.Equal(cols, bd.dtDb.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
+				// Add the table creates it and writes each measured sample once, as in the report.
+				Assert.Empty(Click(bd, "bInsTabl"));
+				DataTable db = Sql("SELECT * FROM " + t);
+				string day = DateTime.Now.ToString("dd.MM.yyyy");
+				Assert.Equal("ARL;" + day + ";S1;99;0.999|ARL;" + day + ";S2;97;2.99", Rows(db, "Spectrometer", "Date", "Sample", "Fe", "Cr"));
+				Assert.Equal("S1;99;0,999|S2;97;2,99", Rows(m.fmAnProg.anProg.dtReport, "Sample", "Fe", "Cr"));
+				Assert.Equal(new string[] { "Can not record the table: " + t }, Click(bd, "bInsTabl"));
+				Assert.Equal(2, Sql("SELECT * FROM " + t).Rows.Count);
+				Assert.Empty(Click(bd, "bRdDb"));
+				Assert.Same(bd.dtCopDb, dg.DataSource);
+				Assert.Equal(Rows(db, cols), Rows(bd.dtCopDb, cols));
+				// Correct the record: select S2, type a new Cr in the grid, confirm.
+				Assert.Empty(Press(dg, MouseButtons.Left, 1));
+				dg[1, 5] = "3.5";
+				string tim = db.Rows[1]["Time"].ToString();
+				Assert.Equal(new string[] { "Modify the record of sample: S2 (date of record: " + day + ", time: " + tim + ") ?" }, Click(bd, "bUpdateDB"));
+				db = Sql("SELECT * FROM " + t);
+				Assert.Equal("S1;0.999|S2;3.5", Rows(db, "Sample", "Cr"));
+				Assert.Equal(tim.Remove(tim.Length - 1) + "1", db.Rows[1]["Time"]);
+				Assert.Equal(Rows(db, cols), Rows(bd.dtCopDb, cols));
+				// A right click on S1 deletes it after the question.
+				Assert.Equal(new string[] { "Delete the record of sample: S1 (date of record: " + day + ", time: " + db.Rows[0]["Time"] + ") ?" }, Press(dg, MouseButtons.Right, 0));
+				Assert.Equal("S2;3.5", Rows(Sql("SELECT * FROM " + t), "Sample", "Cr"));
+				Assert.Equal("S2;3.5", Rows(bd.dtCopDb, "Sample", "Cr"));
+				// The table list shows the table until Delete the table drops it.
+				Assert.Empty(Click(bd, "bShTabs"));
+				Func<List<string>> listed = () => ((DataViewManager)dg.DataSource).DataSet.Tables[0].Rows.Cast<DataRow>().Select(r => r[1].ToString()).ToList();
+				Assert.Contains(t, listed());
+				Assert.Equal(new string[] { "Delete the table " + t + " ?" }, Click(bd, "bDelTabl"));
+				Assert.DoesNotContain(t, listed());
+				Assert.DoesNotContain(t, Tables());
+			});
+		}
+
+		[Fact]
+		public void FixedLayoutRecordsEachSampleOnce()
+		{
+			Run(1, (m, bd, dg, t) =>
+			{
+				// SmallDateTime keeps whole minutes, so the samples are taken as measured on the minute.
+				string tim = DateTime.Now.ToString("H:mm") + ":00";
+				m.fmMeasSampl.msTim[0] = m.fmMeasSampl.msTim[1] = tim;
+				Assert.Empty(Click(bd, "bInsTabl"));
+				string[] cols = { "Run_date_time", "Sample_id", "Device_number", "Task", "Program", "Chan_count", "Matrix_id", "Fe", "Cr", "Cu" };
+				string row = m.fmMeasSampl.msDate[0] + " " + tim + ";{0};2;DbProg;CATO;2;Fe;{1};{2};0";
+				string s2 = string.Format(row, "S2", 97, "2,99"), both = string.Format(row, "S1", 99, "0,999") + "|" + s2;
+				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
+				Assert.Equal(both, Rows(bd.dtCopDb, cols));
+				// Record strings finds both samples stored and writes nothing more.
+				Assert.Empty(Click(bd, "bWrBd"));
+				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
+				Assert.Equal("Records written: 0", m.tsWrRowsNum.Text);
+				// Delete by a right click goes through the ru-RU date of the record.
+				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
+				Assert.Equal(s2, Rows(Sql("SELECT * FROM " + t), cols));
+				Assert.Equal(s2, Rows(bd.dtCopDb, cols));
+			});
+		}
+	}
+}
