@@ -466,6 +466,8 @@ namespace MIROTRO
 					if (s.fmMeasSampl.nRowToMeas>=0 && s.fmMeasSampl.Visible)
 					{
 						for (i=0; i<s.fmAnProg.anProg.nEl; i++)  s.fmMeasSampl.dtMeasSampl[s.fmMeasSampl.nTabToMeas].Rows[s.fmMeasSampl.nRowToMeas][i] = this.measBuf[i];
+						s.fmMeasSampl.msDate[s.fmMeasSampl.nTabToMeas] = DateTime.Now.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture);
+						s.fmMeasSampl.msTim[s.fmMeasSampl.nTabToMeas] = DateTime.Now.ToString("H:mm:ss", CultureInfo.InvariantCulture);
 						s.fmMeasSampl.rowFocusInd=s.fmMeasSampl.nRowToMeas+s.fmMeasSampl.nTabToMeas+1;
 						
 						if (s.fmMeasSampl.nRowToMeas+1 == s.fmMeasSampl.nSMeas[s.fmMeasSampl.nTabToMeas])

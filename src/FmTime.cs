@@ -233,7 +233,7 @@ namespace MIROTRO
 			{
 				tmrInt.Dispose();
 				if (fm.spSetUp.pausGen > 0) System.Threading.Thread.Sleep (System.Convert.ToInt32(fm.spSetUp.pausTim * 100));
-				this.Visible=false;
+				// No Visible=false here: from this timer thread Mono's X11 driver deadlocks unmapping the window.
 				// Set only when integration runs to zero; an Escape stop leaves it unchanged.
 				fm.fTimPerfect = 1;
 				Close();

@@ -336,6 +336,7 @@ namespace MIROTRO
 			{
 				fmMeasSampl = NewFm(new FmMeasSampl());
 				fmMeasSampl.fmMeasSampl_Fill();
+				fMeasSamplCreated = 1;
 			}
 			fmMeasSampl.Show();
 		}

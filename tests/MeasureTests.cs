@@ -1,0 +1,165 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.Globalization;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MIROTRO.Tests
+{
+	// Sparks through the spectrometer stand-in (stubs/arl): socat links two pseudo-terminals, arlsim.py
+	// plays the ARL on one end and the program's serialPort1 opens the other. The test process needs
+	// LD_PRELOAD=/tmp/libptyioctl.so (see README).
+	public class MeasureTests : IDisposable
+	{
+		string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+		Process socat, sim;
+		MainFm m;
+
+		// Fe1 (the comparison line) and Cr2 (absolute) with the declared Cr2 contents of the standards.
+		static AnProg Prog(params string[] cr)
+		{
+			AnProg ap = new AnProg();
+			ap.dtAnProg.Columns[1].ColumnName = "Fe1";
+			ap.dtAnProg.Columns.Add(new DataColumn("Cr2", typeof(string)));
+			ap.nEl = 2; ap.fAbs[1] = 1;
+			ap.dtAnProg.Rows[0][1] = ap.dtAnProg.Rows[0][2] = "Fe1";
+			ap.dtAnProg.Rows[1][2] = cr[0];
+			for (int i = 1; i < cr.Length; i++) ap.dtAnProg.Rows.Add(new string[] { "Stand. " + (i + 1), " ", cr[i] });
+			ap.nEt = cr.Length;
+			ap.tFl = ap.tPre = ap.tInt = 1;
+			return ap;
+		}
+
+		// The stand-in answers rd with the data lines in turn ("Fe1,Cr2"); the program opens ap and is
+		// pointed at the stand-in; the test's own code sets fd.
+		void Start(AnProg ap, params string[] data)
+		{
+			Directory.CreateDirectory(dir);
+			File.WriteAllLines(Path.Combine(dir, "data.txt"), data);
+			string root = AppDomain.CurrentDomain.BaseDirectory;
+			while (!Directory.Exists(Path.Combine(root, "stubs"))) root = Path.GetDirectoryName(root.TrimEnd('/'));
+			socat = Run("socat", "pty,link=" + dir + "/a,raw,echo=0 pty,link=" + dir + "/b,raw,echo=0");
+			for (int i = 0; i < 100 && !File.Exists(dir + "/b"); i++) Thread.Sleep(50);
+			sim = Run("python3", root + "/stubs/arl/arlsim.py " + dir + "/b " + dir + "/data.txt");
+			ap.filNamAP = dir + "/t.apr";
+			ap.SavAnProg();
+			m = WindowsTests.NewMain();
+			m.OpenAP(ap.filNamAP);
+			m.serialPort1.PortName = dir + "/a";
+			m.serialPort1.Open();
+			m.fd = 1;
+		}
+
+		static Process Run(string exe, string args)
+		{
+			ProcessStartInfo si = new ProcessStartInfo(exe, args);
+			si.UseShellExecute = false;
+			si.RedirectStandardOutput = true;
+			return Process.Start(si);
+		}
+
+		public void Dispose()
+		{
+			if (m != null) { m.serialPort1.Close(); foreach (Form f in m.OwnedForms) f.Dispose(); m.Dispose(); }
+			foreach (Process p in new Process[] { sim, socat })
+				if (p != null && !p.HasExited) p.Kill();
+			Directory.Delete(dir, true);
+		}
+
+		// Arms reading row r of table t in window n as a click on that row does, starts the spark as
+		// Space does (nActivForm, Start) and waits until FmTime has closed.
+		void Spark(int n, int t, int r)
+		{
+			if (n == 1) { m.fmMeasAP.fMeasChsd = 1; m.fmMeasAP.nTabToMeas = t; m.fmMeasAP.nRowToMeas = r; }
+			if (n == 2) { m.fMeasSamplCreated = m.dtMSampCreated = 1; m.fmMeasSampl.fMeasChsd = 1; m.fmMeasSampl.nTabToMeas = t; m.fmMeasSampl.nRowToMeas = r; }
+			if (n == 3) { m.fmRecal.fMeasChsd = 1; m.fmRecal.nTabToMeas = t; m.fmRecal.nRowToMeas = r; }
+			Application.DoEvents();
+			m.nActivForm = n;
+			m.Start();
+			Assert.Equal(1, m.fTimer);
+			for (DateTime end = DateTime.Now.AddSeconds(20); m.fTimer == 1 && DateTime.Now < end; Thread.Sleep(20))
+				Application.DoEvents();
+			Assert.Equal(new int[] { 0, 1 }, new int[] { m.fTimer, m.fTimPerfect });
+		}
+
+		static float F(object cell)
+		{
+			return Convert.ToSingle(cell);
+		}
+
+		[Fact]
+		public void StandardsReadingIsStoredAndRefitsTheLine()
+		{
+			Start(Prog("0.1", "0.5", "1.0"), "100,1.1", "100,3.0", "100,5.6");
+			m.MeasAP_Creat();
+			for (int t = 0; t < 3; t++) Spark(1, t, 0);
+			FmMeasAP ma = m.fmMeasAP;
+			Assert.Equal(new float[] { 100000, 1100, 3000, 5600, 2 },
+				new float[] { F(ma.dtMeasAP[0].Rows[0][0]), F(ma.dtMeasAP[0].Rows[0][1]), F(ma.dtMeasAP[1].Rows[0][1]), F(ma.dtMeasAP[2].Rows[0][1]), m.fmAnProg.anProg.nMeas[2] });
+			// Least squares of I on C: tgA = 2036.667/0.406667, shiftB = 3233.333 - tgA*0.533333
+			Assert.Equal(5008.197, ma.tgA[1], 1);
+			Assert.Equal(562.295, ma.shiftB[1], 1);
+		}
+
+		[Fact]
+		public void SampleReadingIsStoredAndGivesTheCalibratedConcentration()
+		{
+			Start(Prog("0.1", "1.0"), "100,1.1", "100,5.6", "100,2.35");
+			m.MeasAP_Creat();
+			Spark(1, 0, 0);
+			Spark(1, 1, 0);
+			m.fmAnProg.anProg.fShConProbStr = 1;	// "Show concentrations" of samples
+			m.Create_fmMeasSampl();
+			Spark(2, 0, 0);
+			FmMeasSampl ms = m.fmMeasSampl;
+			Assert.Equal(2350f, F(ms.dtMeasSampl[0].Rows[0][1]));
+			// I = 5000*C + 600, so 2350 is C = 0.35
+			Assert.Equal(0.35, F(ms.dtTmpMS.Rows[0][3]), 4);
+			Assert.Equal(DateTime.Now.ToString("dd.MM.yyyy", CultureInfo.InvariantCulture), ms.msDate[0]);
+			DateTime.ParseExact(ms.msTim[0], "H:mm:ss", CultureInfo.InvariantCulture);
+		}
+
+		[Fact]
+		public void RecalibrationReadingsGiveFactorAndShift()
+		{
+			AnProg ap = Prog("0.1", "1.0");
+			ap.fCtrlEt2 = 1; ap.nEtRecal = 2; ap.EtNamRecal[0] = "Low"; ap.EtNamRecal[1] = "High";
+			ap.lowHiNET[0, 1] = 0; ap.lowHiNET[1, 1] = 1;	// Cr2 tagged: Low on "Low", High on "High"
+			ap.lowHiOldMeasRecal[0, 1] = 1000; ap.lowHiOldMeasRecal[1, 1] = 19000;
+			Start(ap, "50,1.05", "40,20.5");
+			m.Create_fmRecal();
+			Spark(3, 0, 0);
+			Spark(3, 1, 0);
+			Assert.Equal(new float[] { 1050, 20500 }, new float[] { F(m.fmRecal.dtRecal[0].Rows[0][1]), F(m.fmRecal.dtRecal[1].Rows[0][1]) });
+			// 1050*f + s = 1000 and 20500*f + s = 19000
+			Assert.Equal(0.9254499, m.fmAnProg.anProg.mulShRec[1], 5);
+			Assert.Equal(28.27763, m.fmAnProg.anProg.addShRec[1], 3);
+		}
+
+		[Fact]
+		public void WithBothFlagsZeroTheReadingIsNotStored()
+		{
+			Start(Prog("0.1"), "100,1.1");
+			m.fd = 0;
+			m.MeasAP_Creat();
+			// GetData says "Unknown error" in a modal box; close it when it comes.
+			bool boxShown = false;
+			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer();
+			tm.Interval = 100;
+			tm.Tick += delegate {
+				Form box = null;
+				foreach (Form f in Application.OpenForms) if (f.Modal) box = f;
+				if (box != null) { boxShown = true; box.Close(); }
+			};
+			tm.Start();
+			Spark(1, 0, 0);
+			tm.Dispose();
+			Assert.True(boxShown);
+			Assert.Equal(DBNull.Value, m.fmMeasAP.dtMeasAP[0].Rows[0][1]);
+			Assert.Equal(1, m.fmAnProg.anProg.nMeas[0]);
+		}
+	}
+}
