@@ -275,6 +275,7 @@ namespace MIROTRO
 			fmAnProg.anProg.filNamAP = fil;
 			fmAnProg.anProg.ReadAnProg();
 			LoadAP();
+			ReadMeas(fil);
 		}
 
 		private void miSave_Click(object sender, System.EventArgs e)
@@ -283,12 +284,13 @@ namespace MIROTRO
 		}
 
 		/// <summary>
-		/// Запись программы в ее файл
+		/// Запись программы в ее файл и измерений эталонов рядом
 		/// </summary>
 		public void SavAP()
 		{
 			fmAnProg.SetPropAP();
 			fmAnProg.anProg.SavAnProg();
+			SavMeas(fmAnProg.anProg.filNamAP);
 		}
 
 		private void miSaveAs_Click(object sender, System.EventArgs e)
@@ -468,11 +470,41 @@ namespace MIROTRO
 			ap.filNamAP = fil + ".tmp";
 			ap.SavAnProg();
 			ap.filNamAP = fil;
+			SavMeas(fil + ".tmp");
+		}
+
+		/// <summary>
+		/// Запись измерений (эталонов с отбраковкой, образцов, рекалибровки) в файл fil + ".mes"
+		/// </summary>
+		private void SavMeas(string fil)
+		{
 			System.Data.DataSet ds = new System.Data.DataSet("Meas");
-			AddTabls(ds, "Et", dtMeasAPCreated == 1 ? fmMeasAP.dtMeasAP : null);
+			if (dtMeasAPCreated == 1)
+			{
+				AddTabls(ds, "Et", fmMeasAP.dtMeasAP);
+				AddTabls(ds, "EtDel", fmMeasAP.dtMAPDel);
+			}
 			AddTabls(ds, "Sampl", dtMSampCreated == 1 ? fmMeasSampl.dtMeasSampl : null);
 			AddTabls(ds, "Recal", fmRecalCreated == 1 ? fmRecal.dtRecal : null);
-			ds.WriteXml(fil + ".tmx");
+			ds.WriteXml(fil + ".mes", System.Data.XmlWriteMode.WriteSchema);
+		}
+
+		/// <summary>
+		/// Чтение измерений эталонов, записанных с программой, и расчет градуировок по ним
+		/// </summary>
+		private void ReadMeas(string fil)
+		{
+			if (!System.IO.File.Exists(fil + ".mes")) return;
+			System.Data.DataSet ds = new System.Data.DataSet();
+			ds.ReadXml(fil + ".mes");
+			for (int i = 0; i < fmAnProg.anProg.nEt; i++)
+				if (ds.Tables.Contains("Et" + i) && ds.Tables.Contains("EtDel" + i))
+				{
+					fmMeasAP.dtMeasAP[i] = ds.Tables["Et" + i].Copy();
+					fmMeasAP.dtMAPDel[i] = ds.Tables["EtDel" + i].Copy();
+					fmAnProg.anProg.nMeas[i] = fmMeasAP.dtMeasAP[i].Rows.Count;
+				}
+			fmMeasAP.fmMeasAP_Fill();
 		}
 
 		private void AddTabls(System.Data.DataSet ds, string nam, System.Data.DataTable[] dts)

@@ -70,9 +70,10 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
-		public void ProgramSavedAndOpenedShowsTheSameTable()
+		public void ProgramSavedAndOpenedGivesTheSameCalibration()
 		{
 			MainFm m = ProgWithStandards("0.1", "0.5", "1.0");
+			HandWrite(m, 1100, 3100, 5600);
 			string fil = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".apr");
 			m.fmAnProg.anProg.filNamAP = fil;
 			m.SavAP();
@@ -85,8 +86,11 @@ namespace MIROTRO.Tests
 			Assert.Equal("0.5", ap.dtAnProg.Rows[2][1]);
 			Assert.Same(ap.dtAnProg, again.fmAnProg.dgAP.DataSource);
 			Assert.Contains(Path.GetFileNameWithoutExtension(fil), again.fmMeasAP.Text);
+			Assert.Equal("3100", again.fmMeasAP.dtMeasAP[1].Rows[0][0]);
+			Assert.Equal(5000f, again.fmMeasAP.tgA[0], 1);
+			Assert.Equal(600f, again.fmMeasAP.shiftB[0], 1);
 			again.Close();
-			File.Delete(fil);
+			File.Delete(fil); File.Delete(fil + ".mes");
 		}
 	}
 }
