@@ -200,6 +200,8 @@ namespace MIROTRO
 			this.Name = "MainFm";
 			this.Text = "MIROTRO";
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.MainFm_Closing);
+			// Analytical conditions opened before this window: it is brought back above it.
+			this.Shown += delegate { fmAnProg.BringToFront(); };
 		}
 
 		/// <summary>

@@ -48,5 +48,20 @@ namespace MIROTRO.Tests
 			m.fmFragTabl.Dispose();    // its Closing asks whether to clear the coefficients
 			m.Close();
 		}
+
+		[Fact]
+		public void LinesWindowLimitsALineToItsConcentrationRange()
+		{
+			MainFm m = NewMain();
+			m.Create_fmDistrElConc();
+			System.Data.DataTable dt = m.fmAnProg.anProg.dtDistrElConc;
+			Assert.Same(dt, m.fmDistrElConc.dgDistrEl.DataSource);
+			dt.Rows[0][1] = "5"; dt.Rows[1][1] = "0,5";
+			Assert.Equal(5f, m.fmAnProg.anProg.distrEl[0, 0]);
+			Assert.Equal(0.5f, m.fmAnProg.anProg.distrEl[1, 0]);
+			dt.Rows[0][1] = "101";
+			Assert.Equal(101f, m.fmAnProg.anProg.distrEl[0, 0]);
+			m.Close();
+		}
 	}
 }
