@@ -275,7 +275,7 @@ namespace MIROTRO
 			CloseAP();
 			fmAnProg.anProg = new AnProg();
 			fmAnProg.anProg.filNamAP = fil;
-			fmAnProg.anProg.ReadAnProg();
+			if (fmAnProg.anProg.ReadAnProg() == 1) MessageBox.Show("Unable to open the file: " + fil);
 			LoadAP();
 			ReadMeas(fil);
 		}

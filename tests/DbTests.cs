@@ -33,30 +33,13 @@ namespace MIROTRO.Tests
 		static List<string> Tables() => Sql("SELECT [TABLE_SCHEMA], [TABLE_NAME] FROM [INFORMATION_SCHEMA].[TABLES]").Rows.Cast<DataRow>().Select(r => r[1].ToString()).ToList();
 		static string Rows(DataTable dt, params string[] cols) => string.Join("|", dt.Rows.Cast<DataRow>().Select(r => string.Join(";", cols.Select(c => r[c].ToString().Trim()))));
 
-		// Runs a user action, answers OK to every message box it shows and returns their texts.
-		static List<string> Answer(Action act)
-		{
-			List<string> seen = new List<string>();
-			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer { Interval = 50, Enabled = true };
-			tm.Tick += delegate
-			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
-				{
-					seen.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-					f.DialogResult = DialogResult.OK;
-				}
-			};
-			try { act(); } finally { tm.Dispose(); }
-			return seen;
-		}
-
-		static List<string> Click(Form f, string button) => Answer(((Button)f.Controls.Find(button, true)[0]).PerformClick);
+		static List<string> Click(Form f, string button) => WindowsTests.Answer(((Button)f.Controls.Find(button, true)[0]).PerformClick);
 
 		// A mouse press on the first cell of a grid row.
 		static List<string> Press(DataGrid dg, MouseButtons b, int row)
 		{
 			Rectangle r = dg.GetCellBounds(row, 0);
-			return Answer(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dg, new object[] { new MouseEventArgs(b, 1, r.X + 3, r.Y + 3, 0) }));
+			return WindowsTests.Answer(() => typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(dg, new object[] { new MouseEventArgs(b, 1, r.X + 3, r.Y + 3, 0) }));
 		}
 
 		// A program with Fe1 (comparison line), Cr2 and two standards (Cr 1 and 3). The standards and
@@ -92,10 +75,6 @@ namespace MIROTRO.Tests
 			return m;
 		}
 
-		// Mono leaves owned windows open when their main window closes (here and in other tests); one
-		// whose owner is gone throws when repainted, which would cut short a message box of this test.
-		static void Clear() => Application.OpenForms.Cast<Form>().ToList().ForEach(f => f.Dispose());
-
 		// Runs act on the database window of a measured program, opened on a new table name, with
 		// the culture (ru-RU dates) and the settings file ARL.spi (Add the table saves it) restored after.
 		static void Run(int specDb, Action<MainFm, FmBd, DataGrid, string> act)
@@ -107,12 +86,12 @@ namespace MIROTRO.Tests
 			MainFm m = null;
 			try
 			{
-				Clear();
+				WindowsTests.Clear();
 				m = Measured();
 				m.specDb = specDb; m.arl.conStrSql = Cs; m.arl.SqlPath = ""; m.arl.dfltPrvdr = "SQL";
 				m.arl.rowFormatDb = "COM"; m.arl.elStructDb = "MOD"; m.arl.dfltTablNam = t;
 				// The window reads its table when it opens; this one does not exist yet.
-				Assert.Equal(new string[] { "Can not open the table : " + t + ". Check DB parameters by menu item: Settings/Data base" }, Answer(m.fmBd.Show));
+				Assert.Equal(new string[] { "Can not open the table : " + t + ". Check DB parameters by menu item: Settings/Data base" }, WindowsTests.Answer(m.fmBd.Show));
 				// Under Mono it opens taller than 550, which hides New table and Delete the table.
 				m.fmBd.Height = 540; Click(m.fmBd, "bNewTable");
 				act(m, m.fmBd, (DataGrid)m.fmBd.Controls.Find("dgDb", true)[0], t);
@@ -122,7 +101,7 @@ namespace MIROTRO.Tests
 				Thread.CurrentThread.CurrentCulture = cult;
 				if (Tables().Contains(t)) Sql("DROP TABLE " + t);
 				if (m != null) { m.fShowQuerClosSampl = 0; m.Close(); }
-				Clear();
+				WindowsTests.Clear();
 				if (keep != null) File.WriteAllBytes(spi, keep); else File.Delete(spi);
 			}
 		}

@@ -145,19 +145,8 @@ namespace MIROTRO.Tests
 			Start(Prog("0.1"), "100,1.1");
 			m.fd = 0;
 			m.MeasAP_Creat();
-			// GetData says "Unknown error" in a modal box; close it when it comes.
-			bool boxShown = false;
-			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer();
-			tm.Interval = 100;
-			tm.Tick += delegate {
-				Form box = null;
-				foreach (Form f in Application.OpenForms) if (f.Modal) box = f;
-				if (box != null) { boxShown = true; box.Close(); }
-			};
-			tm.Start();
-			Spark(1, 0, 0);
-			tm.Dispose();
-			Assert.True(boxShown);
+			// GetData's "Unknown error" box (its text is set only once the ARL window has loaded).
+			Assert.Single(WindowsTests.Answer(() => Spark(1, 0, 0)));
 			Assert.Equal(DBNull.Value, m.fmMeasAP.dtMeasAP[0].Rows[0][1]);
 			Assert.Equal(1, m.fmAnProg.anProg.nMeas[0]);
 		}

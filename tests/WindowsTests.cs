@@ -1,4 +1,7 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -6,10 +9,33 @@ namespace MIROTRO.Tests
 {
 	public class WindowsTests
 	{
+		// Mono leaves owned windows open when their main window closes; one whose owner is gone
+		// throws when repainted, which would cut short a later test.
+		internal static void Clear()
+		{
+			foreach (Form f in new System.Collections.ArrayList(Application.OpenForms)) f.Dispose();
+		}
+
+		// Runs a user action, answers OK to every message box it shows and returns their texts.
+		internal static List<string> Answer(Action act)
+		{
+			List<string> seen = new List<string>();
+			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer { Interval = 50, Enabled = true };
+			tm.Tick += delegate
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+				{
+					seen.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+					f.DialogResult = DialogResult.OK;
+				}
+			};
+			try { act(); } finally { tm.Dispose(); }
+			return seen;
+		}
+
 		internal static MainFm NewMain()
 		{
-			// Mono keeps the windows of an earlier test's main window open; they go first.
-			foreach (Form f in new System.Collections.ArrayList(Application.OpenForms)) f.Dispose();
+			Clear();
 			SpSetUp sp = new SpSetUp();
 			sp.curDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('\\', '/');
 			sp.SavSpSetUp();
