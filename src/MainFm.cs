@@ -320,6 +320,8 @@ namespace MIROTRO
 			// handlers read; the measurements go with the program, so nothing is asked.
 			notShow = 1; fShowQuerClosSampl = 0;
 			foreach (Form fm in OwnedForms) fm.Close();
+			// Channels edited in the ARL window (fSetUp) are kept for the next start.
+			if (fSetUp == 1) arl.SavARLSetUp();
 		}
 
 		private void miAnProg_Click(object sender, System.EventArgs e)
