@@ -39,6 +39,7 @@ namespace MIROTRO
 		public FmARL()
 		{
 			InitializeComponent();
+			adjustCulture();
 		}
 
 		/// <summary>

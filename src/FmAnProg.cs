@@ -1275,9 +1275,8 @@ namespace MIROTRO
 
 			clpRowNum=main.fmAnProg.anProg.nEt;
 			string Cpb="";
-			// Copies rows 1..nEt-1 of the clicked column joined by '@'. Row 0 is skipped, and with
-			// nEt equal to N only N-1 standards are copied.
-			for (int i=1; i<clpRowNum; i++) Cpb=Cpb+main.fmAnProg.anProg.dtAnProg.Rows[i][indCol].ToString()+"@";
+			// Copies rows 1..nEt of the clicked column, each followed by '@'. Row 0 is skipped.
+			for (int i=1; i<=clpRowNum; i++) Cpb=Cpb+main.fmAnProg.anProg.dtAnProg.Rows[i][indCol].ToString()+"@";
 			Clipboard.SetDataObject(Cpb);
 		}
 
@@ -1292,9 +1291,9 @@ namespace MIROTRO
 				Cpb=data.GetData(DataFormats.Text).ToString();
 				string[] Cpbrd=Cpb.Split('@');
 				int cpbrdRow=Cpbrd.Length;
-				// Pasting is limited to the current standards; extra clipboard parts are ignored,
-				// and any failure leaves the table as it is.
-				if (cpbrdRow>main.fmAnProg.anProg.nEt) cpbrdRow=main.fmAnProg.anProg.nEt;
+				// Pasting is limited to the current standards (the part after the last '@' is
+				// empty); extra clipboard parts are ignored, and any failure leaves the table as it is.
+				if (cpbrdRow>main.fmAnProg.anProg.nEt+1) cpbrdRow=main.fmAnProg.anProg.nEt+1;
 
 				for (int i=1;i<cpbrdRow;i++) main.fmAnProg.anProg.dtAnProg.Rows[i][indCol]=Cpbrd[i-1];
 			}

@@ -147,7 +147,7 @@ namespace MIROTRO
                         MessageBox.Show(this.qWrEmpt);
                         return;
                     }
-                    int index = 0;
+                    int index = owner.fmMeasSampl.nSampSendDb;
                     while (index < owner.fmAnProg.anProg.dtReport.Rows.Count)
                     {
                         if (this.AddRow(index) == 0)
@@ -156,6 +156,7 @@ namespace MIROTRO
                         }
                         index++;
                     }
+                    owner.fmMeasSampl.nSampSendDb = index;
                 }
                 owner.tsWrRowsNum.Visible = true;
                 owner.tsWrRowsNum.Text = owner.wrStr + owner.nRowsWrDb.ToString();

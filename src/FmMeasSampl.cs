@@ -1100,6 +1100,7 @@ namespace MIROTRO
                 f.SplitNamAP(f.fmAnProg.anProg.filNamAP) + spSmpl, MessageBoxButtons.OKCancel) == DialogResult.OK) 
                 { }
                 else e.Cancel = true;
+            if (e.Cancel) return;
 
             f.fMeasSamplCreated = 0; 
             f.dtMSampCreated = 0;

@@ -55,7 +55,7 @@ namespace MIROTRO
 		public int fd = 0;
 		public int specDb = 0, fSQLConnected = 0, fACCConnected = 0, nRowsWrDb = 0;
 		public string wrStr = "Records written: ", castom = "";
-		public int LocXfmAP = 0, LocYfmAP = 0, SizWfmAP = 700, SizHfmAP = 400;
+		public int LocXfmAP = 0, LocYfmAP = 0, SizWfmAP, SizHfmAP;
 
 		private System.Windows.Forms.MainMenu mmMain;
 		private System.Windows.Forms.MenuItem miFile;
@@ -112,6 +112,10 @@ namespace MIROTRO
 			fmBd = NewFm(new FmBd());
 			fmARL = NewFm(new FmARL());
 			fmAnProg = NewFm(new FmAnProg());
+			// Analytical conditions keeps its designed size.
+			SizWfmAP = fmAnProg.Width; SizHfmAP = fmAnProg.Height;
+			// Made before Samples is opened: the Data base window resets its count of written samples.
+			fmMeasSampl = NewFm(new FmMeasSampl());
 			fmAnProg.anProg.filNamAP = spSetUp.curDir + "\\New.apr";
 			LoadAP();
 		}
@@ -221,6 +225,7 @@ namespace MIROTRO
 			// The standards grid takes its current row only once the window has a handle.
 			fmAnProg.Show();
 			fmAnProg.fmAnProg_Fill();
+			fmAnProg.sizDGAP();
 			fmAnProg.GetPropAP();
 			Text = "MIROTRO. Program: " + SplitNamAP(fmAnProg.anProg.filNamAP);
 			fmMeasAP = NewFm(new FmMeasAP());
@@ -320,8 +325,8 @@ namespace MIROTRO
 			// handlers read; the measurements go with the program, so nothing is asked.
 			notShow = 1; fShowQuerClosSampl = 0;
 			foreach (Form fm in OwnedForms) fm.Close();
-			// Channels edited in the ARL window (fSetUp) are kept for the next start.
-			if (fSetUp == 1) arl.SavARLSetUp();
+			// Channels and parameters edited in the ARL window are kept for the next start.
+			arl.SavARLSetUp();
 		}
 
 		private void miAnProg_Click(object sender, System.EventArgs e)
@@ -331,9 +336,17 @@ namespace MIROTRO
 
 		public void MeasAP_Creat()
 		{
+			Fill_fmMeasAP();
+			fmMeasAP.Show();
+		}
+
+		/// <summary>
+		/// Таблицы эталонов по текущим строкам программы (окно эталонов может быть скрыто)
+		/// </summary>
+		private void Fill_fmMeasAP()
+		{
 			if (fmMeasAP.IsDisposed) fmMeasAP = NewFm(new FmMeasAP());
 			fmMeasAP.fmMeasAP_Fill();
-			fmMeasAP.Show();
 		}
 
 		public void Create_fmMeasSampl()
@@ -356,6 +369,10 @@ namespace MIROTRO
 
 		public void Create_fmMet()
 		{
+			// After lines are added or deleted the standards' tables are made again first.
+			if (dtMeasAPCreated == 0) Fill_fmMeasAP();
+			// Methods shows and hides the fragments window of the chosen line.
+			New_FmFragTabl();
 			if (fmMetCreated == 0 || fmMet.IsDisposed)
 			{
 				fmMet = NewFm(new FmMet());
@@ -376,20 +393,28 @@ namespace MIROTRO
 
 		public void Create_fmReport()
 		{
+			// The report rows are built as the Data base window builds them.
 			if (fmReportCreated == 0 || fmReport.IsDisposed)
 			{
+				fmAnProg.Create_dtReport();
 				fmReport = NewFm(new FmReport());
 				fmReport.Closed += delegate { fmReportCreated = 0; };
 			}
+			else fmAnProg.Correct_dtReport();
 			fmReportCreated = 1;
 			fmReport.Show();
 		}
 
 		public void Create_FmFragTabl()
 		{
+			New_FmFragTabl();
+			fmFragTabl.Show();
+		}
+
+		private void New_FmFragTabl()
+		{
 			if (fmFragTablCreated == 0 || fmFragTabl.IsDisposed) fmFragTabl = NewFm(new FmFragTabl());
 			fmFragTablCreated = 1;
-			fmFragTabl.Show();
 		}
 
 		public void Create_FmMatrixCor()

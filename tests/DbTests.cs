@@ -44,7 +44,7 @@ namespace MIROTRO.Tests
 
 		// A program with Fe1 (comparison line), Cr2 and two standards (Cr 1 and 3). The standards and
 		// the samples S1, S2 are measured in the program's debug mode, which makes up the readings.
-		static MainFm Measured()
+		internal static MainFm Measured()
 		{
 			AnProg ap = new AnProg();
 			ap.dtAnProg.Columns[1].ColumnName = "Fe1"; ap.dtAnProg.Columns.Add(new DataColumn("Cr2", typeof(string)));
@@ -163,14 +163,22 @@ namespace MIROTRO.Tests
 				string s2 = string.Format(row, "S2", 97, "2,99"), both = string.Format(row, "S1", 99, "0,999") + "|" + s2;
 				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
 				Assert.Equal(both, Rows(bd.dtCopDb, cols));
-				// Record strings finds both samples stored and writes nothing more.
-				Assert.Empty(Click(bd, "bWrBd"));
+				// Record strings with no new sample writes nothing and says so.
+				Assert.Equal(new string[] { "Queue of records is empty. Use the cursor" }, Click(bd, "bWrBd"));
 				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
-				Assert.Equal("Records written: 0", m.tsWrRowsNum.Text);
+				// A new sample is written once.
+				FmMeasSampl ms = m.fmMeasSampl;
+				ms.fMeasChsd = 1; ms.nTabToMeas = 2; ms.nRowToMeas = 0;
+				Assert.Equal(1, m.GetData());
+				ms.samplNam[2] = "S3"; ms.msTim[2] = tim;
+				Assert.Empty(Click(bd, "bWrBd"));
+				Assert.Equal("Records written: 1", m.tsWrRowsNum.Text);
+				Assert.Single(Click(bd, "bWrBd"));
+				Assert.Equal("S1|S2|S3", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
 				// Delete by a right click goes through the ru-RU date of the record.
 				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
-				Assert.Equal(s2, Rows(Sql("SELECT * FROM " + t), cols));
-				Assert.Equal(s2, Rows(bd.dtCopDb, cols));
+				Assert.Equal("S2|S3", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
+				Assert.Equal(Rows(Sql("SELECT * FROM " + t), cols), Rows(bd.dtCopDb, cols));
 			});
 		}
 	}

@@ -145,8 +145,8 @@ namespace MIROTRO.Tests
 			Start(Prog("0.1"), "100,1.1");
 			m.fd = 0;
 			m.MeasAP_Creat();
-			// GetData's "Unknown error" box (its text is set only once the ARL window has loaded).
-			Assert.Single(WindowsTests.Answer(() => Spark(1, 0, 0)));
+			// GetData's "Unknown error" box, whether or not the ARL window was ever shown.
+			Assert.Equal(new string[] { "Unknown error" }, WindowsTests.Answer(() => Spark(1, 0, 0)));
 			Assert.Equal(DBNull.Value, m.fmMeasAP.dtMeasAP[0].Rows[0][1]);
 			Assert.Equal(1, m.fmAnProg.anProg.nMeas[0]);
 		}

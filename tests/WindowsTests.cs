@@ -16,8 +16,8 @@ namespace MIROTRO.Tests
 			foreach (Form f in new System.Collections.ArrayList(Application.OpenForms)) f.Dispose();
 		}
 
-		// Runs a user action, answers OK to every message box it shows and returns their texts.
-		internal static List<string> Answer(Action act)
+		// Runs a user action, answers OK (or res) to every message box it shows and returns their texts.
+		internal static List<string> Answer(Action act, DialogResult res = DialogResult.OK)
 		{
 			List<string> seen = new List<string>();
 			System.Windows.Forms.Timer tm = new System.Windows.Forms.Timer { Interval = 50, Enabled = true };
@@ -26,7 +26,7 @@ namespace MIROTRO.Tests
 				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
 				{
 					seen.Add((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
-					f.DialogResult = DialogResult.OK;
+					f.DialogResult = res;
 				}
 			};
 			try { act(); } finally { tm.Dispose(); }
@@ -72,6 +72,55 @@ namespace MIROTRO.Tests
 				Assert.Contains("New", fm.Text + m.Text);
 			}
 			m.fmFragTabl.Dispose();    // its Closing asks whether to clear the coefficients
+			m.Close();
+		}
+
+		[Fact]
+		public void MethodsOpensAfterALineIsAddedAndSwitchesLines()
+		{
+			MainFm m = DbTests.Measured();
+			Answer(m.fmMeasSampl.Close);
+			// Add a line in Analytical conditions: it closes Standards, then the line is chosen.
+			Answer(() => typeof(FmAnProg).GetMethod("miAddEl_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmAnProg, new object[] { null, null }));
+			AnProg ap = m.fmAnProg.anProg;
+			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Ni3", typeof(string)));
+			ap.nEl++;
+			for (int k = 0; k <= ap.nEt; k++) ap.dtAnProg.Rows[k][ap.nEl] = k == 0 ? "Fe1" : "1";
+			m.Create_fmMet();
+			Assert.Equal(3, m.fmMeasAP.dtMeasAP[0].Columns.Count);
+			// Choosing the new line goes through the fragments window and leaves Methods applying.
+			m.fmMet.chbElem.SelectedIndex = 2;
+			Assert.Equal(new int[] { 2, 0 }, new int[] { m.curElInd, m.fNoApply });
+			Assert.False(m.fmFragTabl.Visible);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
+
+		[Fact]
+		public void SamplesStayOpenWithTheirReadingsWhenClosingIsCancelled()
+		{
+			MainFm m = DbTests.Measured();
+			FmMeasSampl ms = m.fmMeasSampl;
+			Assert.Single(Answer(ms.Close, DialogResult.Cancel));
+			m.Create_fmMeasSampl();
+			Assert.Same(ms, m.fmMeasSampl);
+			Assert.Equal(new int[] { 1, 1 }, new int[] { m.fMeasSamplCreated, m.dtMSampCreated });
+			Assert.NotEqual(DBNull.Value, ms.dtMeasSampl[1].Rows[0][1]);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
+
+		[Fact]
+		public void ACopiedColumnPastesEveryStandard()
+		{
+			MainFm m = CalibrationTests.ProgWithStandards("0.1", "0.5", "1.0", "2.0");
+			FmAnProg fa = m.fmAnProg;
+			Action<string> menu = n => typeof(FmAnProg).GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(fa, new object[] { null, null });
+			typeof(FmAnProg).GetField("indCol", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(fa, 1);
+			menu("miCopyCol_Click");
+			for (int i = 1; i <= 4; i++) fa.anProg.dtAnProg.Rows[i][1] = " ";
+			menu("miPastCol_Click");
+			Assert.Equal("0.1|0.5|1.0|2.0", string.Join("|", fa.anProg.dtAnProg.Rows.Cast<System.Data.DataRow>().Skip(1).Select(r => r[1])));
 			m.Close();
 		}
 
