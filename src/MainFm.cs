@@ -244,7 +244,7 @@ namespace MIROTRO
 				fShowQuerClosSampl = 0; fmMeasSampl.Close(); fShowQuerClosSampl = 1;
 			}
 			fMeasSamplCreated = 0; dtMSampCreated = 0;
-			foreach (Form fm in new Form[] { fmRecal, fmMet, fmGraph, fmReport, fmExtraMet, fmMatrixCor, fmDistrElConc, fmProgARL })
+			foreach (Form fm in new Form[] { fmRecal, fmMet, fmGraph, fmReport, fmFragTabl, fmExtraMet, fmMatrixCor, fmDistrElConc, fmProgARL })
 				if (fm != null && !fm.IsDisposed) fm.Dispose();
 			fmRecalCreated = 0; fmMetCreated = 0; fmGraphCreated = 0; fmReportCreated = 0;
 			fmExtraMetCreated = 0; fmDistrElConcCreated = 0; fmProgARLCreated = 0; fmFragTablCreated = 0;
@@ -324,6 +324,7 @@ namespace MIROTRO
 			// The windows are closed while they still have their owner, which their Closing
 			// handlers read; the measurements go with the program, so nothing is asked.
 			notShow = 1; fShowQuerClosSampl = 0;
+			if (fmFragTabl != null) fmFragTabl.Dispose();	// its Closing asks whether to clear the coefficients
 			foreach (Form fm in OwnedForms) fm.Close();
 			// Channels and parameters edited in the ARL window are kept for the next start.
 			arl.SavARLSetUp();

@@ -71,7 +71,6 @@ namespace MIROTRO.Tests
 				Assert.True(fm.IsHandleCreated && !fm.IsDisposed, fm.Name);
 				Assert.Contains("New", fm.Text + m.Text);
 			}
-			m.fmFragTabl.Dispose();    // its Closing asks whether to clear the coefficients
 			m.Close();
 		}
 
