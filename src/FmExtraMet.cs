@@ -51,9 +51,10 @@ namespace MIROTRO
         {
             MainFm owner = (MainFm) base.Owner;
             owner.fmAnProg.anProg.fShOldRecal = this.chbEditRecal.Checked ? 1 : 0;
-            // Unlike the other recalibration option, this calls fmRecal without checking
-            // fmRecalCreated.
-            owner.fmRecal.fmRecal_Fill();
+            if (owner.fmRecalCreated == 1)
+            {
+                owner.fmRecal.fmRecal_Fill();
+            }
         }
 
         private void chbHandWrite_CheckedChanged(object sender, EventArgs e)
