@@ -1000,6 +1000,7 @@ namespace MIROTRO
                     fm.fSetOldMeasRecal = 1;
                     for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
                     {
+                        fm.fmAnProg.anProg.nMeasOldRecal[ns] = fm.fmAnProg.anProg.nMeasRecal[ns];
                         for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                         {
                             for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
