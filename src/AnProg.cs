@@ -184,7 +184,7 @@ public AnProg()
     return new Array[] { elCompare, fAbs, fURO, fWeight, fCoefSeek, apOrd, numEfEl, numFrag, fFragTabl,
         fShFragFull, noSchKPol, fActivEl, distrEl, kA, indEfEl, fConcEq, fAddSeek, fMulSeek, addEf, mulEf,
         lowHiNET, lowHiOldMeasRecal, lowHiRefOldMeasRecal, mulShRec, addShRec, mulShRecAbs, addShRecAbs,
-        mulShRecRel, addShRecRel, OldMeasContrEt };
+        mulShRecRel, addShRecRel, OldMeasContrEt, lowHiNewMeasRecal, lowHiRefNewMeasRecal };
   }
 
 // Indexes of the values of line el in a.
@@ -295,6 +295,56 @@ public AnProg()
     Array.Copy(lowHiRefOldMeasRecal, lowHiRefPreMeasRecal, lowHiRefOldMeasRecal.Length);
     CreatArrC();
     return 0;
+  }
+
+//--------------- the recalibration file (recFilNam beside filNamAP) ---------------#
+
+  string RecFil()
+  {
+    return filNamAP.Substring(0, filNamAP.Replace('\\', '/').LastIndexOf('/') + 1) + recFilNam;
+  }
+
+// The reference readings of the recalibration standards: per standard nMeasOldRecal (readings + 1),
+// then per reading a text line of OldRecalArr and one of OldRecalDel, a value per element line.
+// Nothing is written while the program has no recalibration file name.
+  public void SavRec()
+  {
+    if (recFilNam == "") return;
+    using (StreamWriter wr = new StreamWriter(RecFil()))
+    {
+      wr.WriteLine("MIROTRO. Recalibration.");
+      for (int ns = 0; ns < nEtRecal; ns++)
+      {
+        wr.WriteLine(Str(nMeasOldRecal[ns]));
+        for (int r = 0; r < nMeasOldRecal[ns] - 1; r++)
+          foreach (float[,,] a in new float[][,,] { OldRecalArr, OldRecalDel })
+          {
+            string[] s = new string[nEl];
+            for (int el = 0; el < nEl; el++) s[el] = Str(a[ns, r, el]);
+            wr.WriteLine(string.Join(" ", s));
+          }
+      }
+    }
+  }
+
+// Reads the file SavRec writes, when it exists.
+  public void ReadRec()
+  {
+    if (!File.Exists(RecFil())) return;
+    using (StreamReader rd = new StreamReader(RecFil()))
+    {
+      rd.ReadLine();
+      for (int ns = 0; ns < nEtRecal; ns++)
+      {
+        nMeasOldRecal[ns] = Convert.ToInt32(rd.ReadLine());
+        for (int r = 0; r < nMeasOldRecal[ns] - 1; r++)
+          foreach (float[,,] a in new float[][,,] { OldRecalArr, OldRecalDel })
+          {
+            string[] s = rd.ReadLine().Split(' ');
+            for (int el = 0; el < nEl; el++) a[ns, r, el] = Convert.ToSingle(s[el], CultureInfo.InvariantCulture);
+          }
+      }
+    }
   }
 
 }// public class AnProg

@@ -281,6 +281,7 @@ namespace MIROTRO
 			fmAnProg.anProg = new AnProg();
 			fmAnProg.anProg.filNamAP = fil;
 			if (fmAnProg.anProg.ReadAnProg() == 1) MessageBox.Show("Unable to open the file: " + fil);
+			else fmAnProg.anProg.ReadRec();
 			LoadAP();
 			ReadMeas(fil);
 		}
@@ -291,12 +292,13 @@ namespace MIROTRO
 		}
 
 		/// <summary>
-		/// Запись программы в ее файл и измерений эталонов рядом
+		/// Запись программы в ее файл, рекалибровки и измерений эталонов рядом
 		/// </summary>
 		public void SavAP()
 		{
 			fmAnProg.SetPropAP();
 			fmAnProg.anProg.SavAnProg();
+			fmAnProg.anProg.SavRec();
 			SavMeas(fmAnProg.anProg.filNamAP);
 		}
 
