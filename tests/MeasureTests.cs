@@ -3,6 +3,7 @@ using System.Data;
 using System.Diagnostics;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
@@ -122,21 +123,49 @@ namespace MIROTRO.Tests
 			DateTime.ParseExact(ms.msTim[0], "H:mm:ss", CultureInfo.InvariantCulture);
 		}
 
+		// Low/High measured and made the references (a click on the drift table's first header),
+		// measured again; saved and opened, the program keeps factor, shift, sample result and the
+		// reference readings (its .rec file), shown with "Edit the recalibration" on.
 		[Fact]
-		public void RecalibrationReadingsGiveFactorAndShift()
+		public void RecalibrationKeptWithTheProgram()
 		{
 			AnProg ap = Prog("0.1", "1.0");
-			ap.fCtrlEt2 = 1; ap.nEtRecal = 2; ap.EtNamRecal[0] = "Low"; ap.EtNamRecal[1] = "High";
+			ap.fCtrlEt2 = 1; ap.nEtRecal = 2; ap.EtNamRecal[0] = "Low"; ap.EtNamRecal[1] = "High"; ap.recFilNam = "Fe1.rec";
 			ap.lowHiNET[0, 1] = 0; ap.lowHiNET[1, 1] = 1;	// Cr2 tagged: Low on "Low", High on "High"
-			ap.lowHiOldMeasRecal[0, 1] = 1000; ap.lowHiOldMeasRecal[1, 1] = 19000;
-			Start(ap, "50,1.05", "40,20.5");
+			Start(ap, "100,1.1", "100,5.6", "50,1.05", "40,20.5", "50,1.0", "40,19.0", "100,2.35", "100,2.35");
+			m.MeasAP_Creat();
+			Spark(1, 0, 0);
+			Spark(1, 1, 0);
 			m.Create_fmRecal();
 			Spark(3, 0, 0);
 			Spark(3, 1, 0);
-			Assert.Equal(new float[] { 1050, 20500 }, new float[] { F(m.fmRecal.dtRecal[0].Rows[0][1]), F(m.fmRecal.dtRecal[1].Rows[0][1]) });
-			// 1050*f + s = 1000 and 20500*f + s = 19000
-			Assert.Equal(0.9254499, m.fmAnProg.anProg.mulShRec[1], 5);
-			Assert.Equal(28.27763, m.fmAnProg.anProg.addShRec[1], 3);
+			DataGridView g = (DataGridView)m.fmRecal.gcShowRecal.Controls[0];
+			Cursor.Position = g.PointToScreen(g.GetCellDisplayRectangle(0, -1, true).Location + new System.Drawing.Size(3, 3));
+			Assert.Single(WindowsTests.Answer(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmRecal.gcShowRecal, new object[] { EventArgs.Empty })));
+			Spark(3, 0, 0);
+			Spark(3, 1, 0);
+			AnProg a = m.fmAnProg.anProg;
+			// 1000*f + s = 1050 and 19000*f + s = 20500
+			Assert.Equal(1.080556, a.mulShRec[1], 5);
+			Assert.Equal(-30.5556, a.addShRec[1], 3);
+			float[] fs = { 1050, 20500, a.mulShRec[1], a.addShRec[1] };
+			a.fShConProbStr = 1;	// "Show concentrations" of samples
+			m.Create_fmMeasSampl();
+			Spark(2, 0, 0);
+			object c = m.fmMeasSampl.dtTmpMS.Rows[0][3];
+			Assert.Equal(0.38175, F(c), 3);	// 2350*f + s = 2508.75 = 5000*C + 600
+
+			m.SavAP();
+			Assert.True(File.Exists(dir + "/Fe1.rec"));
+			m.OpenAP(dir + "/t.apr");
+			a = m.fmAnProg.anProg;
+			a.fShOldRecal = 1;
+			m.Create_fmRecal();
+			Assert.Equal(fs, new float[] { F(m.fmRecal.dtRecal[0].Rows[0][1]), F(m.fmRecal.dtRecal[1].Rows[0][1]), a.mulShRec[1], a.addShRec[1] });
+			a.fShConProbStr = 1;
+			m.Create_fmMeasSampl();
+			Spark(2, 0, 0);
+			Assert.Equal(c, m.fmMeasSampl.dtTmpMS.Rows[0][3]);
 		}
 
 		[Fact]
