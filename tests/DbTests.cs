@@ -92,8 +92,7 @@ namespace MIROTRO.Tests
 				m.arl.rowFormatDb = "COM"; m.arl.elStructDb = "MOD"; m.arl.dfltTablNam = t;
 				// The window reads its table when it opens; this one does not exist yet.
 				Assert.Equal(new string[] { "Can not open the table : " + t + ". Check DB parameters by menu item: Settings/Data base" }, WindowsTests.Answer(m.fmBd.Show));
-				// Under Mono it opens taller than 550, which hides New table and Delete the table.
-				m.fmBd.Height = 540; Click(m.fmBd, "bNewTable");
+				Click(m.fmBd, "bNewTable");
 				act(m, m.fmBd, (DataGrid)m.fmBd.Controls.Find("dgDb", true)[0], t);
 			}
 			finally
