@@ -1166,6 +1166,7 @@ namespace MIROTRO
                         {
                             m.fmAnProg.Enabled = false;
                             m.fmAnProg.Enabled = true;
+                            gcMeasAP.Focus();
                         }
                         m.fmGraph.fEt = m.fmAnProg.dgAP.CurrentRowIndex;
                         m.fmGraph.fWMod = 0;

@@ -234,6 +234,13 @@ namespace DevExpress.XtraGrid
 				mainView.RaiseCellValueChanged(false, e.RowIndex);
 		}
 
+		// Focus given to the control goes on to its grid, which takes the keys.
+		protected override void OnGotFocus(EventArgs e)
+		{
+			base.OnGotFocus(e);
+			grid.Focus();
+		}
+
 		void grid_MouseDown(object sender, MouseEventArgs e)
 		{
 			if (mainView != null)
