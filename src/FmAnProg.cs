@@ -771,6 +771,10 @@ namespace MIROTRO
 				main.notShow=1;
 				main.fmMeasAP.Close();
 				main.notShow=0;
+				// The samples' tables go with them, as when a line is deleted.
+				main.fShowQuerClosSampl=0;
+				if (main.fMeasSamplCreated==1) main.fmMeasSampl.Close();
+				main.fShowQuerClosSampl=1;
 			}
 			fElCompare=0;
 			lbAP.Visible=true;

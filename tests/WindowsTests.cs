@@ -78,15 +78,14 @@ namespace MIROTRO.Tests
 		public void MethodsOpensAfterALineIsAddedAndSwitchesLines()
 		{
 			MainFm m = DbTests.Measured();
-			Answer(m.fmMeasSampl.Close);
-			// Add a line in Analytical conditions: it closes Standards, then the line is chosen.
+			// Add a line in Analytical conditions: it closes Standards and Samples, then the line is chosen.
 			Answer(() => typeof(FmAnProg).GetMethod("miAddEl_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmAnProg, new object[] { null, null }));
 			AnProg ap = m.fmAnProg.anProg;
 			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Ni3", typeof(string)));
 			ap.nEl++;
 			for (int k = 0; k <= ap.nEt; k++) ap.dtAnProg.Rows[k][ap.nEl] = k == 0 ? "Fe1" : "1";
 			m.Create_fmMet();
-			Assert.Equal(3, m.fmMeasAP.dtMeasAP[0].Columns.Count);
+			Assert.Equal(new int[] { 3, 0 }, new int[] { m.fmMeasAP.dtMeasAP[0].Columns.Count, m.fMeasSamplCreated });
 			// Choosing the new line goes through the fragments window and leaves Methods applying.
 			m.fmMet.chbElem.SelectedIndex = 2;
 			Assert.Equal(new int[] { 2, 0 }, new int[] { m.curElInd, m.fNoApply });
