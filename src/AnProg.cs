@@ -78,6 +78,8 @@ public AnProg()
     for (int j = 0; j < MAXET; j++) nMeas[j] = 1;
     for (int j = 0; j < MAXRECAL; j++) nMeasRecal[j] = nMeasOldRecal[j] = 1;
 
+    // As Methods' check box "two standards" is designed: recalibration by two standards.
+    fCtrlEt2 = 1;
     // Row 0 holds the comparison line of each column, rows 1..nEt the standards.
     nEl = 1;
     nEt = 1;

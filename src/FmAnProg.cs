@@ -203,7 +203,7 @@ namespace MIROTRO
 																	  0});
 			this.nudIntTim.Name = "nudIntTim";
 			this.nudIntTim.ReadOnly = true;
-			this.nudIntTim.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.nudIntTim.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.nudIntTim.Size = new System.Drawing.Size(48, 20);
 			this.nudIntTim.TabIndex = 0;
 			this.nudIntTim.Value = new System.Decimal(new int[] {
@@ -251,7 +251,7 @@ namespace MIROTRO
 																	  0});
 			this.nudPreTim.Name = "nudPreTim";
 			this.nudPreTim.ReadOnly = true;
-			this.nudPreTim.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.nudPreTim.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.nudPreTim.Size = new System.Drawing.Size(48, 20);
 			this.nudPreTim.TabIndex = 0;
 			this.nudPreTim.Value = new System.Decimal(new int[] {
@@ -291,7 +291,7 @@ namespace MIROTRO
 																	 0});
 			this.nudFlTim.Name = "nudFlTim";
 			this.nudFlTim.ReadOnly = true;
-			this.nudFlTim.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.nudFlTim.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.nudFlTim.Size = new System.Drawing.Size(48, 20);
 			this.nudFlTim.TabIndex = 0;
 			this.nudFlTim.Value = new System.Decimal(new int[] {
@@ -563,8 +563,9 @@ namespace MIROTRO
 		
 			arAPMode=new string[main.spSetUp.nPagSM];
 
+			// Typed under Mono, a channel cell keeps its starting space (" 1"); a line name has none.
 			for (i=1;i<=main.spSetUp.elColMax;i++)
-				ElAr.Add(main.spSetUp.dtSetElem.Rows[0][i].ToString()+main.spSetUp.dtSetElem.Rows[1][i].ToString());
+				ElAr.Add(main.spSetUp.dtSetElem.Rows[0][i].ToString().Trim()+main.spSetUp.dtSetElem.Rows[1][i].ToString().Trim());
 
 			for (i=0;i<main.spSetUp.nPagSM;i++)
 				arAPMode[i]=main.spSetUp.Text_tabPagSetMode[i];
@@ -1108,11 +1109,13 @@ namespace MIROTRO
 								{
 									float ChtTm=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
 									// Unlike Create_dtReport, a value outside (min, max] leaves
-									// its cell empty.
+									// its cell empty; one inside is cut (or kept whole when too
+									// short to cut) and the comparison element rounded, as there.
 									if (anProg.distrEl[0,k-1]==0 || ChtTm>anProg.distrEl[1,k-1] && ChtTm<=anProg.distrEl[0,k-1])
 									{
-										anProg.dtReport.Rows[j][i]=LimC(ChtTm,4);
-										if (anProg.IsElCompare(k-1)==1) anProg.dtReport.Rows[j][i]=100-main.fmMeasSampl.SumConcSamp(j);
+										try { ChtTm=LimC(ChtTm,4); } catch {}
+										anProg.dtReport.Rows[j][i]=ChtTm;
+										if (anProg.IsElCompare(k-1)==1) anProg.dtReport.Rows[j][i]=Math.Round(100-main.fmMeasSampl.SumConcSamp(j));
 									}
 								}
 								catch {}

@@ -267,7 +267,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 																		0,
 																		0});
 			this.nudNulChDat.Name = "nudNulChDat";
-			this.nudNulChDat.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.nudNulChDat.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.nudNulChDat.Size = new System.Drawing.Size(56, 20);
 			this.nudNulChDat.TabIndex = 7;
 			this.nudNulChDat.ValueChanged += new System.EventHandler(this.nudNulChDat_ValueChanged);
@@ -299,7 +299,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 																	   0});
 			this.nudPausTim.Name = "nudPausTim";
 			this.nudPausTim.ReadOnly = true;
-			this.nudPausTim.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
+			this.nudPausTim.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.nudPausTim.Size = new System.Drawing.Size(56, 20);
 			this.nudPausTim.TabIndex = 10;
 			this.nudPausTim.ValueChanged += new System.EventHandler(this.nudPausTim_ValueChanged);

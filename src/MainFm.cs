@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.ComponentModel;
 using System.Windows.Forms;
+using System.Collections.Generic;
 
 namespace MIROTRO
 {
@@ -226,6 +227,7 @@ namespace MIROTRO
 			fmAnProg.Show();
 			fmAnProg.fmAnProg_Fill();
 			fmAnProg.sizDGAP();
+			fmAnProg.sizDgPointWt();
 			fmAnProg.GetPropAP();
 			Text = "MIROTRO. Program: " + SplitNamAP(fmAnProg.anProg.filNamAP);
 			fmMeasAP = NewFm(new FmMeasAP());
@@ -307,9 +309,22 @@ namespace MIROTRO
 			SaveFileDialog dlg = new SaveFileDialog();
 			dlg.Filter = "Programs (*.apr)|*.apr";
 			if (dlg.ShowDialog() != DialogResult.OK) return;
-			fmAnProg.anProg.filNamAP = dlg.FileName;
+			SavAsAP(dlg.FileName);
+		}
+
+		/// <summary>
+		/// Запись программы под новым именем: открытые окна и их измерения остаются
+		/// </summary>
+		public void SavAsAP(string fil)
+		{
+			string old = " " + SplitNamAP(fmAnProg.anProg.filNamAP);
+			fmAnProg.anProg.filNamAP = fil;
 			SavAP();
-			LoadAP();
+			// Only the titles take the new name.
+			fmAnProg.progNam = SplitNamAP(fil);
+			foreach (Form fm in new List<Form>(OwnedForms) { this })
+				if (fm.Text.EndsWith(old))
+					fm.Text = fm.Text.Substring(0, fm.Text.Length - old.Length) + " " + fmAnProg.progNam;
 		}
 
 		private void miExit_Click(object sender, System.EventArgs e)
@@ -372,8 +387,16 @@ namespace MIROTRO
 
 		public void Create_fmMet()
 		{
-			// After lines are added or deleted the standards' tables are made again first.
-			if (dtMeasAPCreated == 0) Fill_fmMeasAP();
+			// After lines are added or deleted the standards' tables are made again first, and an
+			// open Methods window is made anew with the criteria that hold its per-line arrays.
+			bool crit = false;
+			if (dtMeasAPCreated == 0)
+			{
+				Fill_fmMeasAP();
+				crit = fmMatrixCor != null && !fmMatrixCor.IsDisposed;
+				foreach (Form fm in new Form[] { fmMet, fmMatrixCor })
+					if (fm != null && !fm.IsDisposed) fm.Dispose();
+			}
 			// Methods shows and hides the fragments window of the chosen line.
 			New_FmFragTabl();
 			if (fmMetCreated == 0 || fmMet.IsDisposed)
@@ -381,9 +404,9 @@ namespace MIROTRO
 				fmMet = NewFm(new FmMet());
 				fmMet.Closed += delegate { fmMetCreated = 0; };
 			}
-			else fmMet.FmCond_Fill();
 			fmMetCreated = 1;
 			fmMet.Show();
+			if (crit) Create_FmMatrixCor();
 		}
 
 		public void Create_fmGraph()

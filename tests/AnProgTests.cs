@@ -26,7 +26,7 @@ namespace MIROTRO.Tests
 		{
 			AnProg ap = TwoLines("0.5", " ", "2.25");
 			ap.filNamAP = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".apr");
-			ap.tFl = 3; ap.tPre = 7; ap.tInt = 12; ap.indAPMode = 2; ap.recFilNam = "Fe1.rec"; ap.fCtrlEt2 = 1;
+			ap.tFl = 3; ap.tPre = 7; ap.tInt = 12; ap.indAPMode = 2; ap.recFilNam = "Fe1.rec"; ap.fCtrlEt2 = 0;
 			ap.fAbs[1] = 1; ap.apOrd[1] = 2; ap.numEfEl[1] = 1; ap.indEfEl[0, 1] = 1; ap.addEf[0, 1] = -0.125f;
 			ap.kA[3, 1, 1] = 1.2345678e-5f; ap.kA[4, 1, 1] = 100; ap.distrEl[0, 1] = 101; ap.kw[1, 2] = 4;
 			ap.lowHiNET[1, 1] = 2; ap.lowHiOldMeasRecal[1, 1] = 230; ap.mulShRec[1] = 1.2f; ap.addShRecRel[1] = -1;
@@ -39,7 +39,7 @@ namespace MIROTRO.Tests
 			File.Delete(ap.filNamAP);
 			Assert.Equal(new object[] { 2, 3, "Cr2", "Stand. 3", "2.25", " ", "Fe1" },
 				new object[] { rd.nEl, rd.nEt, rd.APCols[2].ColumnName, rd.APRows[3][0], rd.dtAnProg.Rows[3][2], rd.dtAnProg.Rows[2][2], rd.dtAnProg.Rows[0][2] });
-			Assert.Equal(new object[] { 3m, 7m, 12m, 2, "Fe1.rec", 1, 2, "Low" },
+			Assert.Equal(new object[] { 3m, 7m, 12m, 2, "Fe1.rec", 0, 2, "Low" },
 				new object[] { rd.tFl, rd.tPre, rd.tInt, rd.indAPMode, rd.recFilNam, rd.fCtrlEt2, rd.nEtRecal, rd.EtNamRecal[0] });
 			Assert.Equal(new object[] { 1, 2, 1, 1, -0.125f, 1.2345678e-5f, 100f, 101f, 4, 1 },
 				new object[] { rd.fAbs[1], rd.apOrd[1], rd.numEfEl[1], rd.indEfEl[0, 1], rd.addEf[0, 1], rd.kA[3, 1, 1], rd.kA[4, 1, 1], rd.distrEl[0, 1], rd.kw[1, 2], rd.kw[0, 0] });

@@ -165,7 +165,8 @@ namespace MIROTRO.Tests
 				// Record strings with no new sample writes nothing and says so.
 				Assert.Equal(new string[] { "Queue of records is empty. Use the cursor" }, Click(bd, "bWrBd"));
 				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
-				// A new sample is written once.
+				// A new sample, measured while the report is open, is written once with its values.
+				m.Create_fmReport();
 				FmMeasSampl ms = m.fmMeasSampl;
 				ms.fMeasChsd = 1; ms.nTabToMeas = 2; ms.nRowToMeas = 0;
 				Assert.Equal(1, m.GetData());
@@ -173,7 +174,7 @@ namespace MIROTRO.Tests
 				Assert.Empty(Click(bd, "bWrBd"));
 				Assert.Equal("Records written: 1", m.tsWrRowsNum.Text);
 				Assert.Single(Click(bd, "bWrBd"));
-				Assert.Equal("S1|S2|S3", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
+				Assert.Equal("S1;99;0,999|S2;97;2,99|S3;96;3,66", Rows(Sql("SELECT * FROM " + t), "Sample_id", "Fe", "Cr"));
 				// Delete by a right click goes through the ru-RU date of the record.
 				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
 				Assert.Equal("S2|S3", Rows(Sql("SELECT * FROM " + t), "Sample_id"));

@@ -123,14 +123,15 @@ namespace MIROTRO.Tests
 			DateTime.ParseExact(ms.msTim[0], "H:mm:ss", CultureInfo.InvariantCulture);
 		}
 
-		// Low/High measured and made the references (a click on the drift table's first header),
-		// measured again; saved and opened, the program keeps factor, shift, sample result and the
-		// reference readings (its .rec file), shown with "Edit the recalibration" on.
+		// A new program recalibrates by two standards: Low/High measured and made the references (a
+		// click on the drift table's first header), measured again; saved and opened, the program keeps
+		// factor, shift, sample result and the reference readings (its .rec file), shown with "Edit the
+		// recalibration" on.
 		[Fact]
 		public void RecalibrationKeptWithTheProgram()
 		{
 			AnProg ap = Prog("0.1", "1.0");
-			ap.fCtrlEt2 = 1; ap.nEtRecal = 2; ap.EtNamRecal[0] = "Low"; ap.EtNamRecal[1] = "High"; ap.recFilNam = "Fe1.rec";
+			ap.nEtRecal = 2; ap.EtNamRecal[0] = "Low"; ap.EtNamRecal[1] = "High"; ap.recFilNam = "Fe1.rec";
 			ap.lowHiNET[0, 1] = 0; ap.lowHiNET[1, 1] = 1;	// Cr2 tagged: Low on "Low", High on "High"
 			Start(ap, "100,1.1", "100,5.6", "50,1.05", "40,20.5", "50,1.0", "40,19.0", "100,2.35", "100,2.35");
 			m.MeasAP_Creat();

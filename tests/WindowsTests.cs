@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -75,9 +76,16 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
-		public void MethodsOpensAfterALineIsAddedAndSwitchesLines()
+		public void MethodsOpenedAgainListsEachLineOnceAndSwitchesLines()
 		{
 			MainFm m = DbTests.Measured();
+			// Shown again, an open Methods window stays as it is.
+			m.Create_fmMet();
+			FmMet met = m.fmMet;
+			m.Create_fmMet();
+			Assert.Same(met, m.fmMet);
+			Assert.Equal(2, m.fmMet.chbElem.Items.Count);
+			m.Create_FmMatrixCor();
 			// Add a line in Analytical conditions: it closes Standards and Samples, then the line is chosen.
 			Answer(() => typeof(FmAnProg).GetMethod("miAddEl_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmAnProg, new object[] { null, null }));
 			AnProg ap = m.fmAnProg.anProg;
@@ -86,10 +94,30 @@ namespace MIROTRO.Tests
 			for (int k = 0; k <= ap.nEt; k++) ap.dtAnProg.Rows[k][ap.nEl] = k == 0 ? "Fe1" : "1";
 			m.Create_fmMet();
 			Assert.Equal(new int[] { 3, 0 }, new int[] { m.fmMeasAP.dtMeasAP[0].Columns.Count, m.fMeasSamplCreated });
+			// Made anew for three lines, with the criteria of autosearch for each.
+			Assert.Equal(3, m.fmMet.chbElem.Items.Count);
+			Assert.Equal(1.41f, m.fmMet.critAddEl[2]);
 			// Choosing the new line goes through the fragments window and leaves Methods applying.
 			m.fmMet.chbElem.SelectedIndex = 2;
 			Assert.Equal(new int[] { 2, 0 }, new int[] { m.curElInd, m.fNoApply });
 			Assert.False(m.fmFragTabl.Visible);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
+
+		[Fact]
+		public void SaveAsKeepsTheWindowsAndTheirReadings()
+		{
+			MainFm m = DbTests.Measured();
+			FmMeasAP ma = m.fmMeasAP;
+			string fil = Path.Combine(Path.GetDirectoryName(m.fmAnProg.anProg.filNamAP), "Other.apr");
+			m.SavAsAP(fil);
+			Assert.True(File.Exists(fil) && File.Exists(fil + ".mes"));
+			Assert.Single(Application.OpenForms.OfType<FmMeasAP>());
+			Assert.Same(ma, m.fmMeasAP);
+			Assert.Equal("Standards. Program: Other", ma.Text);
+			Assert.Equal("Samples. Program: Other", m.fmMeasSampl.Text);
+			Assert.NotEqual(DBNull.Value, m.fmMeasSampl.dtMeasSampl[1].Rows[0][1]);
 			m.fShowQuerClosSampl = 0;
 			m.Close();
 		}
