@@ -117,6 +117,8 @@ namespace MIROTRO
 			SizWfmAP = fmAnProg.Width; SizHfmAP = fmAnProg.Height;
 			// Made before Samples is opened: the Data base window resets its count of written samples.
 			fmMeasSampl = NewFm(new FmMeasSampl());
+			// The report rows are corrected through the Report window while it is not shown.
+			New_FmReport();
 			fmAnProg.anProg.filNamAP = spSetUp.curDir + "\\New.apr";
 			LoadAP();
 		}
@@ -420,15 +422,17 @@ namespace MIROTRO
 		public void Create_fmReport()
 		{
 			// The report rows are built as the Data base window builds them.
-			if (fmReportCreated == 0 || fmReport.IsDisposed)
-			{
-				fmAnProg.Create_dtReport();
-				fmReport = NewFm(new FmReport());
-				fmReport.Closed += delegate { fmReportCreated = 0; };
-			}
+			if (fmReportCreated == 0) fmAnProg.Create_dtReport();
 			else fmAnProg.Correct_dtReport();
+			if (fmReport.IsDisposed) New_FmReport();
 			fmReportCreated = 1;
 			fmReport.Show();
+		}
+
+		private void New_FmReport()
+		{
+			fmReport = NewFm(new FmReport());
+			fmReport.Closed += delegate { fmReportCreated = 0; };
 		}
 
 		public void Create_FmFragTabl()

@@ -165,19 +165,25 @@ namespace MIROTRO.Tests
 				// Record strings with no new sample writes nothing and says so.
 				Assert.Equal(new string[] { "Queue of records is empty. Use the cursor" }, Click(bd, "bWrBd"));
 				Assert.Equal(both, Rows(Sql("SELECT * FROM " + t), cols));
-				// A new sample, measured while the report is open, is written once with its values.
-				m.Create_fmReport();
+				// With the report never opened, S3 is chosen as a click on its header chooses it (the
+				// report rows corrected), then S4 with the report open: each is written once with its values.
 				FmMeasSampl ms = m.fmMeasSampl;
-				ms.fMeasChsd = 1; ms.nTabToMeas = 2; ms.nRowToMeas = 0;
-				Assert.Equal(1, m.GetData());
-				ms.samplNam[2] = "S3"; ms.msTim[2] = tim;
-				Assert.Empty(Click(bd, "bWrBd"));
-				Assert.Equal("Records written: 1", m.tsWrRowsNum.Text);
-				Assert.Single(Click(bd, "bWrBd"));
-				Assert.Equal("S1;99;0,999|S2;97;2,99|S3;96;3,66", Rows(Sql("SELECT * FROM " + t), "Sample_id", "Fe", "Cr"));
+				for (int s = 2; s < 4; s++)
+				{
+					ms.nOpenRow = s; m.fmAnProg.Correct_dtReport();
+					Assert.Equal(s, ms.nOpenRow);
+					ms.fMeasChsd = 1; ms.nTabToMeas = s; ms.nRowToMeas = 0;
+					Assert.Equal(1, m.GetData());
+					ms.samplNam[s] = "S" + (s + 1); ms.msTim[s] = tim;
+					Assert.Empty(Click(bd, "bWrBd"));
+					Assert.Equal("Records written: 1", m.tsWrRowsNum.Text);
+					Assert.Single(Click(bd, "bWrBd"));
+					m.Create_fmReport();
+				}
+				Assert.Equal("S1;99;0,999|S2;97;2,99|S3;96;3,66|S4;96;3,99", Rows(Sql("SELECT * FROM " + t), "Sample_id", "Fe", "Cr"));
 				// Delete by a right click goes through the ru-RU date of the record.
 				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
-				Assert.Equal("S2|S3", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
+				Assert.Equal("S2|S3|S4", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
 				Assert.Equal(Rows(Sql("SELECT * FROM " + t), cols), Rows(bd.dtCopDb, cols));
 			});
 		}

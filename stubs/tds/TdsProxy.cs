@@ -4,7 +4,8 @@
 // database. It rewrites only the T-SQL that PostgreSQL lacks: [name] and bare identifiers become
 // "name" (SQL Server keeps the case of names, so the rows come back with the same column names),
 // the trailing comma before ")" of CREATE TABLE is dropped, SmallDateTime/DateTime become timestamp
-// and [INFORMATION_SCHEMA].[TABLES] lists the user tables. Rows, counts and errors are the engine's.
+// and [INFORMATION_SCHEMA].[TABLES] lists the user tables. Rows, counts and errors are the engine's,
+// but a CREATE TABLE with no columns is refused, as SQL Server does.
 // Usage: TdsProxy [port] [Npgsql connection string]
 using System;
 using System.Collections.Generic;
@@ -200,7 +201,12 @@ namespace TdsProxy
 			try
 			{
 				bool rows = false;
-				using (NpgsqlCommand cmd = new NpgsqlCommand(Rewrite(tsql), this.pg))
+				string sql = Rewrite(tsql);
+				if (Regex.IsMatch(sql, @"^\s*create\s+table\s+[^(]*\(\s*\)", RegexOptions.IgnoreCase))
+				{
+					throw new Exception("Incorrect syntax near ')'.");
+				}
+				using (NpgsqlCommand cmd = new NpgsqlCommand(sql, this.pg))
 				using (NpgsqlDataReader r = cmd.ExecuteReader())
 				{
 					do
