@@ -421,11 +421,17 @@ namespace MIROTRO
 
 		public void Create_fmReport()
 		{
-			// The report rows are built as the Data base window builds them.
-			if (fmReportCreated == 0) fmAnProg.Create_dtReport();
-			else fmAnProg.Correct_dtReport();
+			// The report rows are built as the Data base window builds them, and count as built
+			// once Samples holds its table; the open window shows each table built.
 			if (fmReport.IsDisposed) New_FmReport();
-			fmReportCreated = 1;
+			if (fmReportCreated == 0)
+			{
+				fmAnProg.Create_dtReport();
+				fmReport.dgReport.DataSource = fmAnProg.anProg.dtReport;
+				fmAnProg.anProg.ReportCols = fmAnProg.anProg.dtReport.Columns;
+			}
+			else fmAnProg.Correct_dtReport();
+			fmReportCreated = dtMSampCreated;
 			fmReport.Show();
 		}
 

@@ -43,8 +43,9 @@ namespace MIROTRO.Tests
 		}
 
 		// A program with Fe1 (comparison line), Cr2 and two standards (Cr 1 and 3). The standards and
-		// the samples S1, S2 are measured in the program's debug mode, which makes up the readings.
-		internal static MainFm Measured()
+		// the samples S1, S2 are measured in the program's debug mode, which makes up the readings;
+		// with reportFirst the Report is shown before Samples opens.
+		internal static MainFm Measured(bool reportFirst = false)
 		{
 			AnProg ap = new AnProg();
 			ap.dtAnProg.Columns[1].ColumnName = "Fe1"; ap.dtAnProg.Columns.Add(new DataColumn("Cr2", typeof(string)));
@@ -62,6 +63,7 @@ namespace MIROTRO.Tests
 				m.fmMeasAP.fMeasChsd = 1; m.fmMeasAP.nTabToMeas = et; m.fmMeasAP.nRowToMeas = 0;
 				Assert.Equal(1, m.GetData());
 			}
+			if (reportFirst) m.Create_fmReport();
 			m.Create_fmMeasSampl(); m.nActivForm = 2;
 			FmMeasSampl ms = m.fmMeasSampl;
 			for (int s = 0; s < 2; s++)
@@ -77,7 +79,7 @@ namespace MIROTRO.Tests
 
 		// Runs act on the database window of a measured program, opened on a new table name, with
 		// the culture (ru-RU dates) and the settings file ARL.spi (Add the table saves it) restored after.
-		static void Run(int specDb, Action<MainFm, FmBd, DataGrid, string> act)
+		static void Run(int specDb, Action<MainFm, FmBd, DataGrid, string> act, bool reportFirst = false)
 		{
 			CultureInfo cult = Thread.CurrentThread.CurrentCulture;
 			Thread.CurrentThread.CurrentCulture = new CultureInfo("ru-RU");
@@ -87,7 +89,7 @@ namespace MIROTRO.Tests
 			try
 			{
 				WindowsTests.Clear();
-				m = Measured();
+				m = Measured(reportFirst);
 				m.specDb = specDb; m.arl.conStrSql = Cs; m.arl.SqlPath = ""; m.arl.dfltPrvdr = "SQL";
 				m.arl.rowFormatDb = "COM"; m.arl.elStructDb = "MOD"; m.arl.dfltTablNam = t;
 				// The window reads its table when it opens; this one does not exist yet.
@@ -108,6 +110,7 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void ComTableIsCreatedWrittenReadCorrectedAndDropped()
 		{
+			// The Report is shown before Samples opens and left open.
 			Run(0, (m, bd, dg, t) =>
 			{
 				Assert.Empty(Click(bd, "bCreatTabl"));
@@ -120,6 +123,9 @@ namespace MIROTRO.Tests
 				string day = DateTime.Now.ToString("dd.MM.yyyy");
 				Assert.Equal("ARL;" + day + ";S1;99;0.999|ARL;" + day + ";S2;97;2.99", Rows(db, "Spectrometer", "Date", "Sample", "Fe", "Cr"));
 				Assert.Equal("S1;99;0,999|S2;97;2,99", Rows(m.fmAnProg.anProg.dtReport, "Sample", "Fe", "Cr"));
+				m.Create_fmReport();
+				Assert.Same(m.fmAnProg.anProg.dtReport, m.fmReport.dgReport.DataSource);
+				Assert.Equal("2,99", m.fmReport.dgReport[1, 2]);
 				Assert.Equal(new string[] { "Can not record the table: " + t }, Click(bd, "bInsTabl"));
 				Assert.Equal(2, Sql("SELECT * FROM " + t).Rows.Count);
 				Assert.Empty(Click(bd, "bRdDb"));
@@ -145,7 +151,7 @@ namespace MIROTRO.Tests
 				Assert.Equal(new string[] { "Delete the table " + t + " ?" }, Click(bd, "bDelTabl"));
 				Assert.DoesNotContain(t, listed());
 				Assert.DoesNotContain(t, Tables());
-			});
+			}, true);
 		}
 
 		[Fact]
