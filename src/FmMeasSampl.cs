@@ -1022,6 +1022,8 @@ namespace MIROTRO
                     }
 
                     Form_dtTmpRows();
+                    // Under Mono a Report grid refilled by Correct_dtReport takes the keyboard.
+                    gcMeasSampl.Focus();
                 }
             }
             if (nButton == "Right")
