@@ -227,6 +227,7 @@ namespace MIROTRO
 		{
 			// The standards grid takes its current row only once the window has a handle.
 			fmAnProg.Show();
+			fmAnProg.nActivRow = 0;
 			fmAnProg.fmAnProg_Fill();
 			fmAnProg.sizDGAP();
 			fmAnProg.sizDgPointWt();

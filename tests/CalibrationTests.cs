@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Xunit;
 
 namespace MIROTRO.Tests
@@ -89,6 +90,11 @@ namespace MIROTRO.Tests
 			Assert.Equal("3100", again.fmMeasAP.dtMeasAP[1].Rows[0][0]);
 			Assert.Equal(5000f, again.fmMeasAP.tgA[0], 1);
 			Assert.Equal(600f, again.fmMeasAP.shiftB[0], 1);
+			// Stand. 3 chosen in Standards, then File → New: the new program holds its one standard only.
+			again.fmAnProg.nActivRow = 3;
+			typeof(MainFm).GetMethod("miNew_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(again, new object[] { null, null });
+			Assert.Equal(1, again.fmAnProg.anProg.nEt);
+			Assert.Equal(2, again.fmAnProg.anProg.dtAnProg.Rows.Count);
 			again.Close();
 			File.Delete(fil); File.Delete(fil + ".mes");
 		}
