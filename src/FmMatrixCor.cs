@@ -805,10 +805,11 @@ namespace MIROTRO
 			if(e.KeyCode == Keys.Enter)lbDispers.Focus();
 			if(e.KeyCode == Keys.Enter && e.Modifiers == Keys.Control)
 			{
-				// Unlike TextChanged, this copy has no try block and no 1.1 floor, so the value is
-				// stored for every element exactly as parsed.
-				for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
-					fm0.fmMet.critAddEl[i] = System.Convert.ToSingle(tbCrOrdDisp.Text);
+				// Unlike TextChanged, this copy has no 1.1 floor, so the value is stored for every
+				// element exactly as parsed; text that does not parse is reported and stores nothing.
+				try{for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
+					fm0.fmMet.critAddEl[i] = System.Convert.ToSingle(tbCrOrdDisp.Text);}
+				catch{ errEnter();}
 			}
 		}
 
@@ -818,9 +819,10 @@ namespace MIROTRO
 			if(e.KeyCode == Keys.Enter)lbDispers.Focus();
 			if(e.KeyCode == Keys.Enter && e.Modifiers == Keys.Control)
 			{
-				// The current text is applied to all elements at once, again outside a try block.
-				for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
-					fm0.fmMet.enoughDisp[i] = System.Convert.ToSingle(tbCrDisp.Text);
+				// The current text is applied to all elements at once.
+				try{for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
+					fm0.fmMet.enoughDisp[i] = System.Convert.ToSingle(tbCrDisp.Text);}
+				catch{ errEnter();}
 			}
 		}
 
@@ -831,9 +833,10 @@ namespace MIROTRO
 			if(e.KeyCode == Keys.Enter && e.Modifiers == Keys.Control)
 			{
 				// Ctrl+Enter sets the inflection criterion for every element, not just curElInd.
-				for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
+				try{for(int i=0;i<fm0.fmAnProg.anProg.nEl;i++)
 					fm0.fmMet.inflecMmax[i] =
-									System.Convert.ToSingle(tbCrInflec.Text);
+									System.Convert.ToSingle(tbCrInflec.Text);}
+				catch{ errEnter();}
 			}
 		}
 

@@ -269,7 +269,7 @@ namespace MIROTRO
 			schEfParThr = new Thread[m.nProc];  // храним здесь ссылки на нити расчета на разных ядрах
             inflect = new double[nEl];
 			dtTmpMAP = new DataTable();
-			disSch = new float [nEl, 11];
+			disSch = new float [nEl, 21];
             cntrEtOld = new float [nEl];
             numActivEts = new int[nEl]; 		
 			kMul = new float[nEl, 51];

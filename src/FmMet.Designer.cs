@@ -1103,8 +1103,8 @@ namespace MIROTRO
 			inflecMmax = new float[(MF.fmAnProg.anProg.nEl)];
 			critAddEl = new float[(MF.fmAnProg.anProg.nEl)];
 			enoughDisp = new float[(MF.fmAnProg.anProg.nEl)];
-			asOrd = new int[(MF.fmAnProg.anProg.nEl), 11];
-			dispErCsch = new float[(MF.fmAnProg.anProg.nEl), 11];
+			asOrd = new int[(MF.fmAnProg.anProg.nEl), 21];
+			dispErCsch = new float[(MF.fmAnProg.anProg.nEl), 21];
 			maxAsEls = new int[(MF.fmAnProg.anProg.nEl)];
 			usedEl = new int[(MF.fmAnProg.anProg.nEl)];
 			delLin = new int[(MF.fmAnProg.anProg.nEl)];
@@ -2721,7 +2721,7 @@ namespace MIROTRO
 						MF.fmAnProg.Apply(0);
 						MF.fmMeasAP.Form_dtTmpRows();
 					}
-				for (; MF.fmAnProg.anProg.distrEl[1, oldEl] == 101 && oldEl < MF.fmAnProg.anProg.nEl; oldEl++) ;
+				for (; oldEl < MF.fmAnProg.anProg.nEl - 1 && MF.fmAnProg.anProg.distrEl[1, oldEl] == 101; oldEl++) ;
 				chbElem.SelectedIndex = oldEl;
 				MF.fmAnProg.Apply(0);
 				MF.fmAnProg.Apply(0);

@@ -106,6 +106,43 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
+		public void AutosearchTakesItsCriteriaAndSearchesTheChosenLine()
+		{
+			MainFm m = DbTests.Measured();
+			m.Create_fmMet();
+			typeof(FmMet).GetMethod("bMatrCor_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null });
+			FmMatrixCor mc = m.fmMatrixCor;
+			// Ctrl+Enter in a criterion box: an empty box says so, a number is set for every line.
+			KeyEventArgs ctrlEnter = new KeyEventArgs(Keys.Enter | Keys.Control);
+			foreach (string box in new[] { "tbCrOrdDisp", "tbCrDisp", "tbCrInflec" })
+			{
+				TextBox tb = (TextBox)typeof(FmMatrixCor).GetField(box).GetValue(mc);
+				Action keyDown = () => typeof(FmMatrixCor).GetMethod(box + "_KeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mc, new object[] { tb, ctrlEnter });
+				Answer(() => tb.Text = "");
+				Assert.Equal(new[] { "Input Error" }, Answer(keyDown));
+				tb.Text = "2";
+				Assert.Empty(Answer(keyDown));
+			}
+			Assert.Equal(new float[] { 2, 2, 2, 2, 2, 2 }, new float[] { m.fmMet.critAddEl[0], m.fmMet.critAddEl[1], m.fmMet.enoughDisp[0], m.fmMet.enoughDisp[1], m.fmMet.inflecMmax[0], m.fmMet.inflecMmax[1] });
+			// Autosearch for the chosen line Cr2 with up to 11 influencing lines (the box takes 20).
+			Action search = () => typeof(FmMet).GetMethod("bAutoSearch_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null });
+			m.fmMet.chbElem.SelectedIndex = 1;
+			mc.rbSchEl.Checked = true;
+			m.fmMet.nudMaxEfElAS.Value = 11;
+			Answer(search);
+			Assert.Equal(1, m.curElInd);
+			// Autosearch for all lines while the chosen line, the last one, is not used (101 in Lines).
+			m.Create_fmDistrElConc();
+			m.fmAnProg.anProg.dtDistrElConc.Rows[0][2] = "101";
+			m.fmAnProg.anProg.dtDistrElConc.Rows[1][2] = "101";
+			mc.rbSchAllEls.Checked = true;
+			Answer(search);
+			Assert.Equal(1, m.fmMet.chbElem.SelectedIndex);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
+
+		[Fact]
 		public void SaveAsKeepsTheWindowsAndTheirReadings()
 		{
 			MainFm m = DbTests.Measured();
