@@ -386,7 +386,7 @@ namespace MIROTRO
                     for (int i = 0; i < m.fmAnProg.anProg.nEl; ++i)
                     {
                         string syg0 = m.fmAnProg.anProg.dtAnProg.Rows[j+1][i+1].ToString();
-                        if (syg0 != " " && syg0 != "") cEtCom[j, i] = m.fmAnProg.anProg.cEt[j, i];
+                        if (syg0 != " " && syg0 != "") cEtCom[j, i] = m.fmAnProg.anProg.fScaleLog == 1 ? Convert.ToSingle(Math.Log(Convert.ToDouble(m.fmAnProg.anProg.cEt[j, i]), FmMeasAP.TEN)) : m.fmAnProg.anProg.cEt[j, i];
                         else if (m.fmAnProg.anProg.fURO[i] == 1 && m.fmAnProg.anProg.fAbs[i] == 0) cEtCom[j, i] /= kNorm[j];
                     }					
 				}
@@ -449,8 +449,8 @@ namespace MIROTRO
                         string syg = m.fmAnProg.anProg.dtAnProg.Rows[j+1][i+1].ToString();		// Признак того, что этот нагр. эл. не "объявлен"
                         if (m.fEnablSumNotDecl == 0 && (syg == " " || syg == "")) continue;     // Либо просто создание (при первой загр. сист.)
                     }                                                                           // Либо идет сохр. сист. во время работы программы с признаком fEnablSumNotDecl == 0
-                    // The range check reads cEtCom from before it is reset for this standard.
-                    if (m.fmAnProg.anProg.distrEl[0, i] == 0 || (m.fmMeasAP.cEtCom[j, i] > m.fmAnProg.anProg.distrEl[1, i] && m.fmMeasAP.cEtCom[j, i] <= m.fmAnProg.anProg.distrEl[0, i])) sum += m.fmAnProg.anProg.cEt[j, i];
+                    // The range check reads the declared concentration that it sums.
+                    if (m.fmAnProg.anProg.distrEl[0, i] == 0 || (m.fmAnProg.anProg.cEt[j, i] > m.fmAnProg.anProg.distrEl[1, i] && m.fmAnProg.anProg.cEt[j, i] <= m.fmAnProg.anProg.distrEl[0, i])) sum += m.fmAnProg.anProg.cEt[j, i];
 				}
 				for (int i = 0; i < m.fmAnProg.anProg.nEl; ++i)
 				{
@@ -2669,18 +2669,18 @@ namespace MIROTRO
             cRes[0] = 1;
             i = 1;
             // The constant term is the sum over i of abas[i]*tt^i, which is the polynomial in t
-            // evaluated at x = 0.
-            do
+            // evaluated at x = 0. A fit of degree 0 is the constant abas[0] alone.
+            while(!(i > m))
             {
                 cRes[i] = 1;
                 bas1[i] = tt * bas1[i - 1];
                 c[0] = c[0] + abas[i] * bas1[i];
                 i = i + 1;
-            } while(!(i > m));
+            }
             j = 1;
             // Substituting t = omg0*x + tt expands each t^k binomially. cRes holds the running
             // binomial coefficients scaled by powers of omg0, and bas1 holds the powers of tt.
-            do
+            while(!(j > m))
             {
                 cRes[0] = omg0 * cRes[0];
                 c[j] = abas[j] * cRes[0];
@@ -2691,7 +2691,7 @@ namespace MIROTRO
                     c[j] = c[j] + abas[k] * cRes[i] * bas1[i];
                 }
                 j = j + 1;
-            } while(!(j > m));
+            }
 
         }   
 

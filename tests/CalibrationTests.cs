@@ -59,6 +59,32 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
+		public void BaseDilutionNormalisesByTheDeclaredConcentrations()
+		{
+			MainFm m = DbTests.Measured();
+			AnProg ap = m.fmAnProg.anProg;
+			// Cr2 limited to 10 % in Lines: its declared 1 % in Stand. 1 counts when Standards is filled.
+			m.Create_fmDistrElConc();
+			ap.dtDistrElConc.Rows[0][2] = "10";
+			m.MeasAP_Creat();
+			Assert.Equal(100f / 99f, m.fmMeasAP.kNorm[0], 5);
+			// A program with base dilution on Cr2, saved while Cr2 was of order 0 (coefficients
+			// searched), opened and applied: the renormalisation fits every line.
+			ap.fURO[1] = 1; ap.apOrd[1] = 0;
+			m.SavAP();
+			m.OpenAP(ap.filNamAP);
+			ap = m.fmAnProg.anProg;
+			m.fmAnProg.Apply(0);
+			Assert.Equal(1, ap.apOrd[1]);
+			// In log scale the declared concentrations stay log10 through the renormalisation.
+			ap.fScaleLog = 1;
+			m.fmAnProg.Apply(0);
+			Assert.Equal(Math.Log10(3), m.fmMeasAP.cEtCom[1, 1], 5);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
+
+		[Fact]
 		public void PolynomialFitsExactData()
 		{
 			double[] x = { 1, 2, 3, 4, 5, 6 }, y = new double[6], w = { 1, 1, 1, 1, 1, 1 }, c = null;
