@@ -1470,10 +1470,10 @@ namespace MIROTRO
                 imul[ii] = 0;
                 mul[nEfEl] = 0;
                 disAddSeek = BestDisp(indGl, u, mul, indSch);
-                // A multiplicative correction is tried only in linear scale, when the candidate's
-                // upper range bound is at most 100 and the comparison-element setup is not
-                // running. In every other case the additive result stands.
-                if (m.fmAnProg.anProg.fScaleLog == 0 && m.fmAnProg.anProg.distrEl[1, ii] <= 100.0f && m.fInitElCompare == 0)     // тип аппроксимации, поиск аддитивных и мультипликативных поправок 
+                // A multiplicative correction is tried only in linear scale, when the candidate
+                // element's (indGl) range bound is at most 100 and the comparison-element setup is
+                // not running. In every other case the additive result stands.
+                if (m.fmAnProg.anProg.fScaleLog == 0 && m.fmAnProg.anProg.distrEl[1, indGl - 1] <= 100.0f && m.fInitElCompare == 0)     // тип аппроксимации, поиск аддитивных и мультипликативных поправок 
                 {
                     imul[ii] = 1;
                     mul[nEfEl] = 1;
@@ -1591,7 +1591,7 @@ namespace MIROTRO
                     for (k = 0; k < numEf; ++k)
                     {
                         if (disSch[k] >= disAMin) continue;
-                        if (m.fmAnProg.anProg.distrEl[1, k] > 100.0f && notEfDistrElBad == 1) continue;
+                        if (m.fmAnProg.anProg.distrEl[1, indSch[k] - 1] > 100.0f && notEfDistrElBad == 1) continue;
                         disAMin = disSch[k];
                         indFnd = k;
                         numEfGl = i;

@@ -85,6 +85,51 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
+		public void CorrectionSearchTriesAMultiplicativeCorrectionOnlyForALineInUse()
+		{
+			// Cr2 read against Fe1, with a reading that Mn3 raises by 20 % per % of Mn.
+			float[] cr = { 0.5f, 1, 1.5f, 2, 2.5f, 3 }, mn = { 2, 0.5f, 3, 1, 2.5f, 0 };
+			AnProg ap = new AnProg();
+			ap.dtAnProg.Columns[1].ColumnName = "Fe1";
+			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Cr2", typeof(string)));
+			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Mn3", typeof(string)));
+			ap.nEl = 3; ap.nEt = 6;
+			ap.dtAnProg.Rows[0][1] = ap.dtAnProg.Rows[0][2] = ap.dtAnProg.Rows[0][3] = "Fe1";
+			ap.dtAnProg.Rows.RemoveAt(1);
+			for (int i = 0; i < 6; i++) ap.dtAnProg.Rows.Add(new string[] { "Stand. " + (i + 1), " ", cr[i].ToString(), mn[i].ToString() });
+			ap.filNamAP = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, "Cor.apr");
+			ap.SavAnProg();
+			MainFm m = WindowsTests.NewMain();
+			m.OpenAP(ap.filNamAP);
+			ap = m.fmAnProg.anProg;
+			FmMeasAP ma = m.fmMeasAP;
+			for (int i = 0; i < 6; i++)
+			{
+				ma.dtMeasAP[i].Rows[0].ItemArray = new object[] { "10000", (1000 * cr[i] * (1 + 0.2f * mn[i])).ToString(), (500 * mn[i] + 100).ToString() };
+				ma.dtMeasAP[i].Rows.Add(new string[3]);
+				ma.dtMAPDel[i].Rows.Add(new string[] { "0", "0", "0" });
+				ap.nMeas[i]++;
+			}
+			m.fmAnProg.Apply(0);
+			// Autosearch by number of lines, one line for Cr2: Mn3 multiplies, unless it is marked
+			// not used (101) in Lines.
+			Action search = () => WindowsTests.Answer(() => typeof(FmMet).GetMethod("bAutoSearch_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null }));
+			m.Create_fmMet();
+			m.fmMet.chbElem.SelectedIndex = 1;
+			m.Create_FmMatrixCor();
+			m.fmMatrixCor.rbSchPowNumEl.Checked = true;
+			m.fmMet.nudMaxEfElAS.Value = 1;
+			search();
+			Assert.Equal(new int[] { 3, 1 }, new int[] { ap.indEfEl[0, 1], ap.fConcEq[0, 1] });
+			m.Create_fmDistrElConc();
+			ap.dtDistrElConc.Rows[0][3] = "101";
+			ap.dtDistrElConc.Rows[1][3] = "101";
+			search();
+			Assert.Equal(new int[] { 3, 0 }, new int[] { ap.indEfEl[0, 1], ap.fConcEq[0, 1] });
+			m.Close();
+		}
+
+		[Fact]
 		public void PolynomialFitsExactData()
 		{
 			double[] x = { 1, 2, 3, 4, 5, 6 }, y = new double[6], w = { 1, 1, 1, 1, 1, 1 }, c = null;
