@@ -2508,8 +2508,8 @@ namespace MIROTRO
 				MF.fmMeasAP.dtMAPDel[num].Rows[i][ee] = System.Convert.ToString(ch | 2);
 			}
 			MF.fmMeasAP.approx(ee);
-			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, MF.curElInd];
-			MF.fmMeasAP.badGraphs[ee] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[MF.curElInd], MF.fmAnProg.anProg.fScaleLog, ref apcs);
+			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, ee];
+			MF.fmMeasAP.badGraphs[ee] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[ee], MF.fmAnProg.anProg.fScaleLog, ref apcs);
 			if (((MF.fmMeasAP.badGraphs[ee] == 4)) && (numm != num))
 			{
 				for (int i = 0; i < MF.fmAnProg.anProg.nMeas[num] - 1; i++)
