@@ -338,7 +338,7 @@ namespace MIROTRO
 			// At most 14 columns set the window width; extra columns scroll.
 			if( nEl >= 14 ) wid = 14;            // Ширина столбцов грида
 			int hei = 100 + 20 * m.fmAnProg.anProg.nEt;                                    // Высота грида измерения образцов сравнения
-			if( hei > 760 ) hei = 700;
+			if( hei > 760 ) hei = 760;
 			this.Size = new System.Drawing.Size(120 + FmMeasAP.COLWIDH * wid, hei );
 
             gcMeasAP.Size = new System.Drawing.Size(this.ClientSize.Width, this.ClientSize.Height);
@@ -354,7 +354,7 @@ namespace MIROTRO
 			Form_dtTmpRows();            
             gcMeasAP.DataSource = dtTmpMAP;            
             this.gvMeasAP.Columns[0].Width = 20;
-			for(i = 1; i <= nEl; ++i)
+			for(i = 2; i <= nEl + 1; ++i)
 			{
                 this.gvMeasAP.Columns[i].Width = FmMeasAP.COLWIDH;
 			}
@@ -708,7 +708,7 @@ namespace MIROTRO
                     tmpMAPefAbs[i, j] /= it;
                     tmpMAPefRel[i, j] /= it;
                     if (jt != 0) grMAP[i, j] /= jt;
-                    else grMAP[i, j] = etconc / m.fmAnProg.anProg.nMeas[i];
+                    else grMAP[i, j] = etconc / (m.fmAnProg.anProg.nMeas[i] - 1);
 					if (kt == 0) fShDelEt[i, j] = true;
 					else fShDelEt[i, j] = false;
                     if (ct != 0)
@@ -1214,7 +1214,7 @@ namespace MIROTRO
 										// Clearing bits 0 and 1 (mask 252) accepts the reading;
 										// setting bit 0 rejects it. Higher bits are kept.
 										dtMAPDel[tabR].Rows[rowR][colR] = Convert.ToString(val & 252);
-										etMAPDel[GetTabRowNum(rowR, "tab"), colR] = 0;
+										etMAPDel[tabR, colR] = 0;
 									}
 									else dtMAPDel[tabR].Rows[rowR][colR] = Convert.ToString(val | 1);
 								}
@@ -2428,9 +2428,9 @@ namespace MIROTRO
                     numEfEls++;
                 }
             }
-            // Here the penalty is added rather than multiplied, and the shape check reads the
-            // shared c, not apcs.
-            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref c) != 0) disMin += badGrCorDat;
+            // Here the penalty is added rather than multiplied; the shape check reads the trial
+            // fit apcs.
+            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) disMin += badGrCorDat;
             return disMin / numEfEls;
         }
         

@@ -1199,7 +1199,7 @@ namespace MIROTRO
 			if (chbASeek.Checked) chbASeek.ForeColor = System.Drawing.SystemColors.WindowText;
 			else chbASeek.ForeColor = System.Drawing.Color.Red;
 			nudNumEfEl.Value = MF.curEfElInd + 1;
-			chbTabl.Checked = MF.fmAnProg.anProg.fFragTabl[MF.curEfElInd] == 1 ? true: false;
+			chbTabl.Checked = MF.fmAnProg.anProg.fFragTabl[MF.curElInd] == 1 ? true: false;
 			MF.fmMeasAP.InitEtCom();
 			MF.fmAnProg.Apply(0);
 			MF.fmMeasAP.SetEtDel();
@@ -2857,7 +2857,7 @@ namespace MIROTRO
 				}
 				else delEndPoints[el, j] = maxCEndPoints[el, j];
 			}
-			return j;
+			return j - 1;
 		}
 
 		private void DelEndPoints(int el)
