@@ -46,6 +46,39 @@ namespace MIROTRO.Tests
 			ap.Form_dtTmpRows();
 		}
 
+		internal static readonly float[] cr = { 0.5f, 1, 1.5f, 2, 2.5f, 3 }, mn = { 2, 0.5f, 3, 1, 2.5f, 0 };
+
+		/// <summary>
+		/// Lines Fe1 (the comparison line), Cr2 and Mn3 declared in six standards (cr, mn), one
+		/// reading of each standard typed in (Fe1 10000), then applied.
+		/// </summary>
+		internal static MainFm CrMnProg(Func<int, float> crRead, Func<int, float> mnRead)
+		{
+			AnProg ap = new AnProg();
+			ap.dtAnProg.Columns[1].ColumnName = "Fe1";
+			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Cr2", typeof(string)));
+			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Mn3", typeof(string)));
+			ap.nEl = 3; ap.nEt = 6;
+			ap.dtAnProg.Rows[0][1] = ap.dtAnProg.Rows[0][2] = ap.dtAnProg.Rows[0][3] = "Fe1";
+			ap.dtAnProg.Rows.RemoveAt(1);
+			for (int i = 0; i < 6; i++) ap.dtAnProg.Rows.Add(new string[] { "Stand. " + (i + 1), " ", cr[i].ToString(), mn[i].ToString() });
+			ap.filNamAP = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, "Cor.apr");
+			ap.SavAnProg();
+			MainFm m = WindowsTests.NewMain();
+			m.OpenAP(ap.filNamAP);
+			ap = m.fmAnProg.anProg;
+			FmMeasAP ma = m.fmMeasAP;
+			for (int i = 0; i < 6; i++)
+			{
+				ma.dtMeasAP[i].Rows[0].ItemArray = new object[] { "10000", crRead(i).ToString(), mnRead(i).ToString() };
+				ma.dtMeasAP[i].Rows.Add(new string[3]);
+				ma.dtMAPDel[i].Rows.Add(new string[] { "0", "0", "0" });
+				ap.nMeas[i]++;
+			}
+			m.fmAnProg.Apply(0);
+			return m;
+		}
+
 		[Fact]
 		public void StandardsTypedInGiveTheFittedLine()
 		{
@@ -87,30 +120,9 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void CorrectionSearchTriesAMultiplicativeCorrectionOnlyForALineInUse()
 		{
-			// Cr2 read against Fe1, with a reading that Mn3 raises by 20 % per % of Mn.
-			float[] cr = { 0.5f, 1, 1.5f, 2, 2.5f, 3 }, mn = { 2, 0.5f, 3, 1, 2.5f, 0 };
-			AnProg ap = new AnProg();
-			ap.dtAnProg.Columns[1].ColumnName = "Fe1";
-			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Cr2", typeof(string)));
-			ap.dtAnProg.Columns.Add(new System.Data.DataColumn("Mn3", typeof(string)));
-			ap.nEl = 3; ap.nEt = 6;
-			ap.dtAnProg.Rows[0][1] = ap.dtAnProg.Rows[0][2] = ap.dtAnProg.Rows[0][3] = "Fe1";
-			ap.dtAnProg.Rows.RemoveAt(1);
-			for (int i = 0; i < 6; i++) ap.dtAnProg.Rows.Add(new string[] { "Stand. " + (i + 1), " ", cr[i].ToString(), mn[i].ToString() });
-			ap.filNamAP = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName, "Cor.apr");
-			ap.SavAnProg();
-			MainFm m = WindowsTests.NewMain();
-			m.OpenAP(ap.filNamAP);
-			ap = m.fmAnProg.anProg;
-			FmMeasAP ma = m.fmMeasAP;
-			for (int i = 0; i < 6; i++)
-			{
-				ma.dtMeasAP[i].Rows[0].ItemArray = new object[] { "10000", (1000 * cr[i] * (1 + 0.2f * mn[i])).ToString(), (500 * mn[i] + 100).ToString() };
-				ma.dtMeasAP[i].Rows.Add(new string[3]);
-				ma.dtMAPDel[i].Rows.Add(new string[] { "0", "0", "0" });
-				ap.nMeas[i]++;
-			}
-			m.fmAnProg.Apply(0);
+			// Cr2 with a reading that Mn3 raises by 20 % per % of Mn.
+			MainFm m = CrMnProg(i => 1000 * cr[i] * (1 + 0.2f * mn[i]), i => 500 * mn[i] + 100);
+			AnProg ap = m.fmAnProg.anProg;
 			// Autosearch by number of lines, one line for Cr2: Mn3 multiplies, unless it is marked
 			// not used (101) in Lines.
 			Action search = () => WindowsTests.Answer(() => typeof(FmMet).GetMethod("bAutoSearch_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null }));

@@ -140,6 +140,16 @@ namespace MIROTRO.Tests
 			Assert.Equal(1, m.fmMet.chbElem.SelectedIndex);
 			m.fShowQuerClosSampl = 0;
 			m.Close();
+			// Autosearch for all lines, Cr2 chosen, both curves falling: the wrong point of Mn3
+			// (Stand. 3) stays deleted, as Mn3's refitted curve rises.
+			float[] mnRead = { 1000, 690, 700, 1500, 1100, 2000 };
+			m = CalibrationTests.CrMnProg(i => 4000 - 1000 * CalibrationTests.cr[i], i => mnRead[i]);
+			m.Create_fmMet();
+			m.fmMet.chbElem.SelectedIndex = 1;
+			typeof(FmMet).GetMethod("bMatrCor_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null });
+			Answer(() => typeof(FmMet).GetMethod("bAutoSearch_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmMet, new object[] { null, null }));
+			Assert.Equal(new object[] { "2", 0 }, new object[] { m.fmMeasAP.dtMAPDel[2].Rows[0][2], m.fmMeasAP.badGraphs[2] });
+			m.Close();
 		}
 
 		[Fact]
