@@ -189,6 +189,7 @@ namespace MIROTRO
 			{
 				tmrFl.Dispose();
 				Close();
+				return;
 			}	
 			if (cntFl <= 0)
 			{ 
@@ -206,6 +207,7 @@ namespace MIROTRO
 			{
 				tmrPre.Dispose();
 				Close();
+				return;
 			}	
 			if (cntPre <= 0)
 			{ 
@@ -228,6 +230,7 @@ namespace MIROTRO
 			{
 				tmrInt.Dispose();
 				Close();
+				return;
 			}
 			if (cntInt <=0 )
 			{
@@ -246,7 +249,9 @@ namespace MIROTRO
 		{
 			MainFm fm = (MainFm)Owner;
 			// Runs on every close, including an Escape stop, so data is collected whether or not
-			// the run finished.
+			// the run finished. A close from the title bar stops the running phase as Escape does:
+			// its callback ends on its next tick instead of running on into later phases.
+			Esc = true;
 			fm.GetData();
 			fm.fTimer = 0;						
 		}

@@ -71,8 +71,9 @@ namespace MIROTRO.Tests
 		}
 
 		// Arms reading row r of table t in window n as a click on that row does, starts the spark as
-		// Space does (nActivForm, Start) and waits until FmTime has closed.
-		void Spark(int n, int t, int r)
+		// Space does (nActivForm, Start) and waits until FmTime has closed; once at() holds, stop()
+		// ends the spark from the timer window.
+		void Spark(int n, int t, int r, Func<bool> at = null, Action<FmTime> stop = null)
 		{
 			if (n == 1) { m.fmMeasAP.fMeasChsd = 1; m.fmMeasAP.nTabToMeas = t; m.fmMeasAP.nRowToMeas = r; }
 			if (n == 2) { m.fMeasSamplCreated = m.dtMSampCreated = 1; m.fmMeasSampl.fMeasChsd = 1; m.fmMeasSampl.nTabToMeas = t; m.fmMeasSampl.nRowToMeas = r; }
@@ -82,8 +83,11 @@ namespace MIROTRO.Tests
 			m.Start();
 			Assert.Equal(1, m.fTimer);
 			for (DateTime end = DateTime.Now.AddSeconds(20); m.fTimer == 1 && DateTime.Now < end; Thread.Sleep(20))
+			{
+				if (at != null && at()) { stop(m.fmTime); at = null; }
 				Application.DoEvents();
-			Assert.Equal(new int[] { 0, 1 }, new int[] { m.fTimer, m.fTimPerfect });
+			}
+			Assert.Equal(new int[] { 0, stop == null ? 1 : 0 }, new int[] { m.fTimer, m.fTimPerfect });
 		}
 
 		static float F(object cell)
@@ -167,6 +171,25 @@ namespace MIROTRO.Tests
 			m.Create_fmMeasSampl();
 			Spark(2, 0, 0);
 			Assert.Equal(c, m.fmMeasSampl.dtTmpMS.Rows[0][3]);
+		}
+
+		// Escape, or the close button, once the flush count is down stops the spark: no pre-spark
+		// starts after it, nothing is stored, and the next spark stores the next reading.
+		[Fact]
+		public void EscapeOrCloseStopsTheSparkWithNothingStored()
+		{
+			Start(Prog("0.1"), "100,1.1", "100,2.2", "100,3.3");
+			m.MeasAP_Creat();
+			Action<FmTime>[] stops = { f => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Escape) }), f => f.Close() };
+			foreach (Action<FmTime> stop in stops)
+			{
+				Spark(1, 0, 0, () => m.fmTime.cntFl == 0, stop);
+				Thread.Sleep(2000);
+				Assert.Null(m.fmTime.tmrPre);
+			}
+			Assert.Equal(DBNull.Value, m.fmMeasAP.dtMeasAP[0].Rows[0][1]);
+			Spark(1, 0, 0);
+			Assert.Equal(3300f, F(m.fmMeasAP.dtMeasAP[0].Rows[0][1]));
 		}
 
 		[Fact]
