@@ -333,8 +333,8 @@ namespace MIROTRO
 							s.fmTime.TimeFPI(0);
 						}
 						else GetData();
-			// Returns 1 even when the final command failed; only the earlier commands yield -1.
-			return 1;
+			// A failed final command yields -1 as the earlier ones do.
+			return (ret==1) ? 1 : -1;
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace MIROTRO
 		    return val; 
 		}
 
-		private void GetMeasDat()
+		private int GetMeasDat()
 		{
 			MainFm s=(MainFm)this.Owner;
 			int i;
@@ -375,22 +375,25 @@ namespace MIROTRO
 				{
 					try
 					{
-						// Each reading is scaled by 1000 before storage; a field that fails to
-						// parse is skipped and keeps the value it held from an earlier reading,
-						// and more than 100 fields would overflow measBuf.
+						// Each reading is scaled by 1000 before storage; a field of an element line
+						// that fails to parse drops the whole reading, so no value of an earlier
+						// reading is stored as new. Other fields that fail are skipped, and more
+						// than 100 fields would overflow measBuf.
 						this.measBuf[i] = this.ConvertToSingle(myarr[i], provider)*1000;
 					}
 					catch
 					{
+						if (i < s.fmAnProg.anProg.nEl) return -1;
 						continue;
 					}
 				}
 			}
+			return 1;
 		}
 
 		/// <summary>
-		/// Returns -1 if a command fails, 0 when no table is written, and 1 after the active form's
-		/// table has been updated.
+		/// Returns -1 if a command fails or a reading is no number, 0 when no table is written, and 1
+		/// after the active form's table has been updated.
 		/// </summary>
 		public int GetData()
 		{
@@ -404,7 +407,7 @@ namespace MIROTRO
 				if (ret==1) ret = s.fmComPort.Send("rd", 2); else return -1;
 				if (ret==1) ret = s.fmComPort.Send("em", 0); else return -1;
 			}
-			GetMeasDat();
+			if (GetMeasDat()!=1) return -1;
 			// On real hardware the buffer is filled but nothing is written to the tables unless
 			// s.fTimPerfect is 1.
 			if ((s.fDebug==0)&(s.fTimPerfect==0)) return 0;

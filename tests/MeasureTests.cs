@@ -98,7 +98,7 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void StandardsReadingIsStoredAndRefitsTheLine()
 		{
-			Start(Prog("0.1", "0.5", "1.0"), "100,1.1", "100,3.0", "100,5.6");
+			Start(Prog("0.1", "0.5", "1.0"), "100,1.1", "100,3.0", "100,5.6", "100,x");
 			m.MeasAP_Creat();
 			for (int t = 0; t < 3; t++) Spark(1, t, 0);
 			FmMeasAP ma = m.fmMeasAP;
@@ -107,6 +107,9 @@ namespace MIROTRO.Tests
 			// Least squares of I on C: tgA = 2036.667/0.406667, shiftB = 3233.333 - tgA*0.533333
 			Assert.Equal(5008.197, ma.tgA[1], 1);
 			Assert.Equal(562.295, ma.shiftB[1], 1);
+			// An answer with a field that is no number stores nothing, not the values of the last one.
+			Spark(1, 0, 1);
+			Assert.Equal(DBNull.Value, ma.dtMeasAP[0].Rows[1][1]);
 		}
 
 		[Fact]
