@@ -522,11 +522,18 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 		/// </summary> 
 		private void  miDelMod_Click(object  sender, System.EventArgs  e) {
 			MainFm  MF;
+			int  pg;
 			MF=(MainFm)Owner;
 			// SelectedIndex is -1 when there are no tabs, and then nothing is removed.
 			if(tcSetMode.SelectedIndex < 0) return;
+			pg=tcSetMode.SelectedIndex;
 			tcSetMode.TabPages.RemoveAt(tcSetMode.SelectedIndex);
 			MF.spSetUp.nPagSM--;
+			// The later modes move down one slot, so each tab keeps its stored table and name.
+			for(; pg<MF.spSetUp.nPagSM; pg++) {
+				MF.spSetUp.dtSetMode[pg]=MF.spSetUp.dtSetMode[pg+1];
+				MF.spSetUp.Text_tabPagSetMode[pg]=MF.spSetUp.Text_tabPagSetMode[pg+1];
+				}
 			}
 
 		/// <summary>
