@@ -244,9 +244,10 @@ public SpSetUp()
   public void ReadSpSetUp()
   {
     Boolean stRSpSetUp = true;
+    FileStream fRd = null;
     try
         {
-        FileStream fRd = File.Open( curDir + nam_spi, FileMode.Open, FileAccess.Read );
+        fRd = File.Open( curDir + nam_spi, FileMode.Open, FileAccess.Read );
         StreamReader rdRd = new StreamReader( fRd );
 
 // 0. Чтение заголовка - пропуск
@@ -264,8 +265,8 @@ public SpSetUp()
         nRowMode    = Convert.ToInt32(rdRd.ReadLine().ToString());
         nPagSM      = Convert.ToInt32(rdRd.ReadLine().ToString());
 
-        // Must run after nRowMode and nPagSM are read and before placeBitMode is filled, so mode
-        // row names come from the values placeBitMode holds at this point.
+        // Runs as soon as nRowMode and nPagSM are read, so the pages exist even if a later line
+        // fails; they are made again below once the function names and bit positions are read.
         CreatModePags();
 
         // 3. Чтение текущих имен полей режимов
@@ -279,6 +280,8 @@ public SpSetUp()
           // outside 0..7 throw and end the load.
           dtSetReg.Rows[4][placeBitMode[i] + 1] = "1";
         }
+        // Each mode row now takes the name of its own bit.
+        CreatModePags();
         regFlash = Convert.ToByte(rdRd.ReadLine().ToString());
         regPreHard = Convert.ToByte(rdRd.ReadLine().ToString());
         regIntHard = Convert.ToByte(rdRd.ReadLine().ToString());
@@ -311,7 +314,8 @@ public SpSetUp()
     }// try
 
     catch { if (stRSpSetUp) MessageBox.Show("Unable to open the file: SESA.spi"); }
-    finally { stRSpSetUp = false; }
+    // A line that fails to convert leaves the file open unless it is closed here.
+    finally { stRSpSetUp = false; if (fRd != null) fRd.Close(); }
 
  }// public void ReadSpSetUp()
 

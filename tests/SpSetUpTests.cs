@@ -13,7 +13,7 @@ namespace MIROTRO.Tests
 			Directory.CreateDirectory(dir);
 			SpSetUp sp = new SpSetUp();
 			sp.curDir = dir;
-			sp.dtSetReg.Rows[1][1] = "1"; sp.dtSetReg.Rows[3][8] = "1";
+			sp.dtSetReg.Rows[1][1] = "1"; sp.dtSetReg.Rows[3][8] = "1"; sp.dtSetReg.Rows[0][2] = "Arc";
 			sp.nRowMode = 2; sp.placeBitMode[0] = 1; sp.placeBitMode[1] = 6; sp.nPagSM = 2;
 			sp.CreatModePags();
 			sp.dtSetMode[1].Rows[1][2] = "1"; sp.Text_tabPagSetMode[0] = "A"; sp.Text_tabPagSetMode[1] = "B";
@@ -31,9 +31,15 @@ namespace MIROTRO.Tests
 			Assert.Equal("B", rd.Text_tabPagSetMode[1]);
 			Assert.Equal("1", rd.dtSetMode[1].Rows[1][2]);
 			Assert.Equal(" ", rd.dtSetMode[1].Rows[0][2]);
+			Assert.Equal("Arc", rd.dtSetMode[1].Rows[0][0]);	// the name of bit 6, its row's bit
 			Assert.Equal(2, rd.elColMax);
 			Assert.Equal("Fe", rd.dtSetElem.Rows[0][2]);
 			Assert.Equal("271.4", rd.dtSetElem.Rows[2][2]);
+
+			// A file cut short is reported, and the settings can be saved over it.
+			File.WriteAllLines(Path.Combine(dir, "SESA.spi"), new string[] { "CATO 525. Spectrometer properties initialise.", "9600", "x" });
+			Assert.Single(WindowsTests.Answer(rd.ReadSpSetUp));
+			rd.SavSpSetUp();
 			Directory.Delete(dir, true);
 		}
 	}
