@@ -71,8 +71,9 @@ namespace MIROTRO.Tests
 		}
 
 		// Arms reading row r of table t in window n as a click on that row does, starts the spark as
-		// Space does (nActivForm, Start) and waits until FmTime has closed.
-		void Spark(int n, int t, int r)
+		// Space does (nActivForm, Start) and waits until FmTime has closed; once at() holds, stop()
+		// ends the spark from the timer window.
+		void Spark(int n, int t, int r, Func<bool> at = null, Action<FmTime> stop = null)
 		{
 			if (n == 1) { m.fmMeasAP.fMeasChsd = 1; m.fmMeasAP.nTabToMeas = t; m.fmMeasAP.nRowToMeas = r; }
 			if (n == 2) { m.fMeasSamplCreated = m.dtMSampCreated = 1; m.fmMeasSampl.fMeasChsd = 1; m.fmMeasSampl.nTabToMeas = t; m.fmMeasSampl.nRowToMeas = r; }
@@ -82,8 +83,11 @@ namespace MIROTRO.Tests
 			m.Start();
 			Assert.Equal(1, m.fTimer);
 			for (DateTime end = DateTime.Now.AddSeconds(20); m.fTimer == 1 && DateTime.Now < end; Thread.Sleep(20))
+			{
+				if (at != null && at()) { stop(m.fmTime); at = null; }
 				Application.DoEvents();
-			Assert.Equal(new int[] { 0, 1 }, new int[] { m.fTimer, m.fTimPerfect });
+			}
+			Assert.Equal(new int[] { 0, stop == null ? 1 : 0 }, new int[] { m.fTimer, m.fTimPerfect });
 		}
 
 		static float F(object cell)
@@ -94,7 +98,7 @@ namespace MIROTRO.Tests
 		[Fact]
 		public void StandardsReadingIsStoredAndRefitsTheLine()
 		{
-			Start(Prog("0.1", "0.5", "1.0"), "100,1.1", "100,3.0", "100,5.6");
+			Start(Prog("0.1", "0.5", "1.0"), "100,1.1", "100,3.0", "100,5.6", "100,x");
 			m.MeasAP_Creat();
 			for (int t = 0; t < 3; t++) Spark(1, t, 0);
 			FmMeasAP ma = m.fmMeasAP;
@@ -103,6 +107,9 @@ namespace MIROTRO.Tests
 			// Least squares of I on C: tgA = 2036.667/0.406667, shiftB = 3233.333 - tgA*0.533333
 			Assert.Equal(5008.197, ma.tgA[1], 1);
 			Assert.Equal(562.295, ma.shiftB[1], 1);
+			// An answer with a field that is no number stores nothing, not the values of the last one.
+			Spark(1, 0, 1);
+			Assert.Equal(DBNull.Value, ma.dtMeasAP[0].Rows[1][1]);
 		}
 
 		[Fact]
@@ -167,6 +174,25 @@ namespace MIROTRO.Tests
 			m.Create_fmMeasSampl();
 			Spark(2, 0, 0);
 			Assert.Equal(c, m.fmMeasSampl.dtTmpMS.Rows[0][3]);
+		}
+
+		// Escape, or the close button, once the flush count is down stops the spark: no pre-spark
+		// starts after it, nothing is stored, and the next spark stores the next reading.
+		[Fact]
+		public void EscapeOrCloseStopsTheSparkWithNothingStored()
+		{
+			Start(Prog("0.1"), "100,1.1", "100,2.2", "100,3.3");
+			m.MeasAP_Creat();
+			Action<FmTime>[] stops = { f => typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(f, new object[] { new KeyEventArgs(Keys.Escape) }), f => f.Close() };
+			foreach (Action<FmTime> stop in stops)
+			{
+				Spark(1, 0, 0, () => m.fmTime.cntFl == 0, stop);
+				Thread.Sleep(2000);
+				Assert.Null(m.fmTime.tmrPre);
+			}
+			Assert.Equal(DBNull.Value, m.fmMeasAP.dtMeasAP[0].Rows[0][1]);
+			Spark(1, 0, 0);
+			Assert.Equal(3300f, F(m.fmMeasAP.dtMeasAP[0].Rows[0][1]));
 		}
 
 		[Fact]
