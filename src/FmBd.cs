@@ -721,12 +721,15 @@ namespace MIROTRO
                     return;
                 }
             }
+            // The delete and the insert of the corrected record stand or fall together.
+            SqlTransaction tran = this.sqlCon.BeginTransaction();
             try
             {
-                new SqlCommand(selectCommandText, this.sqlCon).ExecuteNonQuery();
+                new SqlCommand(selectCommandText, this.sqlCon, tran).ExecuteNonQuery();
             }
             catch
             {
+                tran.Rollback();
                 MessageBox.Show(this.impDelWrSmpl + sampl + ")");
                 return;
             }
@@ -770,15 +773,18 @@ namespace MIROTRO
             }
             SqlCommand command = this.sqlCon.CreateCommand();
             command.CommandText = cmdText;
+            command.Transaction = tran;
             try
             {
                 command.ExecuteNonQuery();
             }
             catch
             {
+                tran.Rollback();
                 MessageBox.Show(this.impWrCorStr);
                 return;
             }
+            tran.Commit();
             this.RdDbSQL();
         }
 

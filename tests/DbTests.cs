@@ -140,6 +140,10 @@ namespace MIROTRO.Tests
 				Assert.Equal("S1;0.999|S2;3.5", Rows(db, "Sample", "Cr"));
 				Assert.Equal(tim.Remove(tim.Length - 1) + "1", db.Rows[1]["Time"]);
 				Assert.Equal(Rows(db, cols), Rows(bd.dtCopDb, cols));
+				// A value longer than the column takes is refused, and the record stays as it was.
+				dg[1, 5] = "3.5000000000000001";
+				Assert.Equal(new string[] { "Modify the record of sample: S2 (date of record: " + day + ", time: " + db.Rows[1]["Time"] + ") ?", "Can not record the modified string" }, Click(bd, "bUpdateDB"));
+				Assert.Equal(Rows(db, cols), Rows(Sql("SELECT * FROM " + t), cols));
 				// A right click on S1 deletes it after the question.
 				Assert.Equal(new string[] { "Delete the record of sample: S1 (date of record: " + day + ", time: " + db.Rows[0]["Time"] + ") ?" }, Press(dg, MouseButtons.Right, 0));
 				Assert.Equal("S2;3.5", Rows(Sql("SELECT * FROM " + t), "Sample", "Cr"));

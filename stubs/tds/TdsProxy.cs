@@ -1,7 +1,7 @@
 // A stand-in for SQL Server that hands statements to PostgreSQL. It listens on 127.0.0.1 (port from
 // the command line, default 1433), speaks TDS 7.4 to System.Data.SqlClient without encryption
-// (pre-login, login, SQL batch, attention) and runs each batch through Npgsql on one fixed PostgreSQL
-// database. It rewrites only the T-SQL that PostgreSQL lacks: [name] and bare identifiers become
+// (pre-login, login, SQL batch, attention, begin/commit/rollback of a transaction) and runs each batch
+// through Npgsql on one fixed PostgreSQL database. It rewrites only the T-SQL that PostgreSQL lacks: [name] and bare identifiers become
 // "name" (SQL Server keeps the case of names, so the rows come back with the same column names),
 // the trailing comma before ")" of CREATE TABLE is dropped, SmallDateTime/DateTime become timestamp
 // and [INFORMATION_SCHEMA].[TABLES] lists the user tables. Rows, counts and errors are the engine's,
@@ -40,7 +40,7 @@ namespace TdsProxy
 	class Session
 	{
 		// TDS packet types and DONE status bits
-		const byte PktBatch = 1, PktReply = 4, PktAttention = 6, PktLogin = 16, PktPrelogin = 18;
+		const byte PktBatch = 1, PktReply = 4, PktAttention = 6, PktTransMgr = 14, PktLogin = 16, PktPrelogin = 18;
 		const ushort DoneMore = 0x01, DoneError = 0x02, DoneCount = 0x10, DoneAttn = 0x20;
 		static readonly byte[] collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 		static readonly DateTime day0 = new DateTime(1900, 1, 1);
@@ -81,6 +81,10 @@ namespace TdsProxy
 					{
 						int skip = BitConverter.ToInt32(msg, 0);	// ALL_HEADERS (TDS 7.2+) before the text
 						this.Batch(Encoding.Unicode.GetString(msg, skip, msg.Length - skip));
+					}
+					else if (type == PktTransMgr)
+					{
+						this.TransMgr(BitConverter.ToUInt16(msg, BitConverter.ToInt32(msg, 0)));
 					}
 					else if (type == PktAttention)
 					{
@@ -243,6 +247,39 @@ namespace TdsProxy
 			{
 				PostgresException pe = e as PostgresException;
 				this.Error(pe != null ? 50000 : 0x7FFF, pe != null ? pe.MessageText + " (SQLSTATE " + pe.SqlState + ")" : e.Message);
+				this.Done(DoneError, 0);
+			}
+		}
+
+		// TM_BEGIN_XACT (5), TM_COMMIT_XACT (7), TM_ROLLBACK_XACT (8) on the PostgreSQL session; the
+		// ENVCHANGE gives the client the transaction's descriptor (always 1) or ends it
+		void TransMgr(ushort req)
+		{
+			string sql = req == 5 ? "BEGIN" : req == 7 ? "COMMIT" : req == 8 ? "ROLLBACK" : null;
+			try
+			{
+				if (sql == null)
+				{
+					throw new Exception("TdsProxy: transaction request " + req + " is not supported");
+				}
+				using (NpgsqlCommand cmd = new NpgsqlCommand(sql, this.pg))
+				{
+					cmd.ExecuteNonQuery();
+				}
+				byte[] desc = BitConverter.GetBytes(1L);
+				this.Token(0xE3, b =>
+				{
+					b.Write((byte) (req == 5 ? 8 : req == 7 ? 9 : 10));
+					b.Write((byte) (req == 5 ? 8 : 0));
+					b.Write(req == 5 ? desc : new byte[0]);
+					b.Write((byte) (req == 5 ? 0 : 8));
+					b.Write(req == 5 ? new byte[0] : desc);
+				});
+				this.Done(0, 0);
+			}
+			catch (Exception e)
+			{
+				this.Error(0x7FFF, e.Message);
 				this.Done(DoneError, 0);
 			}
 		}
