@@ -714,7 +714,7 @@ namespace MIROTRO
                 }
                 if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
-                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString()) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                 }
                 else
                 {
@@ -751,7 +751,7 @@ namespace MIROTRO
                 }
                 else if (i == 0)
                 {
-                    cmdText = cmdText + "'" + this.ConvDaTim(this.rowStr[i]) + "',";
+                    cmdText = cmdText + "'" + this.ConvDaTim(Convert.ToDateTime(this.dtCopDb.Rows[this.rowNum][i]).ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "',";
                 }
                 else
                 {
@@ -1031,7 +1031,7 @@ namespace MIROTRO
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
                     if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString()) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                     }
                     else
                     {

@@ -195,6 +195,13 @@ namespace MIROTRO.Tests
 				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
 				Assert.Equal("S2|S3|S4", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
 				Assert.Equal(Rows(Sql("SELECT * FROM " + t), cols), Rows(bd.dtCopDb, cols));
+				// On a system with month/day/year dates, a record is corrected and deleted alike.
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+				Assert.Single(Press(dg, MouseButtons.Right, 0));
+				Assert.Empty(Press(dg, MouseButtons.Left, 0));
+				dg[0, bd.dtCopDb.Columns.IndexOf("Cr")] = "3.5";
+				Assert.Single(Click(bd, "bUpdateDB"));
+				Assert.Equal("S3;3.5|S4;3.99", Rows(Sql("SELECT * FROM " + t + " ORDER BY Sample_id"), "Sample_id", "Cr"));
 			});
 		}
 	}
