@@ -868,7 +868,7 @@ namespace MIROTRO
                         int num2 = 0;
                         for (int j = this.nFstCols; j < (this.nFstCols + this.nElDb); j++)
                         {
-                            if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString())
+                            if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString().Trim('[', ']'))
                             {
                                 num2 = 1;
                                 break;

@@ -113,6 +113,13 @@ namespace MIROTRO.Tests
 			// The Report is shown before Samples opens and left open.
 			Run(0, (m, bd, dg, t) =>
 			{
+				// With all elements, the channels of one element make one column, As too.
+				m.arl.dtEl.Columns.Add("1"); m.arl.dtEl.Columns.Add("2");
+				m.arl.elColMax = 3; m.arl.dtEl.Rows[0][2] = m.arl.dtEl.Rows[0][3] = "As";
+				((RadioButton)bd.Controls.Find("rbAllEl", true)[0]).Checked = true;
+				Assert.Empty(Click(bd, "bCreatTabl"));
+				Assert.Equal("Spectrometer|Date|Time|Sample|[As]", string.Join("|", bd.dtDb.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+				((RadioButton)bd.Controls.Find("rbModel", true)[0]).Checked = true;
 				Assert.Empty(Click(bd, "bCreatTabl"));
 				Assert.Same(bd.dtDb, dg.DataSource);
 				string[] cols = { "Spectrometer", "Date", "Time", "Sample", "Fe", "Cr" };
