@@ -187,7 +187,7 @@ namespace MIROTRO
                 return -1;
             }
             char[] chArray = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
-            if (chArray[0] == '#')
+            if (chArray.Length > 0 && chArray[0] == '#')
             {
                 return 1;
             }

@@ -214,10 +214,9 @@ namespace MIROTRO
 
 			for(int i=0; i<nRow;i++)
 				{
-					// Each report row needs a non-empty first cell, because an empty one makes
-					// bt[0] throw. Rows starting with '#' are left out of printing.
+					// Rows starting with '#' are left out of printing.
 					char[] bt=fm.fmAnProg.anProg.dtReport.Rows[i][0].ToString().ToCharArray();
-					if(bt[0] == '#')fHt[i]=1;
+					if(bt.Length>0 && bt[0] == '#')fHt[i]=1;
 				}
 
 			dtPrint=new System.Data.DataTable();
@@ -252,7 +251,7 @@ namespace MIROTRO
 			for(int i=0; i<nRow;i++)
 			{
 				char[] bt=fm.fmAnProg.anProg.dtReport.Rows[i][0].ToString().ToCharArray();
-				if(bt[0] == '#')fHt[i]=1;
+				if(bt.Length>0 && bt[0] == '#')fHt[i]=1;
 			}
 
 			dtPrintAlbum=new System.Data.DataTable();
@@ -284,7 +283,7 @@ namespace MIROTRO
 			for(int i=0; i<nRow;i++)
 			{
 				char[] bt=fm.fmAnProg.anProg.dtReport.Rows[i][0].ToString().ToCharArray();
-				if(bt[0] == '#')fHt[i]=1;
+				if(bt.Length>0 && bt[0] == '#')fHt[i]=1;
 			}
 
 			dtPrint=new System.Data.DataTable();
