@@ -498,6 +498,7 @@ namespace MIROTRO
                 }
             }
             this.AverageMS();
+            dtTmpMS.AcceptChanges();
             view.FocusedRowHandle = this.rowFocusInd;
         }
 
@@ -921,7 +922,7 @@ namespace MIROTRO
                         float valc = 0.0f;
                         try
                         {
-                            valc = Convert.ToSingle(dtTmpMS.Rows[tabInd][j].ToString());
+                            valc = Convert.ToSingle(dtTmpMS.Rows[i][j].ToString());
                         }
                         catch
                         {
@@ -1004,8 +1005,10 @@ namespace MIROTRO
                                 {
                                     for (int ii = 0; ii < nSMeas[nOpenRow]; ii++)
                                     {
-                                        dtTmpMS.AcceptChanges();
-                                        dtMeasSampl[nOpenRow].Rows[ii][i] = dtTmpMS.Rows[nOpenRow + 1 + ii][i + 2];
+                                        // Only the values typed over: the others are shown transformed.
+                                        dtTmpMS.Rows[nOpenRow + 1 + ii].EndEdit();
+                                        if (dtTmpMS.Rows[nOpenRow + 1 + ii][i + 2].ToString() != dtTmpMS.Rows[nOpenRow + 1 + ii][i + 2, DataRowVersion.Original].ToString())
+                                            dtMeasSampl[nOpenRow].Rows[ii][i] = dtTmpMS.Rows[nOpenRow + 1 + ii][i + 2];
                                     }
                                 }
                             }
@@ -1163,6 +1166,7 @@ namespace MIROTRO
         {
             MainFm f = (MainFm)Owner;
 
+            if (gvMeasSampl.FocusedColumn.ColumnHandle != 1) return;
             if (f.fmAnProg.anProg.fHandWrite == 0)
                 this.samplNam[nEditRow] = Convert.ToString(dtTmpMS.Rows[nNamRow][1]);
             else

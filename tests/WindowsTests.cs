@@ -164,5 +164,38 @@ namespace MIROTRO.Tests
 			Assert.Equal(101f, m.fmAnProg.anProg.distrEl[0, 0]);
 			m.Close();
 		}
+
+		// Samples opened and closed by clicks on S1's header: with hand write on, a Fe reading typed
+		// over is kept with the Cr reading (shown divided by Fe) and the name; with lines checked by
+		// range, S2 below the open S1 is judged by its own concentration.
+		[Fact]
+		public void SamplesKeepTheReadingsTypedOverAndJudgeEachSampleByItsRange()
+		{
+			MainFm m = DbTests.Measured();
+			FmMeasSampl ms = m.fmMeasSampl;
+			AnProg a = m.fmAnProg.anProg;
+			DevExpress.XtraGrid.GridControl gc = (DevExpress.XtraGrid.GridControl)typeof(FmMeasSampl).GetField("gcMeasSampl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ms);
+			DataGridView g = (DataGridView)gc.Controls[0];
+			Action click = () =>
+			{
+				Cursor.Position = g.PointToScreen(g.GetCellDisplayRectangle(0, 0, true).Location + new System.Drawing.Size(3, 3));
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gc, new object[] { EventArgs.Empty });
+			};
+			a.fHandWrite = 1; ms.gvMeasSampl.OptionsBehavior.Editable = true;
+			object cr = ms.dtMeasSampl[0].Rows[0][1];
+			click();
+			g.CurrentCell = g[2, 1];
+			g.BeginEdit(true); g.EditingControl.Text = "150000"; g.EndEdit();
+			click();
+			Assert.Equal(new object[] { "S1", "150000", cr }, new object[] { ms.samplNam[0], ms.dtMeasSampl[0].Rows[0][0], ms.dtMeasSampl[0].Rows[0][1] });
+			a.fHandWrite = 0; a.fShConProbStr = 1; a.fDistrEl = 1; a.distrEl[0, 1] = 4; a.distrEl[1, 1] = 2;
+			click();
+			DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e = new DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs(3, ms.gvMeasSampl.Columns[3]);
+			typeof(FmMeasSampl).GetMethod("gvMeasSampl_RowCellStyle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ms, new object[] { ms.gvMeasSampl, e });
+			Assert.Equal("S2", g[1, 3].Value);
+			Assert.Same(gc.Styles["Style2"], e.CellStyle);
+			m.fShowQuerClosSampl = 0;
+			m.Close();
+		}
 	}
 }
