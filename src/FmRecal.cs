@@ -523,6 +523,7 @@ namespace MIROTRO
             }
 			AverageRecal();
 			VieW.FocusedRowHandle = rowFocusInd;
+			dtTmpRecal.AcceptChanges();
 		}
 
         // обработка результатов
@@ -831,12 +832,13 @@ namespace MIROTRO
                                             {
                                                 for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; blanc++)
                                                 {
-                                                    // With hand entry on, edited cells are copied back
-                                                    // into dtRecal before the standard closes;
-                                                    // AcceptChanges commits the pending edits of
-                                                    // dtTmpRecal first.
-                                                    dtTmpRecal.AcceptChanges();
-                                                    dtRecal[nOpenRow].Rows[blanc][e1] = dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2];
+                                                    // With hand entry on, the cells typed over are copied
+                                                    // back into dtRecal before the standard closes (the
+                                                    // others may show ratios); EndEdit commits a pending
+                                                    // edit of dtTmpRecal first.
+                                                    dtTmpRecal.Rows[nOpenRow + 1 + blanc].EndEdit();
+                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2, DataRowVersion.Original].ToString())
+                                                        dtRecal[nOpenRow].Rows[blanc][e1] = dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2];
                                                 }
                                             }
                                         }
@@ -1014,9 +1016,8 @@ namespace MIROTRO
                                 { }
                                 try
                                 {
-                                    // Empty exclusion marks do not convert to a number, so the
-                                    // stored mark keeps its previous value.
-                                    fm.fmAnProg.anProg.OldRecalDel[ns, blanc, e1] = System.Convert.ToSingle(dtRecalDel[ns].Rows[blanc][e1]);
+                                    // An empty exclusion mark (reading included) is stored as 0.
+                                    fm.fmAnProg.anProg.OldRecalDel[ns, blanc, e1] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[blanc][e1]);
                                 }
                                 catch
                                 { }
@@ -1253,7 +1254,9 @@ namespace MIROTRO
 		private void gvRecal_CellValueChanged(object sender, CellValueChangedEventArgs e)
 		{
             MainFm fm = (MainFm)this.Owner;
-            // nEditRow and nNamRow are set in CellValueChanging, which runs before this handler.
+            // nEditRow and nNamRow are set in CellValueChanging, which runs before this handler;
+            // a reading typed in by hand is no name.
+            if (gvRecal.FocusedColumn.ColumnHandle != 1) return;
             fm.fmAnProg.anProg.EtNamRecal[nEditRow] = dtTmpRecal.Rows[nNamRow][1].ToString();
 		}
 
