@@ -473,9 +473,9 @@ namespace MIROTRO
         {
             MainFm owner = (MainFm) base.Owner;
             this.Apply();
+            int fShConProbStr = owner.fmAnProg.anProg.fShConProbStr;
             if (owner.dtMSampCreated == 1)
             {
-                int fShConProbStr = owner.fmAnProg.anProg.fShConProbStr;
                 owner.msOpenedRow = owner.fmMeasSampl.nOpenRow;
                 owner.fmMeasSampl.nOpenRow = 0x2710;
                 owner.fmAnProg.anProg.fShConProbStr = 1;
@@ -486,6 +486,7 @@ namespace MIROTRO
             if (owner.dtMSampCreated == 1)
             {
                 owner.fmMeasSampl.nOpenRow = owner.msOpenedRow;
+                owner.fmAnProg.anProg.fShConProbStr = fShConProbStr;
                 owner.fmMeasSampl.Form_dtTmpRows();
             }
         }
@@ -810,10 +811,14 @@ namespace MIROTRO
                 {
                     try
                     {
-                        this.AddRow(Convert.ToInt32(num));
+                        if (this.AddRow(Convert.ToInt32(num)) == -1)
+                        {
+                            MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
+                        }
                     }
                     catch
                     {
+                        MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
                     }
                 }
                 this.RdDbSQL();
