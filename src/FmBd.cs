@@ -201,7 +201,7 @@ namespace MIROTRO
                 this.sCop = this.dtCopDb.Rows[num3][1].ToString().Trim();
                 this.sRep = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().Trim();
                 this.sRep2 = owner.fmMeasSampl.msDate[rr].ToString().Trim() + " " + owner.fmMeasSampl.msTim[rr].ToString().Trim();
-                this.sCop2 = this.dtCopDb.Rows[num3][0].ToString();
+                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[num3][0], new CultureInfo("ru-RU"));
                 if ((this.sCop == this.sRep) && (this.sCop2 == this.sRep2))
                 {
                     num = 1;

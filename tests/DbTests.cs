@@ -209,6 +209,10 @@ namespace MIROTRO.Tests
 				dg[0, bd.dtCopDb.Columns.IndexOf("Cr")] = "3.5";
 				Assert.Single(Click(bd, "bUpdateDB"));
 				Assert.Equal("S3;3.5|S4;3.99", Rows(Sql("SELECT * FROM " + t + " ORDER BY Sample_id"), "Sample_id", "Cr"));
+				// Record the string asked again for S3 finds it recorded.
+				((NumericUpDown)bd.Controls.Find("nudWrNumRow", true)[0]).Value = 3;
+				Assert.Empty(Click(bd, "bWrOneRow"));
+				Assert.Equal("S3|S4", Rows(Sql("SELECT * FROM " + t + " ORDER BY Sample_id"), "Sample_id"));
 			});
 		}
 	}
