@@ -1,7 +1,8 @@
 // A stand-in for SQL Server that hands statements to PostgreSQL. It listens on 127.0.0.1 (port from
 // the command line, default 1433), speaks TDS 7.4 to System.Data.SqlClient without encryption
-// (pre-login, login, SQL batch, attention, begin/commit/rollback of a transaction) and runs each batch
-// through Npgsql on one fixed PostgreSQL database. It rewrites only the T-SQL that PostgreSQL lacks: [name] and bare identifiers become
+// (pre-login, login, SQL batch, attention, begin/commit/rollback of a transaction) and runs each
+// batch through Npgsql on one fixed PostgreSQL database. It rewrites only the T-SQL that PostgreSQL
+// lacks: [name] and bare identifiers become
 // "name" (SQL Server keeps the case of names, so the rows come back with the same column names),
 // the trailing comma before ")" of CREATE TABLE is dropped, SmallDateTime/DateTime become timestamp
 // and [INFORMATION_SCHEMA].[TABLES] lists the user tables. Rows, counts and errors are the engine's,
