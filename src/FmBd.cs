@@ -187,7 +187,7 @@ namespace MIROTRO
                 return -1;
             }
             char[] chArray = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
-            if (chArray[0] == '#')
+            if (chArray.Length > 0 && chArray[0] == '#')
             {
                 return 1;
             }
@@ -201,7 +201,7 @@ namespace MIROTRO
                 this.sCop = this.dtCopDb.Rows[num3][1].ToString().Trim();
                 this.sRep = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().Trim();
                 this.sRep2 = owner.fmMeasSampl.msDate[rr].ToString().Trim() + " " + owner.fmMeasSampl.msTim[rr].ToString().Trim();
-                this.sCop2 = this.dtCopDb.Rows[num3][0].ToString();
+                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[num3][0], new CultureInfo("ru-RU"));
                 if ((this.sCop == this.sRep) && (this.sCop2 == this.sRep2))
                 {
                     num = 1;
@@ -473,9 +473,9 @@ namespace MIROTRO
         {
             MainFm owner = (MainFm) base.Owner;
             this.Apply();
+            int fShConProbStr = owner.fmAnProg.anProg.fShConProbStr;
             if (owner.dtMSampCreated == 1)
             {
-                int fShConProbStr = owner.fmAnProg.anProg.fShConProbStr;
                 owner.msOpenedRow = owner.fmMeasSampl.nOpenRow;
                 owner.fmMeasSampl.nOpenRow = 0x2710;
                 owner.fmAnProg.anProg.fShConProbStr = 1;
@@ -486,6 +486,7 @@ namespace MIROTRO
             if (owner.dtMSampCreated == 1)
             {
                 owner.fmMeasSampl.nOpenRow = owner.msOpenedRow;
+                owner.fmAnProg.anProg.fShConProbStr = fShConProbStr;
                 owner.fmMeasSampl.Form_dtTmpRows();
             }
         }
@@ -714,19 +715,22 @@ namespace MIROTRO
                 }
                 if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
-                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString()) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                 }
                 else
                 {
                     return;
                 }
             }
+            // The delete and the insert of the corrected record stand or fall together.
+            SqlTransaction tran = this.sqlCon.BeginTransaction();
             try
             {
-                new SqlCommand(selectCommandText, this.sqlCon).ExecuteNonQuery();
+                new SqlCommand(selectCommandText, this.sqlCon, tran).ExecuteNonQuery();
             }
             catch
             {
+                tran.Rollback();
                 MessageBox.Show(this.impDelWrSmpl + sampl + ")");
                 return;
             }
@@ -748,7 +752,7 @@ namespace MIROTRO
                 }
                 else if (i == 0)
                 {
-                    cmdText = cmdText + "'" + this.ConvDaTim(this.rowStr[i]) + "',";
+                    cmdText = cmdText + "'" + this.ConvDaTim(Convert.ToDateTime(this.dtCopDb.Rows[this.rowNum][i]).ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "',";
                 }
                 else
                 {
@@ -770,15 +774,18 @@ namespace MIROTRO
             }
             SqlCommand command = this.sqlCon.CreateCommand();
             command.CommandText = cmdText;
+            command.Transaction = tran;
             try
             {
                 command.ExecuteNonQuery();
             }
             catch
             {
+                tran.Rollback();
                 MessageBox.Show(this.impWrCorStr);
                 return;
             }
+            tran.Commit();
             this.RdDbSQL();
         }
 
@@ -804,10 +811,14 @@ namespace MIROTRO
                 {
                     try
                     {
-                        this.AddRow(Convert.ToInt32(num));
+                        if (this.AddRow(Convert.ToInt32(num)) == -1)
+                        {
+                            MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
+                        }
                     }
                     catch
                     {
+                        MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
                     }
                 }
                 this.RdDbSQL();
@@ -862,7 +873,7 @@ namespace MIROTRO
                         int num2 = 0;
                         for (int j = this.nFstCols; j < (this.nFstCols + this.nElDb); j++)
                         {
-                            if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString())
+                            if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString().Trim('[', ']'))
                             {
                                 num2 = 1;
                                 break;
@@ -1025,7 +1036,7 @@ namespace MIROTRO
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
                     if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString()) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                     }
                     else
                     {

@@ -113,6 +113,13 @@ namespace MIROTRO.Tests
 			// The Report is shown before Samples opens and left open.
 			Run(0, (m, bd, dg, t) =>
 			{
+				// With all elements, the channels of one element make one column, As too.
+				m.arl.dtEl.Columns.Add("1"); m.arl.dtEl.Columns.Add("2");
+				m.arl.elColMax = 3; m.arl.dtEl.Rows[0][2] = m.arl.dtEl.Rows[0][3] = "As";
+				((RadioButton)bd.Controls.Find("rbAllEl", true)[0]).Checked = true;
+				Assert.Empty(Click(bd, "bCreatTabl"));
+				Assert.Equal("Spectrometer|Date|Time|Sample|[As]", string.Join("|", bd.dtDb.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+				((RadioButton)bd.Controls.Find("rbModel", true)[0]).Checked = true;
 				Assert.Empty(Click(bd, "bCreatTabl"));
 				Assert.Same(bd.dtDb, dg.DataSource);
 				string[] cols = { "Spectrometer", "Date", "Time", "Sample", "Fe", "Cr" };
@@ -140,6 +147,10 @@ namespace MIROTRO.Tests
 				Assert.Equal("S1;0.999|S2;3.5", Rows(db, "Sample", "Cr"));
 				Assert.Equal(tim.Remove(tim.Length - 1) + "1", db.Rows[1]["Time"]);
 				Assert.Equal(Rows(db, cols), Rows(bd.dtCopDb, cols));
+				// A value longer than the column takes is refused, and the record stays as it was.
+				dg[1, 5] = "3.5000000000000001";
+				Assert.Equal(new string[] { "Modify the record of sample: S2 (date of record: " + day + ", time: " + db.Rows[1]["Time"] + ") ?", "Can not record the modified string" }, Click(bd, "bUpdateDB"));
+				Assert.Equal(Rows(db, cols), Rows(Sql("SELECT * FROM " + t), cols));
 				// A right click on S1 deletes it after the question.
 				Assert.Equal(new string[] { "Delete the record of sample: S1 (date of record: " + day + ", time: " + db.Rows[0]["Time"] + ") ?" }, Press(dg, MouseButtons.Right, 0));
 				Assert.Equal("S2;3.5", Rows(Sql("SELECT * FROM " + t), "Sample", "Cr"));
@@ -191,6 +202,17 @@ namespace MIROTRO.Tests
 				Assert.Equal(new string[] { "Delete the record of sample: S1 - " + m.fmMeasSampl.msDate[0] + " " + tim + " ?" }, Press(dg, MouseButtons.Right, 0));
 				Assert.Equal("S2|S3|S4", Rows(Sql("SELECT * FROM " + t), "Sample_id"));
 				Assert.Equal(Rows(Sql("SELECT * FROM " + t), cols), Rows(bd.dtCopDb, cols));
+				// On a system with month/day/year dates, a record is corrected and deleted alike.
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+				Assert.Single(Press(dg, MouseButtons.Right, 0));
+				Assert.Empty(Press(dg, MouseButtons.Left, 0));
+				dg[0, bd.dtCopDb.Columns.IndexOf("Cr")] = "3.5";
+				Assert.Single(Click(bd, "bUpdateDB"));
+				Assert.Equal("S3;3.5|S4;3.99", Rows(Sql("SELECT * FROM " + t + " ORDER BY Sample_id"), "Sample_id", "Cr"));
+				// Record the string asked again for S3 finds it recorded.
+				((NumericUpDown)bd.Controls.Find("nudWrNumRow", true)[0]).Value = 3;
+				Assert.Empty(Click(bd, "bWrOneRow"));
+				Assert.Equal("S3|S4", Rows(Sql("SELECT * FROM " + t + " ORDER BY Sample_id"), "Sample_id"));
 			});
 		}
 	}
