@@ -611,6 +611,7 @@ namespace MIROTRO
             }
             if (m.fNoAverage == 0)
 			    AverageMAP();
+            dtTmpMAP.AcceptChanges();
 
             view.FocusedRowHandle = rowFocusInd;
         }
@@ -1141,8 +1142,10 @@ namespace MIROTRO
 								{
                                     for (int ii = 0; ii < m.fmAnProg.anProg.nMeas[nOpenRow]; ++ii)
                                     {
-                                        dtTmpMAP.AcceptChanges();
-                                        dtMeasAP[nOpenRow].Rows[ii][jj] = dtTmpMAP.Rows[nOpenRow + 1 + ii][jj + 2];
+                                        // Only the values typed over: the others are shown transformed.
+                                        dtTmpMAP.Rows[nOpenRow + 1 + ii].EndEdit();
+                                        if (dtTmpMAP.Rows[nOpenRow + 1 + ii][jj + 2].ToString() != dtTmpMAP.Rows[nOpenRow + 1 + ii][jj + 2, DataRowVersion.Original].ToString())
+                                            dtMeasAP[nOpenRow].Rows[ii][jj] = dtTmpMAP.Rows[nOpenRow + 1 + ii][jj + 2];
                                     }
 								}
 							}

@@ -223,11 +223,13 @@ namespace MIROTRO.Tests
 			AnProg a = m.fmAnProg.anProg;
 			DevExpress.XtraGrid.GridControl gc = (DevExpress.XtraGrid.GridControl)typeof(FmMeasSampl).GetField("gcMeasSampl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ms);
 			DataGridView g = (DataGridView)gc.Controls[0];
-			Action click = () =>
+			Action<DevExpress.XtraGrid.GridControl> clickIn = c =>
 			{
-				Cursor.Position = g.PointToScreen(g.GetCellDisplayRectangle(0, 0, true).Location + new System.Drawing.Size(3, 3));
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gc, new object[] { EventArgs.Empty });
+				DataGridView v = (DataGridView)c.Controls[0];
+				Cursor.Position = v.PointToScreen(v.GetCellDisplayRectangle(0, 0, true).Location + new System.Drawing.Size(3, 3));
+				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
 			};
+			Action click = () => clickIn(gc);
 			a.fHandWrite = 1; ms.gvMeasSampl.OptionsBehavior.Editable = true;
 			object cr = ms.dtMeasSampl[0].Rows[0][1];
 			click();
@@ -241,6 +243,16 @@ namespace MIROTRO.Tests
 			typeof(FmMeasSampl).GetMethod("gvMeasSampl_RowCellStyle", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ms, new object[] { ms.gvMeasSampl, e });
 			Assert.Equal("S2", g[1, 3].Value);
 			Assert.Same(gc.Styles["Style2"], e.CellStyle);
+			// The same in Standards: Fe typed over in Stand. 1 keeps Cr as measured, not as shown.
+			FmMeasAP ma = m.fmMeasAP;
+			DataGridView gs = (DataGridView)ma.gcMeasAP.Controls[0];
+			a.fHandWrite = 1; ma.gvMeasAP.OptionsBehavior.Editable = true;
+			cr = ma.dtMeasAP[0].Rows[0][1];
+			clickIn(ma.gcMeasAP);
+			gs.CurrentCell = gs[2, 1];
+			gs.BeginEdit(true); gs.EditingControl.Text = "150000"; gs.EndEdit();
+			clickIn(ma.gcMeasAP);
+			Assert.Equal(new object[] { "150000", cr }, new object[] { ma.dtMeasAP[0].Rows[0][0], ma.dtMeasAP[0].Rows[0][1] });
 			m.fShowQuerClosSampl = 0;
 			m.Close();
 		}
