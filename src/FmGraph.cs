@@ -432,7 +432,7 @@ namespace MIROTRO
       string s;
       // The control standard's pixel position ends the two halves of the shifted curve; otherwise
       // the fragment borders kA[4,..] are turned into pixel X positions.
-      if (fCtrlEt == 1 && mf.fmAnProg.anProg.fScaleLog == 1)
+      if (fCtrlEt == 1)
       {
         if (efEnabl == 1)
         {
@@ -747,7 +747,7 @@ namespace MIROTRO
 	    }
 	    else
 	    {
-	      if (mf.fmMet.np < 1) mf.fmAnProg.nActivRow=0;
+	      if (mf.fmMetCreated == 0 || mf.fmMet.np < 1) mf.fmAnProg.nActivRow=0;
 	    }
       if (blocking)
         g.DrawRectangle(new Pen(Color.FromArgb(100, 189, 175), 1), Rect(ptBeg, ptEnd));

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Windows.Forms;
 using Xunit;
 
 namespace MIROTRO.Tests
@@ -97,6 +98,40 @@ namespace MIROTRO.Tests
 			Assert.Equal(2, again.fmAnProg.anProg.dtAnProg.Rows.Count);
 			again.Close();
 			File.Delete(fil); File.Delete(fil + ".mes");
+		}
+
+		[Fact]
+		public void GraphDrawsTheShiftedPiecewiseCurveThroughTheControlStandard()
+		{
+			MainFm m = ProgWithStandards("0.1", "0.5", "1.0", "2.0");
+			HandWrite(m, 1100, 3100, 5600, 11000);
+			m.fmMeasAP.CalcAB(0);
+			// Windows → Graph before Methods was opened, and a click beside the axes: the graph draws on.
+			Exception err = null;
+			System.Threading.ThreadExceptionEventHandler seen = (s, e) => err = e.Exception;
+			Application.ThreadException += seen;
+			m.Create_fmGraph();
+			Cursor.Position = m.fmGraph.PointToScreen(new System.Drawing.Point(2, 2));
+			typeof(FmGraph).GetMethod("FmGraph_MouseDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmGraph, new object[] { null, new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) });
+			Application.ThreadException -= seen;
+			Assert.Null(err);
+			// Two fragments of C = 0.0002 I - 0.12 typed into the table by hand, the first up to 0.7 %.
+			m.Create_fmMet();
+			m.fmMet.nudApprox.Value = 2;
+			m.fmMet.chbTabl.Checked = true;
+			string[] row = { "", (-0.12f).ToString(), (0.0002f).ToString(), "0", "0", (0.7f).ToString() };
+			for (int k = 1; k < 6; k++) m.fmFragTabl.dtFragTabl.Rows[0][k] = m.fmFragTabl.dtFragTabl.Rows[1][k] = row[k];
+			typeof(FmFragTabl).GetMethod("bApply_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmFragTabl, new object[] { null, null });
+			// A program file with Stand. 2 as its control standard, on the linear scale: the shifted
+			// curve ends both fragments at that standard's point.
+			m.fmAnProg.anProg.fCtrlEt = 1; m.fmAnProg.anProg.indCtrlEt = 1;
+			m.Create_fmGraph();
+			m.fmGraph.Refresh();
+			Func<string, object> field = n => typeof(FmGraph).GetField(n, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m.fmGraph);
+			System.Drawing.Point pt = ((System.Drawing.Point[])field("pntEt"))[1];
+			Assert.InRange((int)field("contrEtX"), pt.X - 1, pt.X + 1);
+			Assert.InRange((int)field("contrEtY"), pt.Y - 1, pt.Y + 1);
+			m.Close();
 		}
 	}
 }
