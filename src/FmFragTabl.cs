@@ -391,7 +391,8 @@ namespace MIROTRO
                 if (markRow != numRowFrag - 1)
                   dtFragTabl.Rows[markRow][5] = fmOwner.fmGraph.cNet;
               // The last filled fragment's limit is 100 on a linear scale and 2 on a log scale.
-              // With numRowFrag of 0, the index is -1 and the row lookup throws.
+              // With no filled row there is no last fragment, so only the marked row is set.
+              if (numRowFrag > 0)
               if (fmOwner.fmAnProg.anProg.fScaleLog == 0)
                   dtFragTabl.Rows[numRowFrag - 1][5] = 100.0f;
                 else
@@ -399,6 +400,7 @@ namespace MIROTRO
               // The grid values are copied back into kA[4,...] so that the program data matches
               // what the table shows.
               fmOwner.fmAnProg.anProg.kA[4, markRow, fmOwner.curElInd] = Convert.ToSingle(dtFragTabl.Rows[markRow][5]);
+              if (numRowFrag > 0)
               fmOwner.fmAnProg.anProg.kA[4, numRowFrag - 1, fmOwner.curElInd] = Convert.ToSingle(dtFragTabl.Rows[numRowFrag - 1][5]);
             }
             }
@@ -428,8 +430,8 @@ namespace MIROTRO
 		try
       {
        // Each row k goes into kA[j,k]; after every row, apc[1..4] are refreshed from row 0's
-       // A0..A3. A bad cell stops the copy at that point, leaves earlier rows written, and shows
-       // badDat.
+       // A0..A3. A bad cell stops the copy at that point, leaves earlier rows written, shows
+       // badDat and applies nothing.
        for (int k=0; k<5; k++)  // Переходят из матрицы коэффициентов в массив tAC.
 		   {
 		   for (int j=0; j<5; j++)
@@ -442,8 +444,10 @@ namespace MIROTRO
 		catch
       {
        System.Windows.Forms.MessageBox.Show(badDat);
+       return;
       }
        // Определение номера последнего фрагмента по первому столбцу.
+       fmOwner.fmAnProg.anProg.numFrag[curElInd] = 0;
        for (int k = 4; k >= 0; k--)  // По строкам.
        {
          if (zero == 1)
@@ -469,9 +473,9 @@ namespace MIROTRO
          if (fmOwner.fmAnProg.anProg.numFrag[curElInd] > 2)
            fmOwner.fmAnProg.anProg.numFrag[curElInd] = 2;
        }
-       // On a linear scale the last fragment's limit is forced to 100. If numFrag is 0 here, the
-       // index is -1.
-       if (fmOwner.fmAnProg.anProg.fScaleLog == 0)
+       // On a linear scale the last fragment's limit is forced to 100; with no fragment there is
+       // none to close.
+       if (fmOwner.fmAnProg.anProg.fScaleLog == 0 && fmOwner.fmAnProg.anProg.numFrag[curElInd] > 0)
          fmOwner.fmAnProg.anProg.kA[4, fmOwner.fmAnProg.anProg.numFrag[curElInd]-1, curElInd] = 100f;
        fmOwner.fmMet.Apply();
      }
@@ -491,8 +495,15 @@ namespace MIROTRO
           dtFragTabl.Rows[markRow][3] = fmOwner.fmMet.tbA2.Text; // Коэфф при квадрате разности аргументов.
           dtFragTabl.Rows[markRow][4] = fmOwner.fmMet.tbA3.Text; // Коэфф при кубе разности аргументов.
          }
+      try
+      {
       for (i=0; i<5; i++)
 				fmOwner.fmAnProg.anProg.kA[i,markRow,fmOwner.curElInd] = Convert.ToSingle(dtFragTabl.Rows[markRow][i+1]);
+      }
+      catch
+      {
+       System.Windows.Forms.MessageBox.Show(badDat);
+      }
 			}
 
 		private void FmFragTabl_Closing(object sender, System.ComponentModel.CancelEventArgs e)

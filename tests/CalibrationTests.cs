@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -101,7 +102,7 @@ namespace MIROTRO.Tests
 		}
 
 		[Fact]
-		public void GraphDrawsTheShiftedPiecewiseCurveThroughTheControlStandard()
+		public void FragmentsTableAndGraphOfAPiecewiseCurve()
 		{
 			MainFm m = ProgWithStandards("0.1", "0.5", "1.0", "2.0");
 			HandWrite(m, 1100, 3100, 5600, 11000);
@@ -119,9 +120,23 @@ namespace MIROTRO.Tests
 			m.Create_fmMet();
 			m.fmMet.nudApprox.Value = 2;
 			m.fmMet.chbTabl.Checked = true;
+			// The empty table: Apply, a click on the Limit header with the graph's readout in
+			// concentrations, and Insert from a coefficient box that holds no number.
+			FmFragTabl ft = m.fmFragTabl;
+			Action<string> click = n => typeof(FmFragTabl).GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ft, new object[] { typeof(FmFragTabl).GetField("gcFragTabl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ft), EventArgs.Empty });
+			click("bApply_Click");
+			Assert.Equal(0, m.fmAnProg.anProg.numFrag[0]);
+			m.fmMet.chbShConGr.Checked = true;
+			Application.DoEvents();
+			DataGridView dg = ft.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<DataGridView>()).First();
+			System.Drawing.Rectangle head = dg.GetCellDisplayRectangle(5, -1, false);
+			Cursor.Position = dg.PointToScreen(new System.Drawing.Point(head.X + head.Width / 2, head.Y + head.Height / 2));
+			click("gcFragTabl_Click");
+			m.fmMet.tbA0.Text = "a";
+			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => click("bInsert_Click")));
 			string[] row = { "", (-0.12f).ToString(), (0.0002f).ToString(), "0", "0", (0.7f).ToString() };
 			for (int k = 1; k < 6; k++) m.fmFragTabl.dtFragTabl.Rows[0][k] = m.fmFragTabl.dtFragTabl.Rows[1][k] = row[k];
-			typeof(FmFragTabl).GetMethod("bApply_Click", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmFragTabl, new object[] { null, null });
+			click("bApply_Click");
 			// A program file with Stand. 2 as its control standard, on the linear scale: the shifted
 			// curve ends both fragments at that standard's point.
 			m.fmAnProg.anProg.fCtrlEt = 1; m.fmAnProg.anProg.indCtrlEt = 1;
