@@ -680,6 +680,7 @@ namespace MIROTRO
         g.DrawString((fEt+1).ToString()+strWt+
           mf.fmAnProg.anProg.kw[el,fEt].ToString(),
           font, brushK, RFWt, sfVert);
+        brushC.Dispose();
       }
         if (fShowNet == 1)
       if (  mp.X > XBORD * kX && mp.X < cw - (XBORD - diam) * kX
@@ -744,13 +745,17 @@ namespace MIROTRO
           catch{}
         }
         mf.fNoApply = 0;
+        penNet.Dispose(); brushC.Dispose();
 	    }
 	    else
 	    {
 	      if (mf.fmMetCreated == 0 || mf.fmMet.np < 1) mf.fmAnProg.nActivRow=0;
 	    }
       if (blocking)
-        g.DrawRectangle(new Pen(Color.FromArgb(100, 189, 175), 1), Rect(ptBeg, ptEnd));
+        using (Pen penRect = new Pen(Color.FromArgb(100, 189, 175), 1)) g.DrawRectangle(penRect, Rect(ptBeg, ptEnd));
+      // The Graphics and the drawing tools made for this paint are released.
+      g.Dispose(); penB.Dispose(); penR.Dispose(); penC.Dispose(); penLS.Dispose(); font.Dispose();
+      brushK.Dispose(); brushR.Dispose(); brushWh.Dispose(); sfCenter.Dispose(); sfVert.Dispose();
 	  }
 
     //End of OnPaint
@@ -802,7 +807,7 @@ namespace MIROTRO
         ptBeg=new System.Drawing.Point(e.X,e.Y);
         ptEnd=new System.Drawing.Point(e.X,e.Y);
         g=this.CreateGraphics();
-        g.DrawRectangle(new Pen(Color.LightSkyBlue, 1), Rect(ptBeg,ptEnd));
+        g.DrawRectangle(Pens.LightSkyBlue, Rect(ptBeg,ptEnd));
         g.Dispose();
         blocking=true;
       }
@@ -841,7 +846,7 @@ namespace MIROTRO
             {
               b = Convert.ToByte(mf.fmMeasAP.dtMAPDel[m].Rows[i][el].ToString());
               mf.fmMeasAP.dtMAPDel[m].Rows[i][el] = (Convert.ToString(b & 253));
-              if (b == 0) mf.fmMeasAP.etMAPDel[m, el] = 0;
+              if ((b & 253) == 0) mf.fmMeasAP.etMAPDel[m, el] = 0;
             }
           }
           else if (mf.fmAnProg.anProg.fCtrlEt == 0 || mf.fmAnProg.anProg.indCtrlEt != m)
@@ -938,9 +943,9 @@ namespace MIROTRO
 	  if (blocking)
 	  {
 	    g=this.CreateGraphics();
-	    g.DrawRectangle(new Pen(Color.Black, 1), Rect(ptBeg,ptEnd));
+	    g.DrawRectangle(Pens.Black, Rect(ptBeg,ptEnd));
 	    ptEnd=new System.Drawing.Point(e.X,e.Y);
-	    g.DrawRectangle(new Pen(Color.FromArgb(100, 189, 175), 1), Rect(ptBeg,ptEnd));
+	    using (Pen penRect = new Pen(Color.FromArgb(100, 189, 175), 1)) g.DrawRectangle(penRect, Rect(ptBeg,ptEnd));
 	    rectMade=true;
 	    g.Dispose();
 	    Invalidate();
