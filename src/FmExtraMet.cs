@@ -166,10 +166,7 @@ namespace MIROTRO
             this.chbAlAbsRecal.Checked = owner.fmAnProg.anProg.fAlAbsRecal == 1;
             this.chbSafeCal.Checked = owner.safeCal == 1;
             this.chbRdOldRec.Checked = owner.rdOldRec == 1;
-            // Transparency always starts unchecked here, whatever fTranspar holds. Because
-            // CheckedChanged does not fire when the value is already false, the stored flag is
-            // left as it was until the box is toggled.
-            this.chbTranspar.Checked = false;
+            this.chbTranspar.Checked = owner.fmAnProg.anProg.fTranspar == 1;
         }
 
         private void InitializeComponent()
