@@ -387,7 +387,7 @@ namespace MIROTRO
             {
               if (fmOwner.fmAnProg.anProg.fShConGr == 1)
               {
-              if (fmOwner.fmGraph.fShowNet == 1)
+              if (fmOwner.fmGraphCreated == 1 && fmOwner.fmGraph.fShowNet == 1)
                 if (markRow != numRowFrag - 1)
                   dtFragTabl.Rows[markRow][5] = fmOwner.fmGraph.cNet;
               // The last filled fragment's limit is 100 on a linear scale and 2 on a log scale.
@@ -398,10 +398,17 @@ namespace MIROTRO
                 else
                   dtFragTabl.Rows[numRowFrag - 1][5] = 2f;
               // The grid values are copied back into kA[4,...] so that the program data matches
-              // what the table shows.
+              // what the table shows; a limit typed in that is no number is reported.
+              try
+              {
               fmOwner.fmAnProg.anProg.kA[4, markRow, fmOwner.curElInd] = Convert.ToSingle(dtFragTabl.Rows[markRow][5]);
               if (numRowFrag > 0)
               fmOwner.fmAnProg.anProg.kA[4, numRowFrag - 1, fmOwner.curElInd] = Convert.ToSingle(dtFragTabl.Rows[numRowFrag - 1][5]);
+              }
+              catch
+              {
+               System.Windows.Forms.MessageBox.Show(badDat);
+              }
             }
             }
 					}

@@ -215,6 +215,9 @@ namespace MIROTRO.Tests
 			System.Drawing.Rectangle head = dg.GetCellDisplayRectangle(5, -1, false);
 			Cursor.Position = dg.PointToScreen(new System.Drawing.Point(head.X + head.Width / 2, head.Y + head.Height / 2));
 			click("gcFragTabl_Click");
+			// A limit typed in that is no number, then the Limit header again.
+			ft.dtFragTabl.Rows[0][5] = "x";
+			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => click("gcFragTabl_Click")));
 			m.fmMet.tbA0.Text = "a";
 			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => click("bInsert_Click")));
 			string[] row = { "", (-0.12f).ToString(), (0.0002f).ToString(), "0", "0", (0.7f).ToString() };
