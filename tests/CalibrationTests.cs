@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
@@ -206,18 +205,16 @@ namespace MIROTRO.Tests
 			// The empty table: Apply, a click on the Limit header with the graph's readout in
 			// concentrations, and Insert from a coefficient box that holds no number.
 			FmFragTabl ft = m.fmFragTabl;
-			Action<string> click = n => typeof(FmFragTabl).GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ft, new object[] { typeof(FmFragTabl).GetField("gcFragTabl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ft), EventArgs.Empty });
+			Control gcf = (Control)typeof(FmFragTabl).GetField("gcFragTabl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ft);
+			Action<string> click = n => typeof(FmFragTabl).GetMethod(n, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ft, new object[] { gcf, EventArgs.Empty });
 			click("bApply_Click");
 			Assert.Equal(0, m.fmAnProg.anProg.numFrag[0]);
 			m.fmMet.chbShConGr.Checked = true;
 			Application.DoEvents();
-			DataGridView dg = ft.Controls.OfType<Control>().SelectMany(c => c.Controls.OfType<DataGridView>()).First();
-			System.Drawing.Rectangle head = dg.GetCellDisplayRectangle(5, -1, false);
-			Cursor.Position = dg.PointToScreen(new System.Drawing.Point(head.X + head.Width / 2, head.Y + head.Height / 2));
-			click("gcFragTabl_Click");
+			WindowsTests.ClickCell(gcf, 5, -1);
 			// A limit typed in that is no number, then the Limit header again.
 			ft.dtFragTabl.Rows[0][5] = "x";
-			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => click("gcFragTabl_Click")));
+			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => WindowsTests.ClickCell(gcf, 5, -1)));
 			m.fmMet.tbA0.Text = "a";
 			Assert.Equal(new[] { "Data was entered incorrectly" }, WindowsTests.Answer(() => click("bInsert_Click")));
 			string[] row = { "", (-0.12f).ToString(), (0.0002f).ToString(), "0", "0", (0.7f).ToString() };

@@ -147,20 +147,13 @@ namespace MIROTRO.Tests
 			m.Create_fmRecal();
 			Spark(3, 0, 0);
 			Spark(3, 1, 0);
-			DataGridView g = (DataGridView)m.fmRecal.gcShowRecal.Controls[0];
 			Control rc = (Control)typeof(FmRecal).GetField("gcRecal", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m.fmRecal);
-			DataGridView r = (DataGridView)rc.Controls[0];
 			Action<string, int, int> click = (b, col, row) =>
 			{
-				Cursor.Position = r.PointToScreen(r.GetCellDisplayRectangle(col, row, true).Location + new System.Drawing.Size(3, 3));
 				m.fmRecal.nButton = b;
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(rc, new object[] { EventArgs.Empty });
+				WindowsTests.ClickCell(rc, col, row);
 			};
-			Action replace = () =>
-			{
-				Cursor.Position = g.PointToScreen(g.GetCellDisplayRectangle(0, -1, true).Location + new System.Drawing.Size(3, 3));
-				Assert.Single(WindowsTests.Answer(() => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m.fmRecal.gcShowRecal, new object[] { EventArgs.Empty })));
-			};
+			Action replace = () => Assert.Single(WindowsTests.Answer(() => WindowsTests.ClickCell(m.fmRecal.gcShowRecal, 0, -1)));
 			// Low opened, its Cr reading excluded by a right click for one replacement and
 			// included again for the next: the references keep it.
 			click("Left", 0, 0);
@@ -171,8 +164,7 @@ namespace MIROTRO.Tests
 			Assert.Equal(0f, m.fmAnProg.anProg.OldRecalDel[0, 0, 1]);
 			// With hand entry on, the Cr reading typed over is kept when Low closes, and so is its name.
 			m.fmAnProg.anProg.fHandWrite = 1;
-			r.CurrentCell = r[3, 1];
-			r.BeginEdit(true); r.EditingControl.Text = "1051"; r.EndEdit();
+			WindowsTests.TypeOver(rc, 3, 1, "1051");
 			click("Left", 0, 0);
 			Assert.Equal(new object[] { "Low", "1051" }, new object[] { m.fmAnProg.anProg.EtNamRecal[0], m.fmRecal.dtRecal[0].Rows[0][1] });
 			m.fmAnProg.anProg.fHandWrite = 0;

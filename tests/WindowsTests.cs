@@ -34,6 +34,22 @@ namespace MIROTRO.Tests
 			return seen;
 		}
 
+		// Clicks cell (col, row) of a grid control, row -1 being its header, as the mouse does.
+		internal static void ClickCell(Control grid, int col, int row)
+		{
+			DataGridView v = (DataGridView)grid.Controls[0];
+			Cursor.Position = v.PointToScreen(v.GetCellDisplayRectangle(col, row, true).Location + new System.Drawing.Size(3, 3));
+			typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(grid, new object[] { EventArgs.Empty });
+		}
+
+		// Types text over cell (col, row) of a grid control.
+		internal static void TypeOver(Control grid, int col, int row, string text)
+		{
+			DataGridView v = (DataGridView)grid.Controls[0];
+			v.CurrentCell = v[col, row];
+			v.BeginEdit(true); v.EditingControl.Text = text; v.EndEdit();
+		}
+
 		internal static MainFm NewMain()
 		{
 			Clear();
@@ -223,18 +239,11 @@ namespace MIROTRO.Tests
 			AnProg a = m.fmAnProg.anProg;
 			DevExpress.XtraGrid.GridControl gc = (DevExpress.XtraGrid.GridControl)typeof(FmMeasSampl).GetField("gcMeasSampl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ms);
 			DataGridView g = (DataGridView)gc.Controls[0];
-			Action<DevExpress.XtraGrid.GridControl> clickIn = c =>
-			{
-				DataGridView v = (DataGridView)c.Controls[0];
-				Cursor.Position = v.PointToScreen(v.GetCellDisplayRectangle(0, 0, true).Location + new System.Drawing.Size(3, 3));
-				typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { EventArgs.Empty });
-			};
-			Action click = () => clickIn(gc);
+			Action click = () => ClickCell(gc, 0, 0);
 			a.fHandWrite = 1; ms.gvMeasSampl.OptionsBehavior.Editable = true;
 			object cr = ms.dtMeasSampl[0].Rows[0][1];
 			click();
-			g.CurrentCell = g[2, 1];
-			g.BeginEdit(true); g.EditingControl.Text = "150000"; g.EndEdit();
+			TypeOver(gc, 2, 1, "150000");
 			click();
 			Assert.Equal(new object[] { "S1", "150000", cr }, new object[] { ms.samplNam[0], ms.dtMeasSampl[0].Rows[0][0], ms.dtMeasSampl[0].Rows[0][1] });
 			a.fHandWrite = 0; a.fShConProbStr = 1; a.fDistrEl = 1; a.distrEl[0, 1] = 4; a.distrEl[1, 1] = 2;
@@ -245,13 +254,11 @@ namespace MIROTRO.Tests
 			Assert.Same(gc.Styles["Style2"], e.CellStyle);
 			// The same in Standards: Fe typed over in Stand. 1 keeps Cr as measured, not as shown.
 			FmMeasAP ma = m.fmMeasAP;
-			DataGridView gs = (DataGridView)ma.gcMeasAP.Controls[0];
 			a.fHandWrite = 1; ma.gvMeasAP.OptionsBehavior.Editable = true;
 			cr = ma.dtMeasAP[0].Rows[0][1];
-			clickIn(ma.gcMeasAP);
-			gs.CurrentCell = gs[2, 1];
-			gs.BeginEdit(true); gs.EditingControl.Text = "150000"; gs.EndEdit();
-			clickIn(ma.gcMeasAP);
+			ClickCell(ma.gcMeasAP, 0, 0);
+			TypeOver(ma.gcMeasAP, 2, 1, "150000");
+			ClickCell(ma.gcMeasAP, 0, 0);
 			Assert.Equal(new object[] { "150000", cr }, new object[] { ma.dtMeasAP[0].Rows[0][0], ma.dtMeasAP[0].Rows[0][1] });
 			m.fShowQuerClosSampl = 0;
 			m.Close();
