@@ -1281,28 +1281,28 @@ namespace MIROTRO
 			MainFm main=(MainFm)Owner;
 
 			clpRowNum=main.fmAnProg.anProg.nEt;
-			string Cpb="";
+			string clipStr="";
 			// Copies rows 1..nEt of the clicked column, each followed by '@'. Row 0 is skipped.
-			for (int i=1; i<=clpRowNum; i++) Cpb=Cpb+main.fmAnProg.anProg.dtAnProg.Rows[i][indCol].ToString()+"@";
-			Clipboard.SetDataObject(Cpb);
+			for (int i=1; i<=clpRowNum; i++) clipStr=clipStr+main.fmAnProg.anProg.dtAnProg.Rows[i][indCol].ToString()+"@";
+			Clipboard.SetDataObject(clipStr);
 		}
 
 		private void miPastCol_Click(object sender, System.EventArgs e)
 		{
 			MainFm main=(MainFm)Owner;
 			IDataObject data=Clipboard.GetDataObject();
-            string Cpb="";
+            string clipStr="";
 
 			try
 			{
-				Cpb=data.GetData(DataFormats.Text).ToString();
-				string[] Cpbrd=Cpb.Split('@');
-				int cpbrdRow=Cpbrd.Length;
+				clipStr=data.GetData(DataFormats.Text).ToString();
+				string[] clipParts=clipStr.Split('@');
+				int nClipRow=clipParts.Length;
 				// Pasting is limited to the current standards (the part after the last '@' is
 				// empty); extra clipboard parts are ignored, and any failure leaves the table as it is.
-				if (cpbrdRow>main.fmAnProg.anProg.nEt+1) cpbrdRow=main.fmAnProg.anProg.nEt+1;
+				if (nClipRow>main.fmAnProg.anProg.nEt+1) nClipRow=main.fmAnProg.anProg.nEt+1;
 
-				for (int i=1;i<cpbrdRow;i++) main.fmAnProg.anProg.dtAnProg.Rows[i][indCol]=Cpbrd[i-1];
+				for (int i=1;i<nClipRow;i++) main.fmAnProg.anProg.dtAnProg.Rows[i][indCol]=clipParts[i-1];
 			}
 			catch {}
 		}
