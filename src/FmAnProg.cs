@@ -1024,27 +1024,27 @@ namespace MIROTRO
 							eltmp=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
 							if (nTmp==eltmp)
 							{
-								float ChtTm=0;
+								float conc=0;
 								try
 								{
 									// Column k+1 of dtTmpMS holds element k, one place to the
 									// right of its place in dtAnProg. A value that cannot be
 									// converted is reported as 0.
-									ChtTm=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
+									conc=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
 								}
 								catch {}
 
 								// A value is cut to four digits only when the element has no range
 								// (max 0) or when it lies in (min, max]. Otherwise the raw value
 								// is written.
-								if (anProg.distrEl[0,k-1]==0 || ChtTm>anProg.distrEl[1,k-1] && ChtTm<=anProg.distrEl[0,k-1])
+								if (anProg.distrEl[0,k-1]==0 || conc>anProg.distrEl[1,k-1] && conc<=anProg.distrEl[0,k-1])
 									try
 									{
-										ChtTm=LimC(ChtTm,4);
+										conc=LimC(conc,4);
 									}
 									catch {}
 								
-								anProg.dtReport.Rows[j][i]=ChtTm.ToString();
+								anProg.dtReport.Rows[j][i]=conc.ToString();
 								// The comparison element is reported as 100 minus the sample's
 								// summed concentrations, rounded.
 								if (anProg.IsElCompare(k-1)==1) anProg.dtReport.Rows[j][i]=Math.Round(100-main.fmMeasSampl.SumConcSamp(j));
@@ -1107,14 +1107,14 @@ namespace MIROTRO
 							if (nTmp==eltmp)
 								try
 								{
-									float ChtTm=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
+									float conc=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
 									// Unlike Create_dtReport, a value outside (min, max] leaves
 									// its cell empty; one inside is cut (or kept whole when too
 									// short to cut) and the comparison element rounded, as there.
-									if (anProg.distrEl[0,k-1]==0 || ChtTm>anProg.distrEl[1,k-1] && ChtTm<=anProg.distrEl[0,k-1])
+									if (anProg.distrEl[0,k-1]==0 || conc>anProg.distrEl[1,k-1] && conc<=anProg.distrEl[0,k-1])
 									{
-										try { ChtTm=LimC(ChtTm,4); } catch {}
-										anProg.dtReport.Rows[j][i]=ChtTm;
+										try { conc=LimC(conc,4); } catch {}
+										anProg.dtReport.Rows[j][i]=conc;
 										if (anProg.IsElCompare(k-1)==1) anProg.dtReport.Rows[j][i]=Math.Round(100-main.fmMeasSampl.SumConcSamp(j));
 									}
 								}
