@@ -987,7 +987,7 @@ namespace MIROTRO
 				anProg.dtReport.Columns.Add(new DataColumn(smpl,typeof(String)));
 				anProg.nElReport=0;
 			
-				string nTmp,eltmp;
+				string repColNam,eltmp;
 
 				// A report column is added only when the element's distrEl max lies in 0..100, and
 				// only when its split name differs from the last column added, so adjacent lines
@@ -997,9 +997,9 @@ namespace MIROTRO
 					{
 						try
 						{
-							nTmp=anProg.dtReport.Columns[anProg.nElReport].ToString();
+							repColNam=anProg.dtReport.Columns[anProg.nElReport].ToString();
 							eltmp=SplitElNam(anProg.dtAnProg.Columns[i].ToString());
-							if (nTmp!=eltmp)
+							if (repColNam!=eltmp)
 							{
 								anProg.dtReport.Columns.Add(new DataColumn(eltmp,typeof(String)));
 								anProg.nElReport++;
@@ -1020,9 +1020,9 @@ namespace MIROTRO
 						anProg.dtReport.Rows[j][i]="";
 						for (int k=1;k<=anProg.nEl;k++)
 						{
-							nTmp=anProg.dtReport.Columns[i].ToString();
+							repColNam=anProg.dtReport.Columns[i].ToString();
 							eltmp=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
-							if (nTmp==eltmp)
+							if (repColNam==eltmp)
 							{
 								float conc=0;
 								try
@@ -1102,9 +1102,9 @@ namespace MIROTRO
 						anProg.dtReport.Rows[j][i]="";
 						for (int k=1;k<=anProg.nEl;k++)
 						{
-							string nTmp=anProg.dtReport.Columns[i].ToString();
+							string repColNam=anProg.dtReport.Columns[i].ToString();
 							string eltmp=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
-							if (nTmp==eltmp)
+							if (repColNam==eltmp)
 								try
 								{
 									float conc=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
