@@ -1221,7 +1221,7 @@ namespace MIROTRO
 				}
 			}
 
-			int fRE = 0;
+			int fNorm = 0;
 
 			if (main.dtMeasAPCreated==1)
 			{
@@ -1229,9 +1229,9 @@ namespace MIROTRO
 
 				// If any element has fURO set, normalisation through GetKNorm replaces the
 				// per-element CalcAB/approx pass for all elements.
-				for (int i=0; i < anProg.nEl; i++) if (anProg.fURO[i] == 1) fRE = 1;
+				for (int i=0; i < anProg.nEl; i++) if (anProg.fURO[i] == 1) fNorm = 1;
 
-				if (fRE == 1) main.fmMeasAP.GetKNorm();
+				if (fNorm == 1) main.fmMeasAP.GetKNorm();
 				else
 				{  
 					for (int i=0;i<anProg.nEl;i++) if (anProg.apOrd[i]==0)  	main.fmMeasAP.CalcAB(i); else  main.fmMeasAP.approx(i);
