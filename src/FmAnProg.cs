@@ -852,15 +852,15 @@ namespace MIROTRO
 						// name rather than a concentration.
 						if (anProg.IsElCompare(j)==0)
 						{
-							string chtm=anProg.dtAnProg.Rows[i+1][j+1].ToString();
+							string concStr=anProg.dtAnProg.Rows[i+1][j+1].ToString();
 
 							// Bit 4 in a dtMAPDel cell marks a measurement of an element whose
 							// concentration cell in the standard is blank; bit 4 is set when the
 							// cell is " " or empty and cleared (mask 251) otherwise, so the other
 							// bits are kept.
-							byte tm=Convert.ToByte(main.fmMeasAP.dtMAPDel[i].Rows[g][j]);
-							if (chtm==" " || chtm=="") main.fmMeasAP.dtMAPDel[i].Rows[g][j]=Convert.ToString(tm|4);
-							else main.fmMeasAP.dtMAPDel[i].Rows[g][j]=Convert.ToString(tm&251);
+							byte delBits=Convert.ToByte(main.fmMeasAP.dtMAPDel[i].Rows[g][j]);
+							if (concStr==" " || concStr=="") main.fmMeasAP.dtMAPDel[i].Rows[g][j]=Convert.ToString(delBits|4);
+							else main.fmMeasAP.dtMAPDel[i].Rows[g][j]=Convert.ToString(delBits&251);
 						}
 					}
 				}
