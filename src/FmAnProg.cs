@@ -976,7 +976,7 @@ namespace MIROTRO
 				// nOpenRow is set to 10000 and fShConProbStr to 1 while the report is built so
 				// that Form_dtTmpRows fills dtTmpMS with every sample's concentrations. Both are
 				// restored before returning.
-				main.fmMeasSampl.nOpenRow=10000;
+				main.fmMeasSampl.nOpenRow=FmMeasSampl.MANY;
 
 				fNewRecTab=1;
 
@@ -1078,7 +1078,7 @@ namespace MIROTRO
 			{
 				
 				main.msOpenedRow=main.fmMeasSampl.nOpenRow;
-				main.fmMeasSampl.nOpenRow=10000;
+				main.fmMeasSampl.nOpenRow=FmMeasSampl.MANY;
 				main.fmAnProg.anProg.fShConProbStr=1;
 				main.fmMeasSampl.Form_dtTmpRows();
 				
