@@ -187,8 +187,8 @@ namespace MIROTRO
       efEnabl = 0;
       if (mf.fmAnProg.anProg.apOrd[el] > 0)
       {
-        for (int ied = 0 ; ied < mf.fmAnProg.anProg.numEfEl[el] ; ied++)
-          if(mf.fmAnProg.anProg.indEfEl[ied, el] > 0)
+        for (int ief = 0 ; ief < mf.fmAnProg.anProg.numEfEl[el] ; ief++)
+          if(mf.fmAnProg.anProg.indEfEl[ief, el] > 0)
             efEnabl = 1;
       }
       if (mf.fmAnProg.anProg.fScaleLog == 1) fLog = 1; else fLog = 0;
@@ -232,11 +232,11 @@ namespace MIROTRO
           if (efEnabl > 0)
           {
             d = 0;
-            for (int ied = 0 ; ied < mf.fmAnProg.anProg.numEfEl[el] ; ied++)
+            for (int ief = 0 ; ief < mf.fmAnProg.anProg.numEfEl[el] ; ief++)
             {
-              if (mf.fmAnProg.anProg.fConcEq[ied,el]==0) continue;
-              d += mf.fmMeasAP.apw[ied, el] *
-                mf.fmMeasAP.cEf[el, ied, i + 1];
+              if (mf.fmAnProg.anProg.fConcEq[ief,el]==0) continue;
+              d += mf.fmMeasAP.apw[ief, el] *
+                mf.fmMeasAP.cEf[el, ief, i + 1];
             }
             // Correction factor is 1 + sum of weight times effect, so with no active effect the
             // concentration is unchanged.
