@@ -228,7 +228,7 @@ namespace MIROTRO
             continue;
           // cCor keeps the corrected concentration per sample, so Paint can place points without
           // repeating the correction.
-          f = (float)mf.fmMeasAP.cEtCom[i, el];
+          f = mf.fmMeasAP.cEtCom[i, el];
           if (efEnabl > 0)
           {
             d = 0;
@@ -241,10 +241,10 @@ namespace MIROTRO
             // Correction factor is 1 + sum of weight times effect, so with no active effect the
             // concentration is unchanged.
             d++;
-            f *= (float)d;
+            f *= d;
           }
           if (mf.fmAnProg.anProg.fURO[el] == 1 && mf.fmAnProg.anProg.fAbs[el] == 0)
-            f *= (float)mf.fmMeasAP.kNorm[i];
+            f *= mf.fmMeasAP.kNorm[i];
           cCor[i] = f;
           if (f > cmax) cmax = f;
           if (f < cmin)	cmin = f;
@@ -520,9 +520,9 @@ namespace MIROTRO
             continue;
           diam = DIAM * kX;
           float curCur;
-          curCur = (float)mf.fmMeasAP.cEtCom[m, el];
+          curCur = mf.fmMeasAP.cEtCom[m, el];
           if (mf.fmAnProg.anProg.fURO[el] == 1 && mf.fmAnProg.anProg.fAbs[el] == 0)
-            curCur *= (float)mf.fmMeasAP.kNorm[m];
+            curCur *= mf.fmMeasAP.kNorm[m];
           if (efEnabl == 1)
             circX = XBORD * kX + dpdc * (cCor[m] - cmin) - diam / 2;
           else
