@@ -519,14 +519,14 @@ namespace MIROTRO
           if (mf.fmAnProg.anProg.fNoShDel == 1 && (s == " " || s == ""))
             continue;
           diam = DIAM * kX;
-          float curCur;
-          curCur = mf.fmMeasAP.cEtCom[m, el];
+          float cPnt;
+          cPnt = mf.fmMeasAP.cEtCom[m, el];
           if (mf.fmAnProg.anProg.fURO[el] == 1 && mf.fmAnProg.anProg.fAbs[el] == 0)
-            curCur *= mf.fmMeasAP.kNorm[m];
+            cPnt *= mf.fmMeasAP.kNorm[m];
           if (efEnabl == 1)
             circX = XBORD * kX + dpdc * (cCor[m] - cmin) - diam / 2;
           else
-            circX = XBORD * kX + dpdc * (curCur - cmin) - diam / 2;
+            circX = XBORD * kX + dpdc * (cPnt - cmin) - diam / 2;
           // pntEt keeps each circle's centre for the mouse hit tests; samples skipped here keep
           // their last position.
           pntEt[m].X = Convert.ToInt32(circX + diam / 2);
