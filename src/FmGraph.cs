@@ -571,13 +571,13 @@ namespace MIROTRO
         if (numShow < 1) numShow = 1;
         if (fCtrlEt == 1 && numShow > 2) numShow = 2;
         fLimSet = 0;
-        for (int idh = 0; idh < numShow; idh++)
+        for (int ifr = 0; ifr < numShow; ifr++)
         {
             // With a fragment table and no coefficient search, each fragment's coefficients are
             // copied into apc before af is evaluated for it.
             if (mf.fmAnProg.anProg.fFragTabl[el] == 1 && mf.fmAnProg.anProg.fCoefSeek[el] == 0)
             for (int i = 0 ; i < 4 ; i++)
-              mf.fmMeasAP.apc[i + 1, el] = mf.fmAnProg.anProg.kA[i, idh, el];
+              mf.fmMeasAP.apc[i + 1, el] = mf.fmAnProg.anProg.kA[i, ifr, el];
           // The curve is traced row by row: each pixel row gives an intensity, and af turns it
           // into a concentration, one point per row.
           int n = Convert.ToInt32(ch - YBORD * kY - 1);
@@ -605,24 +605,24 @@ namespace MIROTRO
             if (fCtrlEt == 0 && mf.fmAnProg.anProg.numFrag[el] > 1
               && mf.fmAnProg.anProg.fShFragFull[el] == 0)
             {
-              if (cCalc > mf.fmAnProg.anProg.kA[4, idh, el])
+              if (cCalc > mf.fmAnProg.anProg.kA[4, ifr, el])
               {
                 if (fLimSet == 0)
                 {
                   limY = points[k].Y;
                 fLimSet = 1;
                 }
-                points[k].X = limFragX[idh];
+                points[k].X = limFragX[ifr];
                 points[k].Y = limY;
               }
-              else if (idh>0 && cCalc < mf.fmAnProg.anProg.kA[4, idh-1, el])
+              else if (ifr>0 && cCalc < mf.fmAnProg.anProg.kA[4, ifr-1, el])
               {
                 if (fLimSet == 0)
               {
                   limY = points[k].Y;
                   fLimSet = 1;
                 }
-                points[k].X = limFragX[idh-1];
+                points[k].X = limFragX[ifr-1];
                   points[k].Y = limY;
                 }
               else
@@ -662,8 +662,8 @@ namespace MIROTRO
                 // With several fragments, fragment 0 is cut above the control standard and
                 // fragment 1 below it, so the two parts meet at that point.
                 if (mf.fmAnProg.anProg.numFrag[el]>1)
-                if (idh == 0 && points2[k].Y <= contrEtY
-                || idh == 1 && points2[k].Y >= contrEtY)
+                if (ifr == 0 && points2[k].Y <= contrEtY
+                || ifr == 1 && points2[k].Y >= contrEtY)
                 {points2[k].X = contrEtX;// end of contr et
                  points2[k].Y = contrEtY;
                 }
