@@ -634,7 +634,7 @@ namespace MIROTRO
             if (Width > 120 && Height > 80) g.DrawLines(penR, points);
           if (fCtrlEt == 1)
           {
-              int n3 = Convert.ToInt32(ch - YBORD * kY - 1);
+              int n2 = Convert.ToInt32(ch - YBORD * kY - 1);
 			  // dC is the gap at the control standard between the fitted and the declared (or
 			  // corrected) concentration; the red curve is the fitted one moved by dC so it passes
 			  // through that standard.
@@ -643,8 +643,8 @@ namespace MIROTRO
 			  if (efEnabl == 1)
 			    dC = mf.fmMeasAP.af(el, mf.fmMeasAP.gs[indCtrlEt + 1,
 				  el]) - cCor[indCtrlEt];
-              PointF[] points2 =	new PointF[n3];
-              for (int k = 0; k < n3; k++)
+              PointF[] points2 =	new PointF[n2];
+              for (int k = 0; k < n2; k++)
               {
                 points2[k].Y = (float)(ch -
                   Convert.ToInt32(YBORD * kY) - k);
