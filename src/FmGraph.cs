@@ -483,26 +483,26 @@ namespace MIROTRO
       g.DrawString(strArrowY + strRateS + "          " +
                    mf.fmAnProg.anProg.apOrd[el].ToString(), font, brushK,
                    3 * kX, YBORD * 3 * (float)0.1 * kY);
-      string x;
+      string lbl;
       for (int m = 0 ; m < NSTEPX+1 ; m++)
       {
         // Each X tick label is the concentration at that tick, scaled by rateC.
-        x = ((cmin + stepX * kX * m / dpdc) * rateC).ToString();
+        lbl = ((cmin + stepX * kX * m / dpdc) * rateC).ToString();
         g.DrawLine(penB, (XBORD + m * stepX) * kX, ch - (YBORD - TOUCH) * kY,
                    (XBORD + m * stepX) * kX, ch - (YBORD + TOUCH) * kY);
-        g.DrawString(x, font, brushK, RFX, sfCenter);
+        g.DrawString(lbl, font, brushK, RFX, sfCenter);
         RFX.Offset((cw - 2 * XBORD * kX) / NSTEPX,0);
       }
       for (int m = 0 ; m < nStepY + 1 ; m++)
       {
         if ((ch - (YBORD + m * stepY) * kY) >= (YBORD * kY))
         {
-          x = ((smin + stepY * kY * m/dpds)/rateS).ToString();
+          lbl = ((smin + stepY * kY * m/dpds)/rateS).ToString();
           g.DrawLine(penB,XBORD * kX - TOUCH * kX,
                      ch - (YBORD + m * stepY) * kY,
                      XBORD * kX + TOUCH * kX,
                      ch - (YBORD + m * stepY) * kY);
-          g.DrawString(x, font, brushK, RFY, sfVert);
+          g.DrawString(lbl, font, brushK, RFY, sfVert);
           RFY.Offset(0, -stepY * kY);
         }
       }
