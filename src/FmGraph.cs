@@ -913,14 +913,14 @@ namespace MIROTRO
 	private void FmGraph_MouseWheel(object sender, System.Windows.Forms.MouseEventArgs e)
 	{
 	  MainFm mf=(MainFm)this.Owner;
-	  int del=e.Delta;
+	  int delta=e.Delta;
       redrFms=0;
 	  if (fEt<0 || fWMod==0)
 	  {// Zoom point
         // With fShift set the wheel does not zoom.
         if (fShift==1) return;
-        if(del<0) nZoom--;
-        if(del>0) nZoom++;
+        if(delta<0) nZoom--;
+        if(delta>0) nZoom++;
         fShowNet=0;
 	  }
 	  else
@@ -928,8 +928,8 @@ namespace MIROTRO
  	      // With a point selected the wheel changes its weight instead; the weight never drops
  	      // below 1 by the wheel.
  	      int wtEt=mf.fmAnProg.anProg.kw[mf.curElInd,fEt];
-	      if (del>0 && wtEt>=0 ) mf.fmAnProg.anProg.kw[mf.curElInd,fEt]++;
-	      if (del<0 && wtEt>=2 ) mf.fmAnProg.anProg.kw[mf.curElInd,fEt]--;
+	      if (delta>0 && wtEt>=0 ) mf.fmAnProg.anProg.kw[mf.curElInd,fEt]++;
+	      if (delta<0 && wtEt>=2 ) mf.fmAnProg.anProg.kw[mf.curElInd,fEt]--;
 	  }
 	  FmGraph_Fill();
 	  Invalidate();
