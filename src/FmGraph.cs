@@ -34,8 +34,8 @@ namespace MIROTRO
     float oldWidth;
     float cmax,cmin;
     float smax,smin;
-    float sds;
-    float ms;
+    float sLinEnd;
+    float sLinBeg;
     float dc;
     float dpds =1;
     float dpdc;
@@ -306,14 +306,14 @@ namespace MIROTRO
       {
         dc = cmax - cmin;ds = smax - smin;
       }
-      // For a straight-line fit the range is widened to hold the line's ends at cmin and cmax; ms
-      // and sds are reused by Paint to draw the line.
+      // For a straight-line fit the range is widened to hold the line's ends at cmin and cmax; sLinBeg
+      // and sLinEnd are reused by Paint to draw the line.
       if (mf.fmAnProg.anProg.apOrd[el] == 0) // linear graph
       {
-        sds = mf.fmMeasAP.tgA[el] * cmax + mf.fmMeasAP.shiftB[el];
-        ms = mf.fmMeasAP.tgA[el] * cmin + mf.fmMeasAP.shiftB[el];
-        if (sds > smax) smax = sds;
-        if (ms < smin) smin = ms;
+        sLinEnd = mf.fmMeasAP.tgA[el] * cmax + mf.fmMeasAP.shiftB[el];
+        sLinBeg = mf.fmMeasAP.tgA[el] * cmin + mf.fmMeasAP.shiftB[el];
+        if (sLinEnd > smax) smax = sLinEnd;
+        if (sLinBeg < smin) smin = sLinBeg;
         ds = smax - smin;
       }
       if (mf.fmMeasAP.tgA[el] == 0 && mf.fmAnProg.anProg.apOrd[el] == 0)
@@ -554,15 +554,15 @@ namespace MIROTRO
       }
       if (mf.fmAnProg.anProg.apOrd[el] == 0) // linear graph
       {
-          g.DrawLine(penR, XBORD * kX, ch - YBORD * kY - (ms - smin) / dsdp,
+          g.DrawLine(penR, XBORD * kX, ch - YBORD * kY - (sLinBeg - smin) / dsdp,
                      XBORD * kX + (cmax - cmin) / dcdp,
-                     ch - YBORD * kY - (sds - smin) / dsdp);
+                     ch - YBORD * kY - (sLinEnd - smin) / dsdp);
         if (fCtrlEt == 1 && mf.fmAnProg.anProg.fScaleLog == 1)
         {
           penR.Color=Color.Red;
-          g.DrawLine(penR, XBORD * kX, ch - YBORD * kY - (ms - smin + mf.fmMeasAP.shiftCntrlEt[el]) / dsdp,
+          g.DrawLine(penR, XBORD * kX, ch - YBORD * kY - (sLinBeg - smin + mf.fmMeasAP.shiftCntrlEt[el]) / dsdp,
                      XBORD * kX + (cmax - cmin) / dcdp,
-                     ch - YBORD * kY - (sds - smin + mf.fmMeasAP.shiftCntrlEt[el]) / dsdp);
+                     ch - YBORD * kY - (sLinEnd - smin + mf.fmMeasAP.shiftCntrlEt[el]) / dsdp);
         }
       }
       else //second and more parts
