@@ -72,8 +72,8 @@ namespace MIROTRO
 	  public int fShift;
     public int fWMod;
     public float cNet;
-    public float[] cCor=new float[200];
-    public float[] limFragX=new float[5];
+    public float[] cCor=new float[AnProg.MAXET];
+    public float[] limFragX=new float[AnProg.MAXFRAG];
     String strRateC;
     String strRateS;
     String strArrowX;
