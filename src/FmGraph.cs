@@ -148,7 +148,7 @@ namespace MIROTRO
 
     // Fill
     public void FmGraph_Fill()
-		{ float d;float f;
+		{ float kCor;float val;
 	    int i;string s;
       // Below this size the layout constants leave no room for the plot, so nothing is recomputed;
       // Paint uses the same limit.
@@ -228,33 +228,33 @@ namespace MIROTRO
             continue;
           // cCor keeps the corrected concentration per sample, so Paint can place points without
           // repeating the correction.
-          f = mf.fmMeasAP.cEtCom[i, el];
+          val = mf.fmMeasAP.cEtCom[i, el];
           if (efEnabl > 0)
           {
-            d = 0;
+            kCor = 0;
             for (int ief = 0 ; ief < mf.fmAnProg.anProg.numEfEl[el] ; ief++)
             {
               if (mf.fmAnProg.anProg.fConcEq[ief,el]==0) continue;
-              d += mf.fmMeasAP.apw[ief, el] *
+              kCor += mf.fmMeasAP.apw[ief, el] *
                 mf.fmMeasAP.cEf[el, ief, i + 1];
             }
             // Correction factor is 1 + sum of weight times effect, so with no active effect the
             // concentration is unchanged.
-            d++;
-            f *= d;
+            kCor++;
+            val *= kCor;
           }
           if (mf.fmAnProg.anProg.fURO[el] == 1 && mf.fmAnProg.anProg.fAbs[el] == 0)
-            f *= mf.fmMeasAP.kNorm[i];
-          cCor[i] = f;
-          if (f > cmax) cmax = f;
-          if (f < cmin)	cmin = f;
+            val *= mf.fmMeasAP.kNorm[i];
+          cCor[i] = val;
+          if (val > cmax) cmax = val;
+          if (val < cmin)	cmin = val;
           dc = cmax - cmin;
       }
       // The intensity range is gathered separately because excluded samples are drawn on the X
       // axis and must not pull smin down to zero.
       for (i = 0;i < net;i++)
       {
-        f = 0;
+        val = 0;
         if (mf.fmAnProg.anProg.fNoShDel == 1 && mf.fmMeasAP.etMAPDel[i, el] == 1)
           continue;
         s = mf.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
@@ -262,11 +262,11 @@ namespace MIROTRO
           continue;
         if (mf.fmAnProg.anProg.fNoShDel == 1 && (s == " " || s == ""))
           continue;
-        f = Convert.ToSingle(mf.fmMeasAP.gs[i + 1, el]);
+        val = Convert.ToSingle(mf.fmMeasAP.gs[i + 1, el]);
         // An excluded sample whose intensity is 0 is ignored so it does not set smin.
-        if (f == 0 && mf.fmMeasAP.etMAPDel[i, el] != 0) continue;
-        if (f > smax) smax = f;
-        if (f < smin) smin = f;
+        if (val == 0 && mf.fmMeasAP.etMAPDel[i, el] != 0) continue;
+        if (val > smax) smax = val;
+        if (val < smin) smin = val;
       }
       if (nZoom < 0)
       {
