@@ -297,7 +297,7 @@ namespace MIROTRO
 		{
 		MainFm fmOwner = (MainFm)Owner;
 		int i, k;
-    string s1;
+    string colNam;
 
     bApply.Text       = "Apply";
     bInsert.Text      = "Insert А";
@@ -316,8 +316,8 @@ namespace MIROTRO
     dtFragTabl.Columns.Add(new DataColumn("№", typeof(string)));
     for(i=0; i<4; i++)
      {
-      s1 = "A" + i.ToString();
-      dtFragTabl.Columns.Add(new DataColumn(s1, typeof(string)));
+      colNam = "A" + i.ToString();
+      dtFragTabl.Columns.Add(new DataColumn(colNam, typeof(string)));
      }
     dtFragTabl.Columns.Add(new DataColumn(strLim, typeof(string)));
     for(i=0; i<5; i++)
