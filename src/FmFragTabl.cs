@@ -358,15 +358,15 @@ namespace MIROTRO
     /// </summary>
     private int getNumRowFrag()  //  Число заполненных строк в таблице коэффициентов.
         {
-          int num = 0;
-          string ss;
+          int n = 0;
+          string a1Txt;
           for (int i = 0; i < dtFragTabl.Rows.Count; i++)
           {
-            ss = dtFragTabl.Rows[i][2].ToString();
-            if (ss != "0")
-              num++;
+            a1Txt = dtFragTabl.Rows[i][2].ToString();
+            if (a1Txt != "0")
+              n++;
           }
-          return num;
+          return n;
         }
 
     private void gcFragTabl_Click(object sender, System.EventArgs e)
