@@ -428,7 +428,7 @@ namespace MIROTRO
 		private void bApply_Click(object sender, System.EventArgs e)
 		{
           MainFm fmOwner = (MainFm)Owner;
-          int zero = 0;
+          int fFound = 0;
           int curElInd = fmOwner.curElInd;
 
           fmOwner.fmAnProg.anProg.fCoefSeek[fmOwner.curElInd] = 0;
@@ -457,7 +457,7 @@ namespace MIROTRO
        fmOwner.fmAnProg.anProg.numFrag[curElInd] = 0;
        for (int k = 4; k >= 0; k--)  // По строкам.
        {
-         if (zero == 1)
+         if (fFound == 1)
          {
            break;
          }
@@ -466,7 +466,7 @@ namespace MIROTRO
            if (fmOwner.fmAnProg.anProg.kA[j, k, curElInd] != 0)
            {
              fmOwner.fmAnProg.anProg.numFrag[curElInd] = k+1;
-             zero = 1;
+             fFound = 1;
              break;
            }
          }
