@@ -320,7 +320,7 @@ namespace MIROTRO
       dtFragTabl.Columns.Add(new DataColumn(colNam, typeof(string)));
      }
     dtFragTabl.Columns.Add(new DataColumn(strLim, typeof(string)));
-    for(i=0; i<5; i++)
+    for(i=0; i<AnProg.MAXFRAG; i++)
      {
       dtFragTabl.Rows.Add(new string[5]);
       dtFragTabl.Rows[i][0] = (i+1).ToString();
@@ -329,7 +329,7 @@ namespace MIROTRO
     Size = new System.Drawing.Size(420,170);
     gcFragTabl.Size = new System.Drawing.Size(420, 110);
     gvFragTabl.Columns[0].Width = 25;
-    for (i = 0; i < 5; i++)   // Цикл по строкам
+    for (i = 0; i < AnProg.MAXFRAG; i++)   // Цикл по строкам
      {for (k = 0; k < 5; k++)   // Цикл по столбцам
        {
         // Column k+1 takes kA[k,i,...]: the first kA index is the coefficient (0..3 = A0..A3, 4 =
@@ -439,7 +439,7 @@ namespace MIROTRO
        // Each row k goes into kA[j,k]; after every row, apc[1..4] are refreshed from row 0's
        // A0..A3. A bad cell stops the copy at that point, leaves earlier rows written, shows
        // badDat and applies nothing.
-       for (int k=0; k<5; k++)  // Переходят из матрицы коэффициентов в массив tAC.
+       for (int k=0; k<AnProg.MAXFRAG; k++)  // Переходят из матрицы коэффициентов в массив tAC.
 		   {
 		   for (int j=0; j<5; j++)
         fmOwner.fmAnProg.anProg.kA[j,k,curElInd] = Convert.ToSingle(dtFragTabl.Rows[k][j+1]);
@@ -530,7 +530,7 @@ namespace MIROTRO
               {
                 fmOwner.fmFragTablCreated = 0;
                 fmOwner.Create_FmFragTabl();
-                for (int i=0; i<5; i++)
+                for (int i=0; i<AnProg.MAXFRAG; i++)
                   for (int j=0; j<5; j++)
                     fmOwner.fmAnProg.anProg.kA[j, i, fmOwner.curElInd] = 0f;
                 FmFragTabl_Fill();
