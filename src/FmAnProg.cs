@@ -1145,12 +1145,12 @@ namespace MIROTRO
 			string [] words=new string[100];
 		
 			int wc;
-			char[] ch={'1','2','3','4','5','6','7','8','9','0'};
+			char[] digits={'1','2','3','4','5','6','7','8','9','0'};
 			string word;
 
 			
 			wc=0;
-			foreach(string s in elnam.Split(ch))
+			foreach(string s in elnam.Split(digits))
 			{
 				word=s;
 				words[wc++]=word;
