@@ -987,7 +987,7 @@ namespace MIROTRO
 				anProg.dtReport.Columns.Add(new DataColumn(smpl,typeof(String)));
 				anProg.nElReport=0;
 			
-				string repColNam,eltmp;
+				string repColNam,elNam;
 
 				// A report column is added only when the element's distrEl max lies in 0..100, and
 				// only when its split name differs from the last column added, so adjacent lines
@@ -998,10 +998,10 @@ namespace MIROTRO
 						try
 						{
 							repColNam=anProg.dtReport.Columns[anProg.nElReport].ToString();
-							eltmp=SplitElNam(anProg.dtAnProg.Columns[i].ToString());
-							if (repColNam!=eltmp)
+							elNam=SplitElNam(anProg.dtAnProg.Columns[i].ToString());
+							if (repColNam!=elNam)
 							{
-								anProg.dtReport.Columns.Add(new DataColumn(eltmp,typeof(String)));
+								anProg.dtReport.Columns.Add(new DataColumn(elNam,typeof(String)));
 								anProg.nElReport++;
 							}
 						}
@@ -1021,8 +1021,8 @@ namespace MIROTRO
 						for (int k=1;k<=anProg.nEl;k++)
 						{
 							repColNam=anProg.dtReport.Columns[i].ToString();
-							eltmp=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
-							if (repColNam==eltmp)
+							elNam=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
+							if (repColNam==elNam)
 							{
 								float conc=0;
 								try
@@ -1103,8 +1103,8 @@ namespace MIROTRO
 						for (int k=1;k<=anProg.nEl;k++)
 						{
 							string repColNam=anProg.dtReport.Columns[i].ToString();
-							string eltmp=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
-							if (repColNam==eltmp)
+							string elNam=SplitElNam(anProg.dtAnProg.Columns[k].ToString());
+							if (repColNam==elNam)
 								try
 								{
 									float conc=Convert.ToSingle(main.fmMeasSampl.dtTmpMS.Rows[j][k+1]);
