@@ -171,7 +171,7 @@ namespace MIROTRO
 
         private void InitializeComponent()
         {
-            ComponentResourceManager manager = new ComponentResourceManager(typeof(MIROTRO.FmExtraMet));
+            ComponentResourceManager resources = new ComponentResourceManager(typeof(MIROTRO.FmExtraMet));
             this.chbAlAbsRecal = new CheckBox();
             this.gbExtraMetRecal = new GroupBox();
             this.chbRdOldRec = new CheckBox();
@@ -281,7 +281,7 @@ namespace MIROTRO
             base.Controls.Add(this.chbSchKPol);
             base.Controls.Add(this.gbPrint);
             base.Controls.Add(this.gbExtraMetRecal);
-            base.Icon = (Icon) manager.GetObject("$this.Icon");
+            base.Icon = (Icon) resources.GetObject("$this.Icon");
             base.Location = new Point(348, 560);
             base.Name = "FmExtraMet";
             this.Text = "Дополнительно";
