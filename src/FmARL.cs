@@ -524,13 +524,13 @@ namespace MIROTRO
 
 		private void dgEl_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			MainFm sss=(MainFm)this.Owner;
+			MainFm s=(MainFm)this.Owner;
 			DataGrid.HitTestInfo hti = dgEl.HitTest(e.X, e.Y);
 			if (hti.Type == DataGrid.HitTestType.ColumnHeader)
 			{
 				profElInd = hti.Column;
 				// The profiled element label joins the first two rows of the clicked column.
-				tbElem.Text = sss.arl.dtEl.Rows[0][profElInd].ToString() + sss.arl.dtEl.Rows[1][profElInd].ToString();
+				tbElem.Text = s.arl.dtEl.Rows[0][profElInd].ToString() + s.arl.dtEl.Rows[1][profElInd].ToString();
 			}
 		}
 
