@@ -561,8 +561,8 @@ namespace MIROTRO
 			if (s.serialPort1.IsOpen) ret = s.fmComPort.Send("rs 0,1", 2);
 			else {MessageBox.Show(mess0); return;}
 			string ms = s.fmComPort.answer;		// from spectrometer
-			char[] i = {','};
-			ans = ms.Split(i);
+			char[] sep = {','};
+			ans = ms.Split(sep);
 			mess1 = "Can not get the data";
 			// The health report needs at least ten comma-separated fields, in the order shown
 			// below.
