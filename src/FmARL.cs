@@ -286,7 +286,7 @@ namespace MIROTRO
 			if (!dgEl.Visible) return;
 			// The new column is named by the old count, then elColMax grows, so the name equals
 			// its zero-based index before the increment.
-			s.arl.dtEl.Columns.Add(new DataColumn(((int)s.arl.elColMax).ToString(), typeof(string)));
+			s.arl.dtEl.Columns.Add(new DataColumn(s.arl.elColMax.ToString(), typeof(string)));
 			s.arl.elColMax+=1;
 			// Fills the first three rows of the new column with a space; dtEl must already have at
 			// least three rows.
@@ -440,8 +440,8 @@ namespace MIROTRO
 					// measurement lands in the new row.
 					if (s.fmMeasAP.nRowToMeas+1 == s.fmAnProg.anProg.nMeas[s.fmMeasAP.nTabToMeas])
 					{
-						s.fmMeasAP.dtMeasAP[s.fmMeasAP.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
-						s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
+						s.fmMeasAP.dtMeasAP[s.fmMeasAP.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
+						s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
 						// The fill uses nRowToMeas before it is incremented, so zeros go into the
 						// row that was just measured, not into the new one.
 						for (i=0; i<s.fmAnProg.anProg.nEl; i++) s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows[s.fmMeasAP.nRowToMeas][i]="0";
@@ -476,8 +476,8 @@ namespace MIROTRO
 						
 						if (s.fmMeasSampl.nRowToMeas+1 == s.fmMeasSampl.nSMeas[s.fmMeasSampl.nTabToMeas])
 						{
-							s.fmMeasSampl.dtMeasSampl[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
-							s.fmMeasSampl.dtMSDel[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
+							s.fmMeasSampl.dtMeasSampl[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
+							s.fmMeasSampl.dtMSDel[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
 							s.fmMeasSampl.nSMeas[s.fmMeasSampl.nTabToMeas]+=1;
 							s.fmMeasSampl.nRowToMeas+=1;
 							s.fmMeasSampl.rowFocusInd=s.fmMeasSampl.nRowToMeas+s.fmMeasSampl.nTabToMeas+1;
