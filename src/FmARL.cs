@@ -370,8 +370,8 @@ namespace MIROTRO
 			else
 			{
 				string ms = s.fmComPort.answer;		// from spectrometer
-				string[] myarr = ms.Split(',');
-				for (i=0; i<myarr.Length; i++)
+				string[] ans = ms.Split(',');
+				for (i=0; i<ans.Length; i++)
 				{
 					try
 					{
@@ -379,7 +379,7 @@ namespace MIROTRO
 						// that fails to parse drops the whole reading, so no value of an earlier
 						// reading is stored as new. Other fields that fail are skipped, and more
 						// than 100 fields would overflow measBuf.
-						this.measBuf[i] = this.ConvertToSingle(myarr[i], provider)*1000;
+						this.measBuf[i] = this.ConvertToSingle(ans[i], provider)*1000;
 					}
 					catch
 					{
