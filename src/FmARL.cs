@@ -553,20 +553,20 @@ namespace MIROTRO
 		private void bSpState_Click(object sender, System.EventArgs e)
 		{
 			MainFm s=(MainFm)this.Owner;
-			string msg, mess0, mess1;
+			string msg, msgConnect, msgNoData;
 			int ret = -1;
 			string[] ans;
 
-			mess0 = "Connect to the spectrometer";
+			msgConnect = "Connect to the spectrometer";
 			if (s.serialPort1.IsOpen) ret = s.fmComPort.Send("rs 0,1", 2);
-			else {MessageBox.Show(mess0); return;}
+			else {MessageBox.Show(msgConnect); return;}
 			string ms = s.fmComPort.answer;		// from spectrometer
 			char[] sep = {','};
 			ans = ms.Split(sep);
-			mess1 = "Can not get the data";
+			msgNoData = "Can not get the data";
 			// The health report needs at least ten comma-separated fields, in the order shown
 			// below.
-			if (ans.Length<10) {MessageBox.Show(mess1); return;}
+			if (ans.Length<10) {MessageBox.Show(msgNoData); return;}
 			msg = "Vacuum: " + ans[0] + 
 				"\r\nSpectrometer temp.: " + ans[1] +
 				"\r\nMains voltage: " + ans[2] +
@@ -579,7 +579,7 @@ namespace MIROTRO
 				"\r\n-100 volt: " + ans[9];
 			// The message is shown only when the send returned 1, even if enough fields were
 			// parsed.
-			if (ret==1) MessageBox.Show(msg); else MessageBox.Show(mess1);
+			if (ret==1) MessageBox.Show(msg); else MessageBox.Show(msgNoData);
 		}
 
 		private void adjustCulture()
