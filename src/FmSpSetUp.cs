@@ -16,7 +16,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 	/// <summary>Число показываемых столбцов в dgSE</summary>
 	public const int nVisColDGSE = 8;
 	/// <summary>Число строк режима при загрузке формы</summary>
-	private int  tmp;  
+	private int  nRowMode;  
 	/// <summary>Массив указателей на объекты типа DataGrid на установку режимов</summary>
 	public System.Windows.Forms.DataGrid[]  dgSM;  
 	/// <summary>Массив указателей на объекты типа TabPage </summary>
@@ -368,11 +368,11 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 				dgSM[Ncell].AlternatingBackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
 				dgSM[Ncell].BackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
 				dgSM[Ncell].GridLineColor=Color.LightSeaGreen;
-				tmp=MF.spSetUp.nRowMode;
+				nRowMode=MF.spSetUp.nRowMode;
 				// Column 0 of each mode row takes the bit name from register row 0. placeBitMode
 				// holds zero-based bit numbers, so the +1 turns them back into register column
 				// indexes.
-				if(tmp>0) for(Nstring=0; Nstring<tmp; Nstring=checked(Nstring+1)) 
+				if(nRowMode>0) for(Nstring=0; Nstring<nRowMode; Nstring=checked(Nstring+1)) 
 						MF.spSetUp.dtSetMode[Ncell].Rows[Nstring][0]=
 								MF.spSetUp.dtSetReg.Rows[0][checked(1+MF.spSetUp.placeBitMode[Nstring])];
 				tabPagSetMode[Ncell]=new TabPage();	
