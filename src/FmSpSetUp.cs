@@ -337,14 +337,14 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 
 		private void  FmSpSetUp_Load(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  Ncell, Nstring;
+			int  pg, nStr;
 			MF = (MainFm)Owner;
 			dgSR.DataSource=MF.spSetUp.dtSetReg; 
 			// At most 50 mode grids and tab pages can be held; an index of 50 or more throws
 			// IndexOutOfRangeException.
 			dgSM=new DataGrid[50]; 
 			tabPagSetMode=new TabPage[50];
-			Ncell=0; 
+			pg=0; 
 			// These English captions replace the Russian texts set in InitializeComponent.
 			Text="Setting of parameters of spectrometer";
 			lPausTim.Text="Pause, geciseconds"; chbNulChControl.Text="Control a failure"; lNulShDat.Text="Count of the control channel";
@@ -355,30 +355,30 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			dgSE.CaptionText="Setting of the elements"; lBaudRat.Text="Rate"; lNumPort.Text="Port number";
 			gbPort.Text="Parameters of port RS 232"; dgSR.CaptionText="Setting of the command register";
 			// One tab with its own grid is built for each stored mode table.
-			for(Ncell=0; Ncell<MF.spSetUp.nPagSM; Ncell=checked(Ncell+1)) {
-				dgSM[Ncell]=new DataGrid(); 
+			for(pg=0; pg<MF.spSetUp.nPagSM; pg=checked(pg+1)) {
+				dgSM[pg]=new DataGrid(); 
 				// Each mode grid gets 17 pixels per row plus room for four more rows, minus 8. For
 				// example, 3 mode rows give 17*(3+4)-8 = 111 pixels. Checked arithmetic throws
 				// OverflowException instead of wrapping.
-				dgSM[Ncell].Height=checked(17*(MF.spSetUp.nRowMode+4)-8);
-				dgSM[Ncell].Width=250;	dgSM[Ncell].PreferredColumnWidth=70;
-				dgSM[Ncell].CaptionText="Setting of parameters of mode"; 
-				dgSM[Ncell].AllowSorting=false; 
-				dgSM[Ncell].DataSource=MF.spSetUp.dtSetMode[Ncell];
-				dgSM[Ncell].AlternatingBackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
-				dgSM[Ncell].BackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
-				dgSM[Ncell].GridLineColor=Color.LightSeaGreen;
+				dgSM[pg].Height=checked(17*(MF.spSetUp.nRowMode+4)-8);
+				dgSM[pg].Width=250;	dgSM[pg].PreferredColumnWidth=70;
+				dgSM[pg].CaptionText="Setting of parameters of mode"; 
+				dgSM[pg].AllowSorting=false; 
+				dgSM[pg].DataSource=MF.spSetUp.dtSetMode[pg];
+				dgSM[pg].AlternatingBackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
+				dgSM[pg].BackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
+				dgSM[pg].GridLineColor=Color.LightSeaGreen;
 				nRowMode=MF.spSetUp.nRowMode;
 				// Column 0 of each mode row takes the bit name from register row 0. placeBitMode
 				// holds zero-based bit numbers, so the +1 turns them back into register column
 				// indexes.
-				if(nRowMode>0) for(Nstring=0; Nstring<nRowMode; Nstring=checked(Nstring+1)) 
-						MF.spSetUp.dtSetMode[Ncell].Rows[Nstring][0]=
-								MF.spSetUp.dtSetReg.Rows[0][checked(1+MF.spSetUp.placeBitMode[Nstring])];
-				tabPagSetMode[Ncell]=new TabPage();	
-				tabPagSetMode[Ncell].Text=MF.spSetUp.Text_tabPagSetMode[Ncell];
-				tcSetMode.TabPages.Add(tabPagSetMode[Ncell]);	
-				tabPagSetMode[Ncell].Controls.Add(dgSM[Ncell]);
+				if(nRowMode>0) for(nStr=0; nStr<nRowMode; nStr=checked(nStr+1)) 
+						MF.spSetUp.dtSetMode[pg].Rows[nStr][0]=
+								MF.spSetUp.dtSetReg.Rows[0][checked(1+MF.spSetUp.placeBitMode[nStr])];
+				tabPagSetMode[pg]=new TabPage();	
+				tabPagSetMode[pg].Text=MF.spSetUp.Text_tabPagSetMode[pg];
+				tcSetMode.TabPages.Add(tabPagSetMode[pg]);	
+				tabPagSetMode[pg].Controls.Add(dgSM[pg]);
 				Controls.Add(tcSetMode);
 				}
 			sizDGSE();
