@@ -342,8 +342,8 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			dgSR.DataSource=MF.spSetUp.dtSetReg; 
 			// At most 50 mode grids and tab pages can be held; an index of 50 or more throws
 			// IndexOutOfRangeException.
-			dgSM=new DataGrid[50]; 
-			tabPagSetMode=new TabPage[50];
+			dgSM=new DataGrid[SpSetUp.maxPagSetMode]; 
+			tabPagSetMode=new TabPage[SpSetUp.maxPagSetMode];
 			pg=0; 
 			// These English captions replace the Russian texts set in InitializeComponent.
 			Text="Setting of parameters of spectrometer";
