@@ -449,7 +449,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 		/// </summary> 
 		private void  miAddMod_Click(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  pg, nStr, iRow , bitR;
+			int  pg, nStr, iCol , bitR;
 			MF=(MainFm)Owner; pg=MF.spSetUp.nPagSM;
 			if(!tcSetMode.Visible) return;
 			// AcceptChanges commits pending grid edits before register row 4 is read below.
@@ -493,9 +493,9 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 						}
 					   };
 					// Columns 1 and 2 of every new row get a space so the cells start with text.
-					for (iRow=1; iRow<=2; iRow=cInt32(iRow,1))
+					for (iCol=1; iCol<=2; iCol=cInt32(iCol,1))
 					 for (nStr=0; nStr<MF.spSetUp.modeBitCnt; nStr=cInt32(nStr,1))
-									MF.spSetUp.dtSetMode[pg].Rows[nStr][iRow]=" ";
+									MF.spSetUp.dtSetMode[pg].Rows[nStr][iCol]=" ";
 					tcSetMode.TabPages.Add(tabPagSetMode[pg]);	
 					tabPagSetMode[pg].Controls.Add(dgSM[pg]);
 					Controls.Add(tcSetMode);
