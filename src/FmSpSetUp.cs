@@ -419,7 +419,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 		/// </summary> 
 		private void  miAddChan_Click(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  bit;
+			int  iRow;
 			MF=(MainFm)Owner;
 			if(!dgSE.Visible) return;
 			// The new column is named by the channel count before the increment. After the
@@ -427,7 +427,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			MF.spSetUp.dtSetElem.Columns.Add(new DataColumn(MF.spSetUp.elColMax.ToString(),typeof(string)));
 			MF.spSetUp.elColMax++;
 			// Only the first three rows get a space in the new column.
-			for(bit=0; bit<3; bit=cInt32(bit,1)) MF.spSetUp.dtSetElem.Rows[bit][MF.spSetUp.elColMax]=" ";
+			for(iRow=0; iRow<3; iRow=cInt32(iRow,1)) MF.spSetUp.dtSetElem.Rows[iRow][MF.spSetUp.elColMax]=" ";
 			sizDGSE();
 			}
 
