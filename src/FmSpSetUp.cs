@@ -486,7 +486,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 								MF.spSetUp.placeBitMode[MF.spSetUp.nRowMode]=checked(bitR-1);
 								MF.spSetUp.dtSetMode[pg].Rows.Add(new string[3]);
 								MF.spSetUp.dtSetMode[pg].Rows[MF.spSetUp.nRowMode][0]
-								=MF.spSetUp.dtSetReg.Rows[0][cInt32(bitR , 0)];
+								=MF.spSetUp.dtSetReg.Rows[0][bitR];
 								MF.spSetUp.nRowMode=++MF.spSetUp.nRowMode;
 							   };
 							bitR++;
