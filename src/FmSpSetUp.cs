@@ -51,7 +51,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 	private System.ComponentModel.IContainer components;
 	private System.Windows.Forms.MenuItem miAddChan; //Объявление переменной
 	private System.Windows.Forms.MenuItem miDelChan; //Объявление переменной
-	private System.Windows.Forms.MenuItem menuItem3; //Объявление переменной
+	private System.Windows.Forms.MenuItem miSep; //Объявление переменной
 	private System.Windows.Forms.MenuItem miAddMod;  //Объявление переменной
 	private System.Windows.Forms.MenuItem miNamMod; //Объявление переменной
 	private System.Windows.Forms.MenuItem miDelMod; //Объявление переменной
@@ -100,7 +100,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.cmSetUp = new System.Windows.Forms.ContextMenu();
 			this.miAddChan = new System.Windows.Forms.MenuItem();
 			this.miDelChan = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.miSep = new System.Windows.Forms.MenuItem();
 			this.miAddMod = new System.Windows.Forms.MenuItem();
 			this.miNamMod = new System.Windows.Forms.MenuItem();
 			this.miDelMod = new System.Windows.Forms.MenuItem();
@@ -239,7 +239,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.cmSetUp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					this.miAddChan,
 																					this.miDelChan,
-																					this.menuItem3,
+																					this.miSep,
 																					this.miAddMod,
 																					this.miNamMod,
 																					this.miDelMod});
@@ -249,8 +249,8 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.miDelChan.Index = 1;
 			this.miDelChan.Text = "Удалить канал";
 			this.miDelChan.Click += new System.EventHandler(this.miDelChan_Click);
-			this.menuItem3.Index = 2;
-			this.menuItem3.Text = "-";
+			this.miSep.Index = 2;
+			this.miSep.Text = "-";
 			this.miAddMod.Index = 3;
 			this.miAddMod.Text = "Добавить режим";
 			this.miAddMod.Click += new System.EventHandler(this.miAddMod_Click);
