@@ -38,15 +38,15 @@ namespace MIROTRO
 		public System.Windows.Forms.TextBox tbMinDevWch;
 		private System.Windows.Forms.Label lWatchDev;
 		private System.Windows.Forms.Label lContrRet;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.Label lPercContRet;
 		private System.Windows.Forms.Label lTo;
 		public System.Windows.Forms.TextBox tbMaxContRet;
 		public System.Windows.Forms.TextBox tbMinContRet;
 		private System.Windows.Forms.Label lDelIfMore;
-		private System.Windows.Forms.Label label4;
+		private System.Windows.Forms.Label lPercDelIfMor;
 		public System.Windows.Forms.TextBox tbDelIfMor;
 		public System.Windows.Forms.CheckBox chbNotShGraph;
-		private System.Windows.Forms.Label label1;
+		private System.Windows.Forms.Label lPercCrDisp;
 		private System.ComponentModel.IContainer components = null;
 		public FmMatrixCor()
 		{
@@ -73,7 +73,7 @@ namespace MIROTRO
 		{
          System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FmMatrixCor));
          this.gbCrit = new System.Windows.Forms.GroupBox();
-         this.label1 = new System.Windows.Forms.Label();
+         this.lPercCrDisp = new System.Windows.Forms.Label();
          this.tbCrDisp = new System.Windows.Forms.TextBox();
          this.tbCrOrdDisp = new System.Windows.Forms.TextBox();
          this.chbCrDisp = new System.Windows.Forms.CheckBox();
@@ -93,8 +93,8 @@ namespace MIROTRO
          this.chbSelElAn = new System.Windows.Forms.CheckBox();
          this.gbDelPnts = new System.Windows.Forms.GroupBox();
          this.lDelIfMore = new System.Windows.Forms.Label();
-         this.label4 = new System.Windows.Forms.Label();
-         this.label2 = new System.Windows.Forms.Label();
+         this.lPercDelIfMor = new System.Windows.Forms.Label();
+         this.lPercContRet = new System.Windows.Forms.Label();
          this.tbDelIfMor = new System.Windows.Forms.TextBox();
          this.lWatchDev = new System.Windows.Forms.Label();
          this.lPerc = new System.Windows.Forms.Label();
@@ -118,7 +118,7 @@ namespace MIROTRO
          // 
          // gbCrit
          // 
-         this.gbCrit.Controls.Add(this.label1);
+         this.gbCrit.Controls.Add(this.lPercCrDisp);
          this.gbCrit.Controls.Add(this.tbCrDisp);
          this.gbCrit.Controls.Add(this.tbCrOrdDisp);
          this.gbCrit.Controls.Add(this.chbCrDisp);
@@ -131,14 +131,14 @@ namespace MIROTRO
          this.gbCrit.TabStop = false;
          this.gbCrit.Text = "Критерий добавления элемента";
          // 
-         // label1
+         // lPercCrDisp
          // 
-         this.label1.AutoSize = true;
-         this.label1.Location = new System.Drawing.Point(214, 44);
-         this.label1.Name = "label1";
-         this.label1.Size = new System.Drawing.Size(15, 13);
-         this.label1.TabIndex = 23;
-         this.label1.Text = "%";
+         this.lPercCrDisp.AutoSize = true;
+         this.lPercCrDisp.Location = new System.Drawing.Point(214, 44);
+         this.lPercCrDisp.Name = "lPercCrDisp";
+         this.lPercCrDisp.Size = new System.Drawing.Size(15, 13);
+         this.lPercCrDisp.TabIndex = 23;
+         this.lPercCrDisp.Text = "%";
          // 
          // tbCrDisp
          // 
@@ -333,8 +333,8 @@ namespace MIROTRO
          // gbDelPnts
          // 
          this.gbDelPnts.Controls.Add(this.lDelIfMore);
-         this.gbDelPnts.Controls.Add(this.label4);
-         this.gbDelPnts.Controls.Add(this.label2);
+         this.gbDelPnts.Controls.Add(this.lPercDelIfMor);
+         this.gbDelPnts.Controls.Add(this.lPercContRet);
          this.gbDelPnts.Controls.Add(this.tbDelIfMor);
          this.gbDelPnts.Controls.Add(this.lWatchDev);
          this.gbDelPnts.Controls.Add(this.lPerc);
@@ -361,23 +361,23 @@ namespace MIROTRO
          this.lDelIfMore.TabIndex = 26;
          this.lDelIfMore.Text = "Исключать, если СКО больше";
          // 
-         // label4
+         // lPercDelIfMor
          // 
-         this.label4.AutoSize = true;
-         this.label4.Location = new System.Drawing.Point(223, 97);
-         this.label4.Name = "label4";
-         this.label4.Size = new System.Drawing.Size(15, 13);
-         this.label4.TabIndex = 25;
-         this.label4.Text = "%";
+         this.lPercDelIfMor.AutoSize = true;
+         this.lPercDelIfMor.Location = new System.Drawing.Point(223, 97);
+         this.lPercDelIfMor.Name = "lPercDelIfMor";
+         this.lPercDelIfMor.Size = new System.Drawing.Size(15, 13);
+         this.lPercDelIfMor.TabIndex = 25;
+         this.lPercDelIfMor.Text = "%";
          // 
-         // label2
+         // lPercContRet
          // 
-         this.label2.AutoSize = true;
-         this.label2.Location = new System.Drawing.Point(221, 122);
-         this.label2.Name = "label2";
-         this.label2.Size = new System.Drawing.Size(15, 13);
-         this.label2.TabIndex = 28;
-         this.label2.Text = "%";
+         this.lPercContRet.AutoSize = true;
+         this.lPercContRet.Location = new System.Drawing.Point(221, 122);
+         this.lPercContRet.Name = "lPercContRet";
+         this.lPercContRet.Size = new System.Drawing.Size(15, 13);
+         this.lPercContRet.TabIndex = 28;
+         this.lPercContRet.Text = "%";
          // 
          // tbDelIfMor
          // 
