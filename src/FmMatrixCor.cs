@@ -691,14 +691,14 @@ namespace MIROTRO
 		private void tbCrOrdDisp_TextChanged(object sender, System.EventArgs e)
 		{
 			MainFm fm0 = (MainFm) Owner;
-			float f=1.41f;
-			// If the text does not parse, f keeps 1.41, so a bad entry resets the criterion to
+			float crit=1.41f;
+			// If the text does not parse, crit keeps 1.41, so a bad entry resets the criterion to
 			// 1.41 instead of keeping the old value.
-			try{ f=System.Convert.ToSingle(tbCrOrdDisp.Text);}
+			try{ crit=System.Convert.ToSingle(tbCrOrdDisp.Text);}
 			catch{ if(fm0.fmMatrix==1) errEnter();}
 			// The criterion has a floor of 1.1, so typing 1.05 stores 1.1.
-			if(f>=1.1f)
-				fm0.fmMet.critAddEl[fm0.curElInd]=f;
+			if(crit>=1.1f)
+				fm0.fmMet.critAddEl[fm0.curElInd]=crit;
 			else
 				fm0.fmMet.critAddEl[fm0.curElInd]=(float)1.1;
 		}
