@@ -110,7 +110,7 @@ public SpSetUp()
     for(int i = 0; i < 8; i++)
         {
            regFlash <<= 1;
-           regFlash |= (byte)bitFlash[i];
+           regFlash |= bitFlash[i];
 
            regPreHard <<= 1;
            regPreHard |= bitPreHard[i];
