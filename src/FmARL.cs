@@ -286,7 +286,7 @@ namespace MIROTRO
 			if (!dgEl.Visible) return;
 			// The new column is named by the old count, then elColMax grows, so the name equals
 			// its zero-based index before the increment.
-			s.arl.dtEl.Columns.Add(new DataColumn(((int)s.arl.elColMax).ToString(), typeof(string)));
+			s.arl.dtEl.Columns.Add(new DataColumn(s.arl.elColMax.ToString(), typeof(string)));
 			s.arl.elColMax+=1;
 			// Fills the first three rows of the new column with a space; dtEl must already have at
 			// least three rows.
@@ -370,8 +370,8 @@ namespace MIROTRO
 			else
 			{
 				string ms = s.fmComPort.answer;		// from spectrometer
-				string[] myarr = ms.Split(',');
-				for (i=0; i<myarr.Length; i++)
+				string[] ans = ms.Split(',');
+				for (i=0; i<ans.Length; i++)
 				{
 					try
 					{
@@ -379,7 +379,7 @@ namespace MIROTRO
 						// that fails to parse drops the whole reading, so no value of an earlier
 						// reading is stored as new. Other fields that fail are skipped, and more
 						// than 100 fields would overflow measBuf.
-						this.measBuf[i] = this.ConvertToSingle(myarr[i], provider)*1000;
+						this.measBuf[i] = this.ConvertToSingle(ans[i], provider)*1000;
 					}
 					catch
 					{
@@ -440,8 +440,8 @@ namespace MIROTRO
 					// measurement lands in the new row.
 					if (s.fmMeasAP.nRowToMeas+1 == s.fmAnProg.anProg.nMeas[s.fmMeasAP.nTabToMeas])
 					{
-						s.fmMeasAP.dtMeasAP[s.fmMeasAP.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
-						s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
+						s.fmMeasAP.dtMeasAP[s.fmMeasAP.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
+						s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
 						// The fill uses nRowToMeas before it is incremented, so zeros go into the
 						// row that was just measured, not into the new one.
 						for (i=0; i<s.fmAnProg.anProg.nEl; i++) s.fmMeasAP.dtMAPDel[s.fmMeasAP.nTabToMeas].Rows[s.fmMeasAP.nRowToMeas][i]="0";
@@ -476,8 +476,8 @@ namespace MIROTRO
 						
 						if (s.fmMeasSampl.nRowToMeas+1 == s.fmMeasSampl.nSMeas[s.fmMeasSampl.nTabToMeas])
 						{
-							s.fmMeasSampl.dtMeasSampl[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
-							s.fmMeasSampl.dtMSDel[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[(int)s.fmAnProg.anProg.nEl]);
+							s.fmMeasSampl.dtMeasSampl[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
+							s.fmMeasSampl.dtMSDel[s.fmMeasSampl.nTabToMeas].Rows.Add(new string[s.fmAnProg.anProg.nEl]);
 							s.fmMeasSampl.nSMeas[s.fmMeasSampl.nTabToMeas]+=1;
 							s.fmMeasSampl.nRowToMeas+=1;
 							s.fmMeasSampl.rowFocusInd=s.fmMeasSampl.nRowToMeas+s.fmMeasSampl.nTabToMeas+1;
@@ -524,13 +524,13 @@ namespace MIROTRO
 
 		private void dgEl_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
-			MainFm sss=(MainFm)this.Owner;
+			MainFm s=(MainFm)this.Owner;
 			DataGrid.HitTestInfo hti = dgEl.HitTest(e.X, e.Y);
 			if (hti.Type == DataGrid.HitTestType.ColumnHeader)
 			{
 				profElInd = hti.Column;
 				// The profiled element label joins the first two rows of the clicked column.
-				tbElem.Text = sss.arl.dtEl.Rows[0][profElInd].ToString() + sss.arl.dtEl.Rows[1][profElInd].ToString();
+				tbElem.Text = s.arl.dtEl.Rows[0][profElInd].ToString() + s.arl.dtEl.Rows[1][profElInd].ToString();
 			}
 		}
 
@@ -553,20 +553,20 @@ namespace MIROTRO
 		private void bSpState_Click(object sender, System.EventArgs e)
 		{
 			MainFm s=(MainFm)this.Owner;
-			string msg, mess0, mess1;
+			string msg, msgConnect, msgNoData;
 			int ret = -1;
 			string[] ans;
 
-			mess0 = "Connect to the spectrometer";
+			msgConnect = "Connect to the spectrometer";
 			if (s.serialPort1.IsOpen) ret = s.fmComPort.Send("rs 0,1", 2);
-			else {MessageBox.Show(mess0); return;}
+			else {MessageBox.Show(msgConnect); return;}
 			string ms = s.fmComPort.answer;		// from spectrometer
-			char[] i = {','};
-			ans = ms.Split(i);
-			mess1 = "Can not get the data";
+			char[] sep = {','};
+			ans = ms.Split(sep);
+			msgNoData = "Can not get the data";
 			// The health report needs at least ten comma-separated fields, in the order shown
 			// below.
-			if (ans.Length<10) {MessageBox.Show(mess1); return;}
+			if (ans.Length<10) {MessageBox.Show(msgNoData); return;}
 			msg = "Vacuum: " + ans[0] + 
 				"\r\nSpectrometer temp.: " + ans[1] +
 				"\r\nMains voltage: " + ans[2] +
@@ -579,7 +579,7 @@ namespace MIROTRO
 				"\r\n-100 volt: " + ans[9];
 			// The message is shown only when the send returned 1, even if enough fields were
 			// parsed.
-			if (ret==1) MessageBox.Show(msg); else MessageBox.Show(mess1);
+			if (ret==1) MessageBox.Show(msg); else MessageBox.Show(msgNoData);
 		}
 
 		private void adjustCulture()

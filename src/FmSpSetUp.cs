@@ -16,7 +16,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 	/// <summary>Число показываемых столбцов в dgSE</summary>
 	public const int nVisColDGSE = 8;
 	/// <summary>Число строк режима при загрузке формы</summary>
-	private int  tmp;  
+	private int  nRowMode;  
 	/// <summary>Массив указателей на объекты типа DataGrid на установку режимов</summary>
 	public System.Windows.Forms.DataGrid[]  dgSM;  
 	/// <summary>Массив указателей на объекты типа TabPage </summary>
@@ -51,7 +51,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 	private System.ComponentModel.IContainer components;
 	private System.Windows.Forms.MenuItem miAddChan; //Объявление переменной
 	private System.Windows.Forms.MenuItem miDelChan; //Объявление переменной
-	private System.Windows.Forms.MenuItem menuItem3; //Объявление переменной
+	private System.Windows.Forms.MenuItem miSep; //Объявление переменной
 	private System.Windows.Forms.MenuItem miAddMod;  //Объявление переменной
 	private System.Windows.Forms.MenuItem miNamMod; //Объявление переменной
 	private System.Windows.Forms.MenuItem miDelMod; //Объявление переменной
@@ -100,7 +100,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.cmSetUp = new System.Windows.Forms.ContextMenu();
 			this.miAddChan = new System.Windows.Forms.MenuItem();
 			this.miDelChan = new System.Windows.Forms.MenuItem();
-			this.menuItem3 = new System.Windows.Forms.MenuItem();
+			this.miSep = new System.Windows.Forms.MenuItem();
 			this.miAddMod = new System.Windows.Forms.MenuItem();
 			this.miNamMod = new System.Windows.Forms.MenuItem();
 			this.miDelMod = new System.Windows.Forms.MenuItem();
@@ -239,7 +239,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.cmSetUp.MenuItems.AddRange(new System.Windows.Forms.MenuItem[] {
 																					this.miAddChan,
 																					this.miDelChan,
-																					this.menuItem3,
+																					this.miSep,
 																					this.miAddMod,
 																					this.miNamMod,
 																					this.miDelMod});
@@ -249,8 +249,8 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			this.miDelChan.Index = 1;
 			this.miDelChan.Text = "Удалить канал";
 			this.miDelChan.Click += new System.EventHandler(this.miDelChan_Click);
-			this.menuItem3.Index = 2;
-			this.menuItem3.Text = "-";
+			this.miSep.Index = 2;
+			this.miSep.Text = "-";
 			this.miAddMod.Index = 3;
 			this.miAddMod.Text = "Добавить режим";
 			this.miAddMod.Click += new System.EventHandler(this.miAddMod_Click);
@@ -337,14 +337,14 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 
 		private void  FmSpSetUp_Load(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  Ncell, Nstring;
+			int  pg, nStr;
 			MF = (MainFm)Owner;
 			dgSR.DataSource=MF.spSetUp.dtSetReg; 
 			// At most 50 mode grids and tab pages can be held; an index of 50 or more throws
 			// IndexOutOfRangeException.
-			dgSM=new DataGrid[50]; 
-			tabPagSetMode=new TabPage[50];
-			Ncell=0; 
+			dgSM=new DataGrid[SpSetUp.maxPagSetMode]; 
+			tabPagSetMode=new TabPage[SpSetUp.maxPagSetMode];
+			pg=0; 
 			// These English captions replace the Russian texts set in InitializeComponent.
 			Text="Setting of parameters of spectrometer";
 			lPausTim.Text="Pause, geciseconds"; chbNulChControl.Text="Control a failure"; lNulShDat.Text="Count of the control channel";
@@ -355,30 +355,30 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			dgSE.CaptionText="Setting of the elements"; lBaudRat.Text="Rate"; lNumPort.Text="Port number";
 			gbPort.Text="Parameters of port RS 232"; dgSR.CaptionText="Setting of the command register";
 			// One tab with its own grid is built for each stored mode table.
-			for(Ncell=0; Ncell<MF.spSetUp.nPagSM; Ncell=checked(Ncell+1)) {
-				dgSM[Ncell]=new DataGrid(); 
+			for(pg=0; pg<MF.spSetUp.nPagSM; pg=checked(pg+1)) {
+				dgSM[pg]=new DataGrid(); 
 				// Each mode grid gets 17 pixels per row plus room for four more rows, minus 8. For
 				// example, 3 mode rows give 17*(3+4)-8 = 111 pixels. Checked arithmetic throws
 				// OverflowException instead of wrapping.
-				dgSM[Ncell].Height=checked(17*(MF.spSetUp.nRowMode+4)-8);
-				dgSM[Ncell].Width=250;	dgSM[Ncell].PreferredColumnWidth=70;
-				dgSM[Ncell].CaptionText="Setting of parameters of mode"; 
-				dgSM[Ncell].AllowSorting=false; 
-				dgSM[Ncell].DataSource=MF.spSetUp.dtSetMode[Ncell];
-				dgSM[Ncell].AlternatingBackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
-				dgSM[Ncell].BackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
-				dgSM[Ncell].GridLineColor=Color.LightSeaGreen;
-				tmp=MF.spSetUp.nRowMode;
+				dgSM[pg].Height=checked(17*(MF.spSetUp.nRowMode+4)-8);
+				dgSM[pg].Width=250;	dgSM[pg].PreferredColumnWidth=70;
+				dgSM[pg].CaptionText="Setting of parameters of mode"; 
+				dgSM[pg].AllowSorting=false; 
+				dgSM[pg].DataSource=MF.spSetUp.dtSetMode[pg];
+				dgSM[pg].AlternatingBackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
+				dgSM[pg].BackColor=Color.FromArgb(((System.Byte)(200)), ((System.Byte)(224)), ((System.Byte)(216)));
+				dgSM[pg].GridLineColor=Color.LightSeaGreen;
+				nRowMode=MF.spSetUp.nRowMode;
 				// Column 0 of each mode row takes the bit name from register row 0. placeBitMode
 				// holds zero-based bit numbers, so the +1 turns them back into register column
 				// indexes.
-				if(tmp>0) for(Nstring=0; Nstring<tmp; Nstring=checked(Nstring+1)) 
-						MF.spSetUp.dtSetMode[Ncell].Rows[Nstring][0]=
-								MF.spSetUp.dtSetReg.Rows[0][checked(1+MF.spSetUp.placeBitMode[Nstring])];
-				tabPagSetMode[Ncell]=new TabPage();	
-				tabPagSetMode[Ncell].Text=MF.spSetUp.Text_tabPagSetMode[Ncell];
-				tcSetMode.TabPages.Add(tabPagSetMode[Ncell]);	
-				tabPagSetMode[Ncell].Controls.Add(dgSM[Ncell]);
+				if(nRowMode>0) for(nStr=0; nStr<nRowMode; nStr=checked(nStr+1)) 
+						MF.spSetUp.dtSetMode[pg].Rows[nStr][0]=
+								MF.spSetUp.dtSetReg.Rows[0][checked(1+MF.spSetUp.placeBitMode[nStr])];
+				tabPagSetMode[pg]=new TabPage();	
+				tabPagSetMode[pg].Text=MF.spSetUp.Text_tabPagSetMode[pg];
+				tcSetMode.TabPages.Add(tabPagSetMode[pg]);	
+				tabPagSetMode[pg].Controls.Add(dgSM[pg]);
 				Controls.Add(tcSetMode);
 				}
 			sizDGSE();
@@ -419,7 +419,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 		/// </summary> 
 		private void  miAddChan_Click(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  bit;
+			int  iRow;
 			MF=(MainFm)Owner;
 			if(!dgSE.Visible) return;
 			// The new column is named by the channel count before the increment. After the
@@ -427,7 +427,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 			MF.spSetUp.dtSetElem.Columns.Add(new DataColumn(MF.spSetUp.elColMax.ToString(),typeof(string)));
 			MF.spSetUp.elColMax++;
 			// Only the first three rows get a space in the new column.
-			for(bit=0; bit<3; bit=cInt32(bit,1)) MF.spSetUp.dtSetElem.Rows[bit][MF.spSetUp.elColMax]=" ";
+			for(iRow=0; iRow<3; iRow=cInt32(iRow,1)) MF.spSetUp.dtSetElem.Rows[iRow][MF.spSetUp.elColMax]=" ";
 			sizDGSE();
 			}
 
@@ -449,7 +449,7 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 		/// </summary> 
 		private void  miAddMod_Click(object  sender, System.EventArgs  e) {
 			MainFm  MF;
-			int  pg, nStr, iRow , bitR;
+			int  pg, nStr, iCol , bitR;
 			MF=(MainFm)Owner; pg=MF.spSetUp.nPagSM;
 			if(!tcSetMode.Visible) return;
 			// AcceptChanges commits pending grid edits before register row 4 is read below.
@@ -486,16 +486,16 @@ public class FmSpSetUp : System.Windows.Forms.Form {
 								MF.spSetUp.placeBitMode[MF.spSetUp.nRowMode]=checked(bitR-1);
 								MF.spSetUp.dtSetMode[pg].Rows.Add(new string[3]);
 								MF.spSetUp.dtSetMode[pg].Rows[MF.spSetUp.nRowMode][0]
-								=MF.spSetUp.dtSetReg.Rows[0][cInt32(bitR , 0)];
+								=MF.spSetUp.dtSetReg.Rows[0][bitR];
 								MF.spSetUp.nRowMode=++MF.spSetUp.nRowMode;
 							   };
 							bitR++;
 						}
 					   };
 					// Columns 1 and 2 of every new row get a space so the cells start with text.
-					for (iRow=1; iRow<=2; iRow=cInt32(iRow,1))
+					for (iCol=1; iCol<=2; iCol=cInt32(iCol,1))
 					 for (nStr=0; nStr<MF.spSetUp.modeBitCnt; nStr=cInt32(nStr,1))
-									MF.spSetUp.dtSetMode[pg].Rows[nStr][iRow]=" ";
+									MF.spSetUp.dtSetMode[pg].Rows[nStr][iCol]=" ";
 					tcSetMode.TabPages.Add(tabPagSetMode[pg]);	
 					tabPagSetMode[pg].Controls.Add(dgSM[pg]);
 					Controls.Add(tcSetMode);
