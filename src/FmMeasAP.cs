@@ -61,10 +61,10 @@ namespace MIROTRO
 		public int sameEfElEnabl = 0;
         public int fClosEnbl = 0;
 		public string strEtPr, strEt, clEt, strPr, cVar, clChBConc, clChBEr;
-        private int fScaleLog = (int)MANY;
-        private int fCtrlEt = (int)MANY;
-        private int indCtrlEt = (int)MANY;
-        private int apOrd = (int)MANY; 
+        private int fScaleLog = MANY;
+        private int fCtrlEt = MANY;
+        private int indCtrlEt = MANY;
+        private int apOrd = MANY; 
         private double badGrCorDat = 1.0;
         public int fGetAddShrec = 0; public int notEfDistrElBad;
         public int schEfElMode = 0;
@@ -1149,7 +1149,7 @@ namespace MIROTRO
                                     }
 								}
 							}
-                            nOpenRow = (int)MANY;
+                            nOpenRow = MANY;
                             rowFocusInd = hi.RowHandle;
                         }
                     }
