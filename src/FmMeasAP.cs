@@ -27,7 +27,7 @@ namespace MIROTRO
 		public const int MAXORD = 4;     // Аппроксимация полиномами 3 степени.
 		private int[] schChEfEl = new int[80];
 		private int[] par = new int[80];		
-		public int[,] fEfSeek = new int[80,80]; // Признак необходимости вычисления эффективных поправок
+		public int[,] fEfSeek = new int[AnProg.MAXEF, AnProg.MAXEL]; // Признак необходимости вычисления эффективных поправок
 		
 		private const double TEN = 10.0;
 		/// <summary>
@@ -38,16 +38,16 @@ namespace MIROTRO
         public int M = MAXORD;	        public float[] kStart = new float[80];
         public float[] dK = new float[80];
 		
-        public float[,] Sigma = new float[200, 80];
+        public float[,] Sigma = new float[AnProg.MAXET, AnProg.MAXEL];
         /// <summary>
         /// Index 0 is unused; 1..4 hold the best cubic coefficients.
         /// </summary>
         public float[] aDisMin = new float[5];
         public float[] sumNorm = new float[200];
-        public float[] kEfMin = new float[80];
-        public double[] x = new double[200];
-        public double[] y = new double[200];
-        public double[] w = new double[200];    
+        public float[] kEfMin = new float[AnProg.MAXEF];
+        public double[] x = new double[AnProg.MAXET];
+        public double[] y = new double[AnProg.MAXET];
+        public double[] w = new double[AnProg.MAXET];    
         private double[] c = new double[10];
         private double[] tmpAPC = new double[6];
 		private string ss = "Отмена";
@@ -308,14 +308,14 @@ namespace MIROTRO
             schDisp = new float[nEl + 1];
 			apc = new float[6, nEl+1];		
 
-			apu = new float[80, m.fmAnProg.anProg.nEl+1] ;		
-			apw = new float[80, m.fmAnProg.anProg.nEl+1] ;
+			apu = new float[AnProg.MAXEF, m.fmAnProg.anProg.nEl+1] ;		
+			apw = new float[AnProg.MAXEF, m.fmAnProg.anProg.nEl+1] ;
 			con = new float[m.fmAnProg.anProg.nEt+1] ;
             erCet = new float[nEt, nEl];
             calcCEt = new float[nEt, nEl];
             disErCel = new float[nEl];
 
-			cEf = new float[m.fmAnProg.anProg.nEl + 1, 80, m.fmAnProg.anProg.nEt+1];
+			cEf = new float[m.fmAnProg.anProg.nEl + 1, AnProg.MAXEF, m.fmAnProg.anProg.nEt+1];
 
 			exclude = new int[m.fmAnProg.anProg.nEl + 1, m.fmAnProg.anProg.nEt+1];
 			goodErEl = new int[nEl+1];
@@ -476,8 +476,8 @@ namespace MIROTRO
 		public void creat_dtMeasAP()
 		{
             MainFm m = (MainFm)Owner;
-			dtMeasAP = new DataTable[200];
-			dtMAPDel = new DataTable[200];
+			dtMeasAP = new DataTable[AnProg.MAXET];
+			dtMAPDel = new DataTable[AnProg.MAXET];
 			for(int j = 0; j < m.fmAnProg.anProg.nEt; ++j)
 			{				
 				dtMeasAP[j] = new DataTable();
@@ -1526,7 +1526,7 @@ namespace MIROTRO
             // same element at different lines count as one element and are never used to correct
             // each other.
             string syg0, syg2 = m.fmAnProg.anProg.dtAnProg.Columns[u + 1].ToString().TrimEnd(sygSep);
-            string[] syg1 = new string[80];
+            string[] syg1 = new string[AnProg.MAXEL];
             int ordSize = 2, indFnd = 0, numSchAller = nEfElsFnd;
             float disWrk = 0.0f, dispAp = dispers[u];
             for( int i = 0; i < m.fmAnProg.anProg.nEl; ++i )
@@ -1914,13 +1914,13 @@ namespace MIROTRO
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
             int nEt = m.fmAnProg.anProg.nEt;
 			int nom = 0, count = 5000, maxx = 50;
-            int[] etam2 = new int[80];
-            int[] el = new int[80];
-            int[] fAdd = new int[80];
-            int[] fMul = new int[80];
-            float[] addChA = new float[80];
-            float[] mulChA = new float[80];
-			double[,] sEf = new double[80, nEt+1];			
+            int[] etam2 = new int[AnProg.MAXEF];
+            int[] el = new int[AnProg.MAXEF];
+            int[] fAdd = new int[AnProg.MAXEF];
+            int[] fMul = new int[AnProg.MAXEF];
+            float[] addChA = new float[AnProg.MAXEF];
+            float[] mulChA = new float[AnProg.MAXEF];
+			double[,] sEf = new double[AnProg.MAXEF, nEt+1];			
 			double[] xx = new double[81]; 
 			double[] stp = new double[81];
 			double fmin = 1000000;
@@ -2299,7 +2299,7 @@ namespace MIROTRO
             int numc = 0;
             int numEfEls;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
-            int[] fAdd = new int[80];
+            int[] fAdd = new int[AnProg.MAXEF];
             for (int indEt = 1; indEt <= nEt; ++indEt)      // Заполнение массива x,y,w
             {
                 if (exclude[u, indEt] == 1) continue;
@@ -2382,7 +2382,7 @@ namespace MIROTRO
             int numc = 0;
             int numEfEls;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
-            int[] fAdd = new int[80];
+            int[] fAdd = new int[AnProg.MAXEF];
             double[] w = new double[nEt + 1], x = new double[nEt + 1], y = new double[nEt + 1], gss = new double[nEt + 1];
             float[] cont = new float[nEt + 1];
             XorYofEtIsMinus = 0;
