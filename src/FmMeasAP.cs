@@ -538,13 +538,13 @@ namespace MIROTRO
                     if (i == 67) blank = 0;
 					for(int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)						
 					{
-                        int kkk = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
-						int m1 = kkk & 3;
-						// m1 and m2 use the same mask, so the two arrays can differ only through
-						// the nMeas < 2 rule.
-						int m2 = kkk & 3;
-						if (m1 == 0) etMAPDel[i, j] = 0;
-						if (m2 == 0) fMousDel[i, j] = 0;
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+						int etBits = fDel & 3;
+						// etBits and mousBits use the same mask, so the two arrays can differ only
+						// through the nMeas < 2 rule.
+						int mousBits = fDel & 3;
+						if (etBits == 0) etMAPDel[i, j] = 0;
+						if (mousBits == 0) fMousDel[i, j] = 0;
 					}
 					if(m.fmAnProg.anProg.nMeas[i] < 2) fMousDel[i, j] = 0;
 				}
@@ -635,10 +635,10 @@ namespace MIROTRO
             {
                 for (int j = 0; j < nEl; ++j)
                 {
-                    int it = 0;
-                    int jt = 0;
-                    int kt = 0;
-                    int ct = 0;
+                    int nAcc = 0;
+                    int nGr = 0;
+                    int nBit1Clear = 0;
+                    int nExMous = 0;
                     int indComprEl = m.fmAnProg.anProg.fixPar == 0 ? m.fmAnProg.anProg.IsElCompare(j) : m.fmAnProg.anProg.IsElCompOnly(j);                    
                     float etconc;
                     tmpMAP[i, j] = 0;
@@ -655,7 +655,7 @@ namespace MIROTRO
                     etconc = 0;
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {						
-                        int kkk = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         datMAP[k, j] = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         datMAPefAbs[k, j] = datMAP[k, j];
                         datMAPefRel[k, j] = datMAP[k, j];
@@ -676,47 +676,47 @@ namespace MIROTRO
                             if (datMAPefRel[k, j] > 0) datMAPefRel[k, j] = Convert.ToSingle(Math.Log(Convert.ToDouble(datMAPefRel[k, j]), FmMeasAP.TEN));                            
                         }
 						
-						int iii = kkk & 5;
-                        if (kkk == 0)
+						int bits02 = fDel & 5;
+                        if (fDel == 0)
                         {
                             tmpMAP[i, j] += datMAP[k, j];
                             tmpMAPefAbs[i, j] += datMAPefAbs[k, j];
                             tmpMAPefRel[i, j] += datMAPefRel[k, j];
-                            ++it;
+                            ++nAcc;
                         }
-                        else if (iii == 0)
+                        else if (bits02 == 0)
                         {
                             grMAP[i, j] += datMAP[k, j];
-                            ++jt;
+                            ++nGr;
                         }
 
                         etconc += datMAP[k, j];
 
-						int iiii = kkk & 2;
-						if (iiii == 0) ++kt;
-						int p3 = kkk & 3;
-                        if (p3 == 0)
+						int bit1 = fDel & 2;
+						if (bit1 == 0) ++nBit1Clear;
+						int bits01 = fDel & 3;
+                        if (bits01 == 0)
                         {
                             exMousDel[i, j] += datMAP[k, j];
                             exMousDelAbs[i, j] += datMAPefAbs[k, j];
                             exMousDelRel[i, j] += datMAPefRel[k, j];
-                            ++ct;
+                            ++nExMous;
                         }
                     }
-                    // With no fully accepted reading, it is 0 and the average becomes NaN. Later
+                    // With no fully accepted reading, nAcc is 0 and the average becomes NaN. Later
                     // code checks for NaN to blank those cells.
-                    tmpMAP[i, j] /= it;
-                    tmpMAPefAbs[i, j] /= it;
-                    tmpMAPefRel[i, j] /= it;
-                    if (jt != 0) grMAP[i, j] /= jt;
+                    tmpMAP[i, j] /= nAcc;
+                    tmpMAPefAbs[i, j] /= nAcc;
+                    tmpMAPefRel[i, j] /= nAcc;
+                    if (nGr != 0) grMAP[i, j] /= nGr;
                     else grMAP[i, j] = etconc / (m.fmAnProg.anProg.nMeas[i] - 1);
-					if (kt == 0) fShDelEt[i, j] = true;
+					if (nBit1Clear == 0) fShDelEt[i, j] = true;
 					else fShDelEt[i, j] = false;
-                    if (ct != 0)
+                    if (nExMous != 0)
                     {
-                        exMousDel[i, j] /= ct;
-                        exMousDelAbs[i, j] /= ct;
-                        exMousDelRel[i, j] /= ct;
+                        exMousDel[i, j] /= nExMous;
+                        exMousDelAbs[i, j] /= nExMous;
+                        exMousDelRel[i, j] /= nExMous;
                     }
                     else
                     {
