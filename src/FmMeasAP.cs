@@ -991,7 +991,7 @@ namespace MIROTRO
         /// <summary>
         /// Fills Sigma with a variation measure per standard and element, from the accepted
         /// readings. Only formula 3 is reached, because eqSigma is set to 3 just before; it gives
-        /// the sum of squared deviations divided by the squared mean. With no accepted reading, M
+        /// the sum of squared deviations divided by the squared mean. With no accepted reading, av
         /// is NaN.
         /// </summary>
         private void GetEtSigma()
@@ -1001,14 +1001,14 @@ namespace MIROTRO
             {
                 for (int j = 0; j < m.fmAnProg.anProg.nEl; ++j)
                 {
-                    int s = 0;
+                    int n = 0;
                     int isC = m.fmAnProg.anProg.IsElCompare(j);
                     float sum = 0;
-                    float M = 0;
+                    float av = 0;
 
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {
-                        int p = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         float datwrk = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         if (m.fmAnProg.anProg.fAbs[j] == 0 && isC == 0)
                         {
@@ -1016,18 +1016,18 @@ namespace MIROTRO
                             if (elComprConc == 0) elComprConc = 1;
                             datwrk /= elComprConc;
                         }
-                        if (p == 0)
+                        if (fDel == 0)
                         {
-                            M += datwrk;
-                            ++s;
+                            av += datwrk;
+                            ++n;
                         }
                     }
 
-                    M /= s;
+                    av /= n;
 
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {
-                        int ip = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         float datwrk = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         if (m.fmAnProg.anProg.fAbs[j] == 0 && isC == 0)
                         {
@@ -1035,26 +1035,26 @@ namespace MIROTRO
                             if (elComprConc == 0) elComprConc = 1;
                             datwrk /= elComprConc;
                         }
-                        datwrk -= M;
+                        datwrk -= av;
                         datwrk *= datwrk;
-                        if (ip == 0)
+                        if (fDel == 0)
                             sum += datwrk;
                     }
                     m.eqSigma = 3;
                     if (m.eqSigma == 1)
                     {
-                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / (s * (s - 1)))));
-                        Sigma[i, j] = 100 * sum / M;
+                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / (n * (n - 1)))));
+                        Sigma[i, j] = 100 * sum / av;
                     }
                     if (m.eqSigma == 2)
                     {
-                        --s;
-                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / s)));
-                        Sigma[i, j] = 100 * sum / M;
+                        --n;
+                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / n)));
+                        Sigma[i, j] = 100 * sum / av;
                     }
                     if (m.eqSigma == 3)
                     {
-                        Sigma[i, j] = (sum / (M * M));
+                        Sigma[i, j] = (sum / (av * av));
                     }                       
                 }
             }
@@ -1074,7 +1074,7 @@ namespace MIROTRO
 		/// relative mode and in log when that scale is used. It returns 0 when the element is
 		/// marked fully rejected in that standard, or when no reading is accepted.
 		/// </summary>
-		private float GetAverEfElMAP(int nS, int el, int cc)
+		private float GetAverEfElMAP(int nS, int el, int corrEl)
 		{
             MainFm m = (MainFm)Owner;
 			if( etMAPDel[nS, el] != 0) return 0;
@@ -1082,10 +1082,10 @@ namespace MIROTRO
             int schavAv = 0;
             for (int i = 0; i < m.fmAnProg.anProg.nMeas[nS] - 1; ++i)
             {                
-                int d = Convert.ToInt32(dtMAPDel[nS].Rows[i][el].ToString());
-                int d0 = d & 3;
+                int fDel = Convert.ToInt32(dtMAPDel[nS].Rows[i][el].ToString());
+                int bits01 = fDel & 3;
                 float infl = Convert.ToSingle(dtMeasAP[nS].Rows[i][el]);
-                if (m.fmAnProg.anProg.fAbs[cc] == 0)
+                if (m.fmAnProg.anProg.fAbs[corrEl] == 0)
                 {
                     float elComprConc = Convert.ToSingle(dtMeasAP[nS].Rows[i][m.fmAnProg.anProg.elCompare[el]]);
                     if (elComprConc == 0) elComprConc = 1;
@@ -1093,7 +1093,7 @@ namespace MIROTRO
                 }
                 if (m.fmAnProg.anProg.fScaleLog == 1 && infl > 0)
                     infl = Convert.ToSingle(Math.Log(Convert.ToDouble(infl), FmMeasAP.TEN));
-                if (d0 == 0)
+                if (bits01 == 0)
                 {
                     av += infl;
                     ++schavAv;
