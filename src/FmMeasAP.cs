@@ -938,12 +938,12 @@ namespace MIROTRO
                             // element. A correction deeper than that is left out.
                             if (nStac[m.fmAnProg.anProg.indEfEl[i, el] - 1] < 49) // ограничение глубины рекурсии
 							{
-                                int b = m.fmAnProg.anProg.indEfEl[i, el] - 1;
+                                int efEl = m.fmAnProg.anProg.indEfEl[i, el] - 1;
 								float elProd = 0.0f;
-                                if (m.fmAnProg.anProg.fAbs[b] == 0)
-									elProd = GetConcEt(et, bufMAPefRel[et, b], b);
+                                if (m.fmAnProg.anProg.fAbs[efEl] == 0)
+									elProd = GetConcEt(et, bufMAPefRel[et, efEl], efEl);
 								else
-									elProd = GetConcEt(et, bufMAPefAbs[et, b], b);
+									elProd = GetConcEt(et, bufMAPefAbs[et, efEl], efEl);
                                 kMul[el, indStac[el]] += apw[i, el] * elProd;
 							}							
 						}
@@ -960,9 +960,9 @@ namespace MIROTRO
 			}
 			catch{}
 			if (conc[el, indStac[el]] < 0) conc[el, indStac[el]] = 0;
-			float f = conc[el, indStac[el]];
+			float res = conc[el, indStac[el]];
             --indStac[el];	
-			return f;
+			return res;
 		}
 
 		/// <summary>
@@ -1224,12 +1224,12 @@ namespace MIROTRO
 							}
 							else
 							{						
-                                int fm = 0;
+                                int fAccept = 0;
 								// If any element of the reading is rejected as exactly "1", the
 								// whole reading is accepted; otherwise the whole reading is
 								// rejected.
 								for (i = 0; i < m.fmAnProg.anProg.nEl; ++i)
-									if (dtMAPDel[tabR].Rows[rowR][i].ToString() == "1") fm = 1;
+									if (dtMAPDel[tabR].Rows[rowR][i].ToString() == "1") fAccept = 1;
 								for (i = 0; i < m.fmAnProg.anProg.nEl; ++i)
                                 {
 									s = dtMAPDel[tabR].Rows[rowR][i].ToString();
@@ -1241,7 +1241,7 @@ namespace MIROTRO
 									{
                                         val = 0;
 									}
-									if(fm == 1) dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val & 252);
+									if(fAccept == 1) dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val & 252);
 									else dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val | 1);
                                 }
 							}
