@@ -1513,11 +1513,11 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int k;
             fCalcEfEls = 1; fMesCalcNoSh = 1;                    // fMesCalcNoSh - отключает вывод Message из "BestDisp"
-            int numEf = 0, indGl = 0, kkk = 0, fFound = 0, numEfGl = 0,
+            int numEf = 0, indGl = 0, fMulFnd = 0, fFound = 0, numEfGl = 0,
                 percent = 0, oldPercent = 0, schav = 0;
             int[] subChFnd = new int[m.fmAnProg.anProg.nEl + 1];
-            int[] subChFnd2 = new int[m.fmAnProg.anProg.nEl + 1];
-            int[] schav3 = new int[m.fmAnProg.anProg.nEl + 1];
+            int[] mulCand = new int[m.fmAnProg.anProg.nEl + 1];
+            int[] mulSlot = new int[m.fmAnProg.anProg.nEl + 1];
             int[] indSch = new int[m.fmAnProg.anProg.nEl + 1];
             int[] mulAddSch = new int[m.fmAnProg.anProg.nEl + 1];
 			float[] disSch = new float[m.fmAnProg.anProg.nEl + 1];
@@ -1538,7 +1538,7 @@ namespace MIROTRO
                 m.fmAnProg.anProg.mulEf[i, u] = 0;
                 apu[i, u] = 0;
                 apw[i, u] = 0;                
-                schav3[i] = 0;
+                mulSlot[i] = 0;
             }
             // More refinement passes are made for cubic fits or for more than 6 slots, and fewer
             // for fewer than 3 slots.
@@ -1571,25 +1571,25 @@ namespace MIROTRO
                     m.fmAnProg.anProg.fAddSeek[i, u] = 1;
                     m.fmAnProg.anProg.fMulSeek[i, u] = 0;
                     m.fmAnProg.anProg.fConcEq[i, u] = 0;
-                    schav3[i] = 0;
+                    mulSlot[i] = 0;
                     if( om == 0 ) m.fmAnProg.anProg.numEfEl[u] = i + 1;
                     indGl = m.fmAnProg.anProg.indEfEl[i, u];
                     disAMin = DISMANY;
                     for( k = 0; k < numEf; ++k )
                     {
-                        int ffn = 0;
+                        int fUsed = 0;
                         disSch[k] = DISMANY;
-                        subChFnd2[k] = 0;
+                        mulCand[k] = 0;
                         // Unless repeats are allowed, an element already placed in an earlier slot
                         // is skipped, and its disSch stays at DISMANY.
                         if (sameEfElEnabl == 0)
                         {
                             for (int j = 0; j < i; ++j)
-                                if (m.fmAnProg.anProg.indEfEl[j, u] == indSch[k]) ffn = 1;
-                            if (ffn == 1) continue;
+                                if (m.fmAnProg.anProg.indEfEl[j, u] == indSch[k]) fUsed = 1;
+                            if (fUsed == 1) continue;
                         }
 
-                        GetEfPar( k, i, ref indSch, u, ref schav3, ref subChFnd2, ref disSch );  
+                        GetEfPar( k, i, ref indSch, u, ref mulSlot, ref mulCand, ref disSch );  
                     }
                     for (k = 0; k < numEf; ++k)
                     {
@@ -1608,21 +1608,21 @@ namespace MIROTRO
                     if (dispNumEfEls[m.fmAnProg.anProg.apOrd[u], i] < DISMANY) // для минимального количества эфф. эл.
                     {
                         indGl = indSch[indFnd];
-                        kkk = subChFnd2[indFnd];
+                        fMulFnd = mulCand[indFnd];
                         m.fmAnProg.anProg.indEfEl[numEfGl, u] = indGl;
-                        switch (kkk)
+                        switch (fMulFnd)
                         {
                             case 0:
                                 m.fmAnProg.anProg.fAddSeek[i, u] = 1;
                                 m.fmAnProg.anProg.fMulSeek[i, u] = 0;
                                 m.fmAnProg.anProg.fConcEq[i, u] = 0;
-                                schav3[i] = 0;
+                                mulSlot[i] = 0;
                                 break;
                             case 1:
                                 m.fmAnProg.anProg.fAddSeek[i, u] = 0;
                                 m.fmAnProg.anProg.fMulSeek[i, u] = 1;
                                 m.fmAnProg.anProg.fConcEq[i, u] = 1;
-                                schav3[i] = 1;
+                                mulSlot[i] = 1;
                                 break;
                         }
                     }
