@@ -1667,7 +1667,7 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;        
+            int nEtIncl;        
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u]; 
             numc = 0;
             
@@ -1703,7 +1703,7 @@ namespace MIROTRO
                 aDisMin[ii] = apc[ii, u];
             }
             double disSum = 0;
-            numEfEls = 0;
+            nEtIncl = 0;
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {                             
                 float cCal = af(u, gs[indEt, u]);
@@ -1713,10 +1713,10 @@ namespace MIROTRO
                     double wWrk = disWrk * disWrk;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
                     disSum += wWrk;
-                    numEfEls++;
+                    nEtIncl++;
                 }
             }
-            disMin = Convert.ToSingle(disSum / numEfEls);
+            disMin = Convert.ToSingle(disSum / nEtIncl);
         }
 
         /// <summary>
@@ -2297,7 +2297,7 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;
+            int nEtIncl;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
             int[] fAdd = new int[AnProg.MAXEF];
             for (int indEt = 1; indEt <= nEt; ++indEt)      // Заполнение массива x,y,w
@@ -2347,8 +2347,8 @@ namespace MIROTRO
                 apc[ii, u] = Convert.ToSingle(c[ii - 1]);
                 if (notEf == 1) aDisMin[ii] = apc[ii, u];
             }            
-            double disMin = 0;
-            numEfEls = 0;           
+            double disSum = 0;
+            nEtIncl = 0;           
 
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {
@@ -2358,15 +2358,15 @@ namespace MIROTRO
                 {
                     double wWrk = disWrk * disWrk;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
-                    disMin += wWrk;
-                    numEfEls++;
+                    disSum += wWrk;
+                    nEtIncl++;
                 }
             }
             // A curve that fails the shape check is penalised by multiplying the dispersion by
             // badGrCorDat, which IsGraphBad sets to a value of 1 or more for most rejections.
-            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref c) != 0) disMin *= badGrCorDat;  // Графики регрессии. Отбраковываем неорректные. 
-            // If no standard is included, numEfEls is 0 and the result is NaN or infinity.
-            return disMin / numEfEls;
+            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref c) != 0) disSum *= badGrCorDat;  // Графики регрессии. Отбраковываем неорректные. 
+            // If no standard is included, nEtIncl is 0 and the result is NaN or infinity.
+            return disSum / nEtIncl;
         }        
      
         /// <summary>
@@ -2380,7 +2380,7 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;
+            int nEtIncl;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
             int[] fAdd = new int[AnProg.MAXEF];
             double[] w = new double[nEt + 1], x = new double[nEt + 1], y = new double[nEt + 1], gss = new double[nEt + 1];
@@ -2416,8 +2416,8 @@ namespace MIROTRO
                 numc++;
             }
             bpl(ref x, ref y, ref w, numc, apOrd, ref apcs);
-            double disMin = 0;            
-            numEfEls = 0;
+            double disSum = 0;            
+            nEtIncl = 0;
 
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {
@@ -2427,14 +2427,14 @@ namespace MIROTRO
                 {
                     double wWrk = disSc * disSc;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
-                    disMin += wWrk;
-                    numEfEls++;
+                    disSum += wWrk;
+                    nEtIncl++;
                 }
             }
             // Here the penalty is added rather than multiplied; the shape check reads the trial
             // fit apcs.
-            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) disMin += badGrCorDat;
-            return disMin / numEfEls;
+            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) disSum += badGrCorDat;
+            return disSum / nEtIncl;
         }
         
         /// <summary>
