@@ -1758,7 +1758,7 @@ namespace MIROTRO
 			float dispx = 0.0f, disMin = DISMANY;
 			float[,,] cEf1 = new float[m.fmAnProg.anProg.nEl + 1, numEfEls1 + 1, nEt + 1];
 			float[] rkEf = new float[numEfEls1+1];
-			float[] kenn = new float[numEfEls1+1];
+			float[] kMulEf = new float[numEfEls1+1];
 			double[,] sEf = new double[numEfEls1+1, nEt+1];
 			double[] xx = new double[numEfEls1+1];
 			double[] stp = new double[numEfEls1+1];
@@ -1786,28 +1786,28 @@ namespace MIROTRO
 				for(int ii = 0; ii < numEfEls1; ++ii)				// копируются значения поправок соотв. эфф. элементов
 				{
 				    if( mul[ii] == 0) rkEf[ii] = Convert.ToSingle(xx[ii+1]);         // Адд. поправка
-		    	        else kenn[ii] = Convert.ToSingle(xx[ii+1]);                     // Мульт. поправка
+		    	        else kMulEf[ii] = Convert.ToSingle(xx[ii+1]);                     // Мульт. поправка
 					if(Math.Abs(xx[ii+1]) > 2) return DISMANY;
 				}
 					if(m.fmAnProg.anProg.fScaleLog == 0 && XorYofEtIsMinus == 1) return DISMANY;	// значение аппроксимации, исх. данные или ординаты < 0
 					if (IsGraphBad(apOrd, m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) return DISMANY;
-                int indMinEt = 0;
-                float minDim = 0;
-                float oss = 0;
+                int indMaxEt = 0;
+                float sMax = 0;
+                float cMaxEt = 0;
                 for (int oo = 0; oo < m.fmAnProg.anProg.numEfEl[u]; ++oo)
                 {
                     bool aaa = true;
-                    if (Math.Abs(rkEf[oo]) > 100.0f || Math.Abs(kenn[oo]) > 100.0f) return DISMANY;		// 08-02-2018 для отброса мульт. модели без останова поиска
+                    if (Math.Abs(rkEf[oo]) > 100.0f || Math.Abs(kMulEf[oo]) > 100.0f) return DISMANY;		// 08-02-2018 для отброса мульт. модели без останова поиска
                 }
 
-                // This finds the standard with the largest intensity, not the smallest. The
+                // This finds the standard with the largest intensity. The
                 // concentration computed from it is not used further.
                 for (int oo = 0; oo < m.fmAnProg.anProg.nEt; ++oo)
                 {
-                    if (bufMAP[oo, u] > minDim)
+                    if (bufMAP[oo, u] > sMax)
                     {
-                        minDim = bufMAP[oo, u];
-                        indMinEt = oo;
+                        sMax = bufMAP[oo, u];
+                        indMaxEt = oo;
                     }
                 }
 
@@ -1820,7 +1820,7 @@ namespace MIROTRO
                     for (int kkk = 0; kkk <= 50; ++kkk) kMul[oo, kkk] = 0.0f;
                 }
 
-                oss = GetConcEt(indMinEt, bufMAP[indMinEt, u], u);  
+                cMaxEt = GetConcEt(indMaxEt, bufMAP[indMaxEt, u], u);  
 
                 return disMin;
 			}
