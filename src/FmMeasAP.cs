@@ -1913,8 +1913,8 @@ namespace MIROTRO
 			if( m.fmAnProg.anProg.IsElCompare(u) == 1 ) return 0;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
             int nEt = m.fmAnProg.anProg.nEt;
-			int nom = 0, count = 5000, maxx = 50;
-            int[] etam2 = new int[AnProg.MAXEF];
+			int fSeek = 0, count = 5000, maxStag = 50;
+            int[] indEf = new int[AnProg.MAXEF];
             int[] el = new int[AnProg.MAXEF];
             int[] fAdd = new int[AnProg.MAXEF];
             int[] fMul = new int[AnProg.MAXEF];
@@ -1941,7 +1941,7 @@ namespace MIROTRO
                 if (m.fmAnProg.anProg.fAddSeek[ii, u] == 1 || m.fmAnProg.anProg.fMulSeek[ii, u] == 1)
                 {
                     fEfSeek[ii, u] = 1;
-                    nom = 1;
+                    fSeek = 1;
                 }
                 else
                 {
@@ -1949,7 +1949,7 @@ namespace MIROTRO
                     if (m.fmAnProg.anProg.fAddSeek[ii, u] == 0) apu[ii, u] = m.fmAnProg.anProg.addEf[ii, u];
                     if (m.fmAnProg.anProg.fMulSeek[ii, u] == 0) apw[ii, u] = m.fmAnProg.anProg.mulEf[ii, u];
                 }
-                if (el[ii] > 0) etam2[ii] = el[ii] - 1; else fEfSeek[ii, u] = 0;
+                if (el[ii] > 0) indEf[ii] = el[ii] - 1; else fEfSeek[ii, u] = 0;
                 kEfMin[ii] = 0;
             }
             if (m.fmAnProg.anProg.fCoefSeek[u] == 1)
@@ -1985,10 +1985,10 @@ namespace MIROTRO
 					if (el[ii] > 0)
 					{
                         if (m.fmAnProg.anProg.fAbs[u] == 1)
-                            sEf[ii, jj] = bufMAPefAbs[jj - 1, etam2[ii]];
+                            sEf[ii, jj] = bufMAPefAbs[jj - 1, indEf[ii]];
                         else
-                            sEf[ii, jj] = bufMAPefRel[jj - 1, etam2[ii]];
-                        cEf[u, ii, jj] = cEtCom[jj - 1, etam2[ii]];
+                            sEf[ii, jj] = bufMAPefRel[jj - 1, indEf[ii]];
+                        cEf[u, ii, jj] = cEtCom[jj - 1, indEf[ii]];
                         if (cEf[u, ii, jj] < 0.0f)
 							cEf[u, ii, jj] = 0.0f;              
 					}
@@ -2002,14 +2002,14 @@ namespace MIROTRO
 				disMin = DISMANY;
 				dispers[u] = disMin;
 				GetNotEfAp(u, ref sEf, ref cEf);
-				// When nothing is to be searched (nom == 0), the fit from GetNotEfAp is final.
-				if (nom != 0)
+				// When nothing is to be searched (fSeek == 0), the fit from GetNotEfAp is final.
+				if (fSeek != 0)
 				{
 					dispers[u] = disMin;
 					if (numEfEls1 != 0)
 					{
 						if (m.fmAnProg.anProg.indEfEl[0, u] == 4 && m.fmAnProg.anProg.indEfEl[1, u] == 5) blank = 1;
-						RosMin(u, numEfEls1, ref xx, ref fmin, stp, ref count, ref maxx, 10, 3.0, 0.5, 1, 1.0e-08, ref sEf, ref cEf, 0, fMul, ref apcs);
+						RosMin(u, numEfEls1, ref xx, ref fmin, stp, ref count, ref maxStag, 10, 3.0, 0.5, 1, 1.0e-08, ref sEf, ref cEf, 0, fMul, ref apcs);
 						disMin = Convert.ToSingle(GetDisp(u, xx, ref sEf, ref cEf));
 						if(notEf == 0)
 						{
@@ -2051,15 +2051,15 @@ namespace MIROTRO
 				cEtCom[jj - 1, u] = con[jj];
                 }
                 else con[jj] = cEtCom[jj - 1, u];
-				float cn = 0;						
+				float conMul = 0;						
 				for(int ii = 0; ii < numEfEls1; ++ii)
                     if (el[ii] > 0)
 						if (m.fmAnProg.anProg.fConcEq[ii, u] == 0)
 							gs[jj, u] += apu[ii, u] * sEf[ii, jj];
 						else
-							cn += apw[ii, u] * cEf[u, ii, jj];					
-				cn += 1.0f;
-				con[jj] *= cn;
+							conMul += apw[ii, u] * cEf[u, ii, jj];					
+				conMul += 1.0f;
+				con[jj] *= conMul;
 			}
 			// The best-fit coefficients saved in aDisMin are restored into apc, because the last
 			// GetDisp call may have left a different trial fit there.
@@ -2071,7 +2071,7 @@ namespace MIROTRO
 				if( inflect[u] > 0.0 ) m.fmMet.inflec[u] = Convert.ToString(inflect[u]);
 				else m.fmMet.inflec[u] = "";
 				m.fmMet.maxCalcRoz[u] = count.ToString();
-				m.fmMet.maxStagRoz[u] = maxx.ToString();		
+				m.fmMet.maxStagRoz[u] = maxStag.ToString();		
 			}		
             return m.fmMeasAP.M;
 		}
