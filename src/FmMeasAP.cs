@@ -2079,44 +2079,44 @@ namespace MIROTRO
         /// <summary>
         /// Mean squared (optionally relative) residual of the current calibration over the included
         /// standards, with multiplicative corrections applied. It is 0 for curves with several
-        /// fragments. If no standard is included, cnr is 0 and the result is NaN.
+        /// fragments. If no standard is included, nEtIncl is 0 and the result is NaN.
         /// </summary>
         private float GetBeginDisp(int u)                   // Диспарность без ЭЭ
         {
             MainFm m = (MainFm)Owner;
             if (m.fmAnProg.anProg.numFrag[u] > 1) return 0;     // диспарность не считается для мультифрагмент.
-            float cnr = 0;
+            float nEtIncl = 0;
             float dispInc = 0;
             for (int indEt = 1; indEt <= m.fmAnProg.anProg.nEt; ++indEt)
             {
-                float _con = m.fmMeasAP.cEtCom[indEt - 1, u];
+                float conEt = m.fmMeasAP.cEtCom[indEt - 1, u];
                 if (m.fmAnProg.anProg.numEfEl[u] > 0)
                 {
-                    float cnt0 = 0;
+                    float conMul = 0;
                     for (int ii0 = 0; ii0 < m.fmAnProg.anProg.numEfEl[u]; ++ii0)
                     {
                         // The empty statement is deliberate: only multiplicative corrections
                         // contribute here, because additive ones are already in gs.
                         if (m.fmAnProg.anProg.fConcEq[ii0, u] == 0);
-                        else cnt0 += m.fmMeasAP.apw[ii0, u] * m.fmMeasAP.cEf[u, ii0, indEt];
+                        else conMul += m.fmMeasAP.apw[ii0, u] * m.fmMeasAP.cEf[u, ii0, indEt];
                     }
-                    cnt0 += 1;
-                    _con *= cnt0;
+                    conMul += 1;
+                    conEt *= conMul;
                 }
                 if (m.fmAnProg.anProg.fURO[u] == 1 && m.fmAnProg.anProg.fAbs[u] == 0)
-                    _con *= kNorm[indEt - 1];
+                    conEt *= kNorm[indEt - 1];
                 
-                float cntc = af(u, gs[indEt, u]);
-                float disWrk0 = cntc - _con;
+                float cCal = af(u, gs[indEt, u]);
+                float disWrk = cCal - conEt;
                 if (exclude[u, indEt] == 0)
                 {
-                    float wWrk = disWrk0 * disWrk0;
-                    if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cntc * cntc;
+                    float wWrk = disWrk * disWrk;
+                    if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
                     dispInc += wWrk;
-                    cnr++;
+                    nEtIncl++;
                 }
             }
-            return dispInc / cnr;
+            return dispInc / nEtIncl;
         }
 
         /// <summary>
