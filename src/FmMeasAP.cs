@@ -2129,7 +2129,7 @@ namespace MIROTRO
         /// </summary>
         private int RosMin(int u, int n, ref double[] xx, ref double f, double[] eps, ref int maxk, ref int mkat, int mcyc, double alpha, double beta, int nstep, double epsy, ref double[,] sEf, ref float[,,] cEf, int sch, int[] mul, ref double[] apcs)
         {                                                                       // Минимизация методом Розенброка
-            int i, j, l, k, kyzd, cyc, nterr, res = 68;
+            int i, j, l, k, nEval, cyc, nSweep, res = 68;
             double[] p1 = new double[n + 1];            // суммарные шаги по направлениям
             double[] nrm = new double[n + 1];
             double[] p = new double[n + 1];             // шаги
@@ -2143,7 +2143,7 @@ namespace MIROTRO
             bool finished = false;
 
             // The search directions start as the unit axes.
-            kyzd = 1;
+            nEval = 1;
             for (i = 1; i <= n; i++)
                 for (j = 1; j <= n; j++)
                 {
@@ -2170,7 +2170,7 @@ namespace MIROTRO
                     if (nstep == 1) p[i] = eps[i];
                     p1[i] = 0.0;
                 }
-                nterr = 1;
+                nSweep = 1;
                 while (true)
                 {
                     bool allOff = false;
@@ -2179,8 +2179,8 @@ namespace MIROTRO
                         for (j = 1; j <= n; j++) xx[j] += p[i] * v[i, j];
                         if (sch == 0) d = GetDisp(u, xx, ref sEf, ref cEf);
                         else d = GetDispSch(u, xx, ref sEf, ref cEf, mul, ref apcs);
-                        kyzd++;
-                        if (kyzd >= maxk)
+                        nEval++;
+                        if (nEval >= maxk)
                         {
                             res = 66;
                             finished = true;
@@ -2222,9 +2222,9 @@ namespace MIROTRO
                             break;
                         }
                     if (again) continue;
-                    if (nterr < mcyc)
+                    if (nSweep < mcyc)
                     {
-                        nterr++;
+                        nSweep++;
                         continue;
                     }
                     break;
@@ -2280,7 +2280,7 @@ namespace MIROTRO
             for (i = 1; i <= n; i++) xx[i] = x1[i];
 
             mkat = cyc;
-            maxk = kyzd;
+            maxk = nEval;
             f = peval;
             return res;
         }
