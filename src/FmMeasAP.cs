@@ -406,7 +406,7 @@ namespace MIROTRO
 		public float SumConcEt(int et)
 		{
             MainFm m = (MainFm)Owner;
-			float sum = 0.0f, elSum = 0.0f;
+			float sum = 0.0f, elConc = 0.0f;
 
 
 			int i;
@@ -419,12 +419,12 @@ namespace MIROTRO
 						    nStac[jj] = 0;
 						    for (int kkk = 0; kkk <= 50; ++kkk) kMul[jj, kkk] = 0.0f;
 					    }
-					    elSum = GetConcEt(et, bufMAP[et, i], i);
-					    if (!Single.IsNaN(elSum))
+					    elConc = GetConcEt(et, bufMAP[et, i], i);
+					    if (!Single.IsNaN(elConc))
 					    {
-						    cEtCom[et, i] = elSum;
-						    if (m.fmAnProg.anProg.IsElCompare(i) == 0 && (m.fmAnProg.anProg.distrEl[0, i] == 0 || (elSum > m.fmAnProg.anProg.distrEl[1, i] && elSum <= m.fmAnProg.anProg.distrEl[0, i])))
-							    sum += elSum;
+						    cEtCom[et, i] = elConc;
+						    if (m.fmAnProg.anProg.IsElCompare(i) == 0 && (m.fmAnProg.anProg.distrEl[0, i] == 0 || (elConc > m.fmAnProg.anProg.distrEl[1, i] && elConc <= m.fmAnProg.anProg.distrEl[0, i])))
+							    sum += elConc;
 					    }				
 			}
 			return sum;
@@ -640,7 +640,7 @@ namespace MIROTRO
                     int nBit1Clear = 0;
                     int nExMous = 0;
                     int indComprEl = m.fmAnProg.anProg.fixPar == 0 ? m.fmAnProg.anProg.IsElCompare(j) : m.fmAnProg.anProg.IsElCompOnly(j);                    
-                    float etconc;
+                    float sumAll;
                     tmpMAP[i, j] = 0;
                     tmpMAPefAbs[i, j] = 0;
                     tmpMAPefRel[i, j] = 0;
@@ -652,7 +652,7 @@ namespace MIROTRO
                     bufMAPefAbs[i, j] = 0;
                     exMousDelAbs[i, j] = 0;
                     exMousDelRel[i, j] = 0;
-                    etconc = 0;
+                    sumAll = 0;
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {						
                         int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
@@ -690,7 +690,7 @@ namespace MIROTRO
                             ++nGr;
                         }
 
-                        etconc += datMAP[k, j];
+                        sumAll += datMAP[k, j];
 
 						int bit1 = fDel & 2;
 						if (bit1 == 0) ++nBit1Clear;
@@ -709,7 +709,7 @@ namespace MIROTRO
                     tmpMAPefAbs[i, j] /= nAcc;
                     tmpMAPefRel[i, j] /= nAcc;
                     if (nGr != 0) grMAP[i, j] /= nGr;
-                    else grMAP[i, j] = etconc / (m.fmAnProg.anProg.nMeas[i] - 1);
+                    else grMAP[i, j] = sumAll / (m.fmAnProg.anProg.nMeas[i] - 1);
 					if (nBit1Clear == 0) fShDelEt[i, j] = true;
 					else fShDelEt[i, j] = false;
                     if (nExMous != 0)
