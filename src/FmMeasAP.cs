@@ -50,7 +50,7 @@ namespace MIROTRO
         public double[] w = new double[AnProg.MAXET];    
         private double[] c = new double[10];
         private double[] tmpAPC = new double[6];
-		private string ss = "Отмена";
+		private string strCancel = "Отмена";
 		public string nButton = "Left";
 		public int rowDel = MANY;
 		public int colDel = MANY;		public int fDelElbl = 0;	  
