@@ -753,12 +753,12 @@ namespace MIROTRO
                     for (int i = 0; i < nRowTmpMAP; ++i)
                         if (dtTmpMAP.Rows[i][0].ToString() != "")
                         {
-                            int il = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
-                            if (!Single.IsNaN(tmpMAP[il - 1, j]))
+                            int etNum = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
+                            if (!Single.IsNaN(tmpMAP[etNum - 1, j]))
                             {
-                                bufMAP[il - 1, j] = tmpMAP[il - 1, j];
-                                bufMAPefAbs[il - 1, j] = tmpMAPefAbs[il - 1,j];
-                                bufMAPefRel[il - 1, j] = tmpMAPefRel[il - 1, j];
+                                bufMAP[etNum - 1, j] = tmpMAP[etNum - 1, j];
+                                bufMAPefAbs[etNum - 1, j] = tmpMAPefAbs[etNum - 1,j];
+                                bufMAPefRel[etNum - 1, j] = tmpMAPefRel[etNum - 1, j];
                             }
 						}
 
@@ -766,12 +766,12 @@ namespace MIROTRO
                 for (int i = 0; i < nRowTmpMAP; ++i)
                     if (dtTmpMAP.Rows[i][0].ToString() != "")
                     {
-                        int il = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
+                        int etNum = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
                         if (m.fmAnProg.anProg.fShEtSigma == 0)
                         {
-                            if (!Single.IsNaN(tmpMAP[il - 1, j]))
+                            if (!Single.IsNaN(tmpMAP[etNum - 1, j]))
                             {
-                                if (m.fmAnProg.anProg.fCtrlEt == 1 && m.fmAnProg.anProg.fScaleLog == 1 && m.fReMeasCtrlEt == 0 && il == 1)
+                                if (m.fmAnProg.anProg.fCtrlEt == 1 && m.fmAnProg.anProg.fScaleLog == 1 && m.fReMeasCtrlEt == 0 && etNum == 1)
                                     m.fmAnProg.anProg.OldMeasContrEt[j] = tmpMAP[0, j];
                                 // The deviation is given in percent of the stored control reading.
                                 // Example: a reading of 102 against a stored 100 gives 2.
@@ -786,25 +786,25 @@ namespace MIROTRO
                                             nStac[jj] = 0;
                                             for (int kkk = 0; kkk <= 50; ++kkk) kMul[jj, kkk] = 0.0f;
                                         }
-                                        cet = GetConcEt(il - 1, bufMAP[il - 1, j], j);
+                                        cet = GetConcEt(etNum - 1, bufMAP[etNum - 1, j], j);
                                         if (m.fmAnProg.anProg.fURO[j] == 1 && m.fmAnProg.anProg.fAbs[j] == 0)
-                                            cet /= kNorm[il - 1];
-                                        if (exMousDel[il - 1, j] != 0)
+                                            cet /= kNorm[etNum - 1];
+                                        if (exMousDel[etNum - 1, j] != 0)
                                         {
-                                            calcCEt[il - 1, j] = cet;
+                                            calcCEt[etNum - 1, j] = cet;
                                             if (m.fmAnProg.anProg.fShConcEt == 1)
                                                 dtTmpMAP.Rows[i][j + 2] = cet;
                                             if (m.fmAnProg.anProg.fShErrEt == 1)
                                             {
                                                 try
                                                 {
-                                                    float cetc = Convert.ToSingle(m.fmAnProg.anProg.dtAnProg.Rows[il][j + 1]);
+                                                    float cetc = Convert.ToSingle(m.fmAnProg.anProg.dtAnProg.Rows[etNum][j + 1]);
                                                     // This is the relative error against the declared
                                                     // concentration. A missing or non-numeric
                                                     // declaration falls into the catch and leaves the
                                                     // cell blank.
-                                                    erCet[il - 1, j] = Math.Abs(cet - cetc) / cetc;
-                                                    dtTmpMAP.Rows[i][j + 2] = (100.0f * erCet[il - 1, j]).ToString("F2");
+                                                    erCet[etNum - 1, j] = Math.Abs(cet - cetc) / cetc;
+                                                    dtTmpMAP.Rows[i][j + 2] = (100.0f * erCet[etNum - 1, j]).ToString("F2");
                                                 }
                                                 catch
                                                 {
@@ -818,9 +818,9 @@ namespace MIROTRO
                                     else
                                     {
                                         if (m.fmAnProg.anProg.indEfEl[m.curEfElInd, j] > 0 && m.fmAnProg.anProg.apOrd[j] > 0 && m.fmAnProg.anProg.IsElCompare(j) == 0)
-                                            dtTmpMAP.Rows[i][j + 2] = gsMAP[il - 1, j];
+                                            dtTmpMAP.Rows[i][j + 2] = gsMAP[etNum - 1, j];
                                         else
-                                            dtTmpMAP.Rows[i][j + 2] = bufMAP[il - 1, j];
+                                            dtTmpMAP.Rows[i][j + 2] = bufMAP[etNum - 1, j];
                                     }
                             }
                             else if (m.fmMeasAP.Visible && m.fmMeasAP.WindowState != FormWindowState.Minimized && m.fNoDrawMAP == 0)
@@ -828,7 +828,7 @@ namespace MIROTRO
                         }
                         else
                             if (m.fmMeasAP.Visible && m.fmMeasAP.WindowState != FormWindowState.Minimized && m.fNoDrawMAP == 0)
-                                dtTmpMAP.Rows[i][j + 2] = Sigma[il - 1, j];
+                                dtTmpMAP.Rows[i][j + 2] = Sigma[etNum - 1, j];
                     }
             
             if( m.fmAnProg.anProg.fShErrEt == 1 )
