@@ -27,7 +27,7 @@ namespace MIROTRO
 		public const int MAXORD = 4;     // Аппроксимация полиномами 3 степени.
 		private int[] schChEfEl = new int[80];
 		private int[] par = new int[80];		
-		public int[,] fEfSeek = new int[80,80]; // Признак необходимости вычисления эффективных поправок
+		public int[,] fEfSeek = new int[AnProg.MAXEF, AnProg.MAXEL]; // Признак необходимости вычисления эффективных поправок
 		
 		private const double TEN = 10.0;
 		/// <summary>
@@ -38,19 +38,19 @@ namespace MIROTRO
         public int M = MAXORD;	        public float[] kStart = new float[80];
         public float[] dK = new float[80];
 		
-        public float[,] Sigma = new float[200, 80];
+        public float[,] Sigma = new float[AnProg.MAXET, AnProg.MAXEL];
         /// <summary>
         /// Index 0 is unused; 1..4 hold the best cubic coefficients.
         /// </summary>
         public float[] aDisMin = new float[5];
         public float[] sumNorm = new float[200];
-        public float[] kEfMin = new float[80];
-        public double[] x = new double[200];
-        public double[] y = new double[200];
-        public double[] w = new double[200];    
+        public float[] kEfMin = new float[AnProg.MAXEF];
+        public double[] x = new double[AnProg.MAXET];
+        public double[] y = new double[AnProg.MAXET];
+        public double[] w = new double[AnProg.MAXET];    
         private double[] c = new double[10];
         private double[] tmpAPC = new double[6];
-		private string ss = "Отмена";
+		private string strCancel = "Отмена";
 		public string nButton = "Left";
 		public int rowDel = MANY;
 		public int colDel = MANY;		public int fDelElbl = 0;	  
@@ -61,10 +61,10 @@ namespace MIROTRO
 		public int sameEfElEnabl = 0;
         public int fClosEnbl = 0;
 		public string strEtPr, strEt, clEt, strPr, cVar, clChBConc, clChBEr;
-        private int fScaleLog = (int)MANY;
-        private int fCtrlEt = (int)MANY;
-        private int indCtrlEt = (int)MANY;
-        private int apOrd = (int)MANY; 
+        private int fScaleLog = MANY;
+        private int fCtrlEt = MANY;
+        private int indCtrlEt = MANY;
+        private int apOrd = MANY; 
         private double badGrCorDat = 1.0;
         public int fGetAddShrec = 0; public int notEfDistrElBad;
         public int schEfElMode = 0;
@@ -308,14 +308,14 @@ namespace MIROTRO
             schDisp = new float[nEl + 1];
 			apc = new float[6, nEl+1];		
 
-			apu = new float[80, m.fmAnProg.anProg.nEl+1] ;		
-			apw = new float[80, m.fmAnProg.anProg.nEl+1] ;
+			apu = new float[AnProg.MAXEF, m.fmAnProg.anProg.nEl+1] ;		
+			apw = new float[AnProg.MAXEF, m.fmAnProg.anProg.nEl+1] ;
 			con = new float[m.fmAnProg.anProg.nEt+1] ;
             erCet = new float[nEt, nEl];
             calcCEt = new float[nEt, nEl];
             disErCel = new float[nEl];
 
-			cEf = new float[m.fmAnProg.anProg.nEl + 1, 80, m.fmAnProg.anProg.nEt+1];
+			cEf = new float[m.fmAnProg.anProg.nEl + 1, AnProg.MAXEF, m.fmAnProg.anProg.nEt+1];
 
 			exclude = new int[m.fmAnProg.anProg.nEl + 1, m.fmAnProg.anProg.nEt+1];
 			goodErEl = new int[nEl+1];
@@ -406,7 +406,7 @@ namespace MIROTRO
 		public float SumConcEt(int et)
 		{
             MainFm m = (MainFm)Owner;
-			float sum = 0.0f, elSum = 0.0f;
+			float sum = 0.0f, elConc = 0.0f;
 
 
 			int i;
@@ -419,12 +419,12 @@ namespace MIROTRO
 						    nStac[jj] = 0;
 						    for (int kkk = 0; kkk <= 50; ++kkk) kMul[jj, kkk] = 0.0f;
 					    }
-					    elSum = GetConcEt(et, bufMAP[et, i], i);
-					    if (!Single.IsNaN(elSum))
+					    elConc = GetConcEt(et, bufMAP[et, i], i);
+					    if (!Single.IsNaN(elConc))
 					    {
-						    cEtCom[et, i] = elSum;
-						    if (m.fmAnProg.anProg.IsElCompare(i) == 0 && (m.fmAnProg.anProg.distrEl[0, i] == 0 || (elSum > m.fmAnProg.anProg.distrEl[1, i] && elSum <= m.fmAnProg.anProg.distrEl[0, i])))
-							    sum += elSum;
+						    cEtCom[et, i] = elConc;
+						    if (m.fmAnProg.anProg.IsElCompare(i) == 0 && (m.fmAnProg.anProg.distrEl[0, i] == 0 || (elConc > m.fmAnProg.anProg.distrEl[1, i] && elConc <= m.fmAnProg.anProg.distrEl[0, i])))
+							    sum += elConc;
 					    }				
 			}
 			return sum;
@@ -476,8 +476,8 @@ namespace MIROTRO
 		public void creat_dtMeasAP()
 		{
             MainFm m = (MainFm)Owner;
-			dtMeasAP = new DataTable[200];
-			dtMAPDel = new DataTable[200];
+			dtMeasAP = new DataTable[AnProg.MAXET];
+			dtMAPDel = new DataTable[AnProg.MAXET];
 			for(int j = 0; j < m.fmAnProg.anProg.nEt; ++j)
 			{				
 				dtMeasAP[j] = new DataTable();
@@ -538,13 +538,13 @@ namespace MIROTRO
                     if (i == 67) blank = 0;
 					for(int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)						
 					{
-                        int kkk = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
-						int m1 = kkk & 3;
-						// m1 and m2 use the same mask, so the two arrays can differ only through
-						// the nMeas < 2 rule.
-						int m2 = kkk & 3;
-						if (m1 == 0) etMAPDel[i, j] = 0;
-						if (m2 == 0) fMousDel[i, j] = 0;
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+						int etBits = fDel & 3;
+						// etBits and mousBits use the same mask, so the two arrays can differ only
+						// through the nMeas < 2 rule.
+						int mousBits = fDel & 3;
+						if (etBits == 0) etMAPDel[i, j] = 0;
+						if (mousBits == 0) fMousDel[i, j] = 0;
 					}
 					if(m.fmAnProg.anProg.nMeas[i] < 2) fMousDel[i, j] = 0;
 				}
@@ -635,12 +635,12 @@ namespace MIROTRO
             {
                 for (int j = 0; j < nEl; ++j)
                 {
-                    int it = 0;
-                    int jt = 0;
-                    int kt = 0;
-                    int ct = 0;
+                    int nAcc = 0;
+                    int nGr = 0;
+                    int nBit1Clear = 0;
+                    int nExMous = 0;
                     int indComprEl = m.fmAnProg.anProg.fixPar == 0 ? m.fmAnProg.anProg.IsElCompare(j) : m.fmAnProg.anProg.IsElCompOnly(j);                    
-                    float etconc;
+                    float sumAll;
                     tmpMAP[i, j] = 0;
                     tmpMAPefAbs[i, j] = 0;
                     tmpMAPefRel[i, j] = 0;
@@ -652,10 +652,10 @@ namespace MIROTRO
                     bufMAPefAbs[i, j] = 0;
                     exMousDelAbs[i, j] = 0;
                     exMousDelRel[i, j] = 0;
-                    etconc = 0;
+                    sumAll = 0;
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {						
-                        int kkk = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         datMAP[k, j] = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         datMAPefAbs[k, j] = datMAP[k, j];
                         datMAPefRel[k, j] = datMAP[k, j];
@@ -676,47 +676,47 @@ namespace MIROTRO
                             if (datMAPefRel[k, j] > 0) datMAPefRel[k, j] = Convert.ToSingle(Math.Log(Convert.ToDouble(datMAPefRel[k, j]), FmMeasAP.TEN));                            
                         }
 						
-						int iii = kkk & 5;
-                        if (kkk == 0)
+						int bits02 = fDel & 5;
+                        if (fDel == 0)
                         {
                             tmpMAP[i, j] += datMAP[k, j];
                             tmpMAPefAbs[i, j] += datMAPefAbs[k, j];
                             tmpMAPefRel[i, j] += datMAPefRel[k, j];
-                            ++it;
+                            ++nAcc;
                         }
-                        else if (iii == 0)
+                        else if (bits02 == 0)
                         {
                             grMAP[i, j] += datMAP[k, j];
-                            ++jt;
+                            ++nGr;
                         }
 
-                        etconc += datMAP[k, j];
+                        sumAll += datMAP[k, j];
 
-						int iiii = kkk & 2;
-						if (iiii == 0) ++kt;
-						int p3 = kkk & 3;
-                        if (p3 == 0)
+						int bit1 = fDel & 2;
+						if (bit1 == 0) ++nBit1Clear;
+						int bits01 = fDel & 3;
+                        if (bits01 == 0)
                         {
                             exMousDel[i, j] += datMAP[k, j];
                             exMousDelAbs[i, j] += datMAPefAbs[k, j];
                             exMousDelRel[i, j] += datMAPefRel[k, j];
-                            ++ct;
+                            ++nExMous;
                         }
                     }
-                    // With no fully accepted reading, it is 0 and the average becomes NaN. Later
+                    // With no fully accepted reading, nAcc is 0 and the average becomes NaN. Later
                     // code checks for NaN to blank those cells.
-                    tmpMAP[i, j] /= it;
-                    tmpMAPefAbs[i, j] /= it;
-                    tmpMAPefRel[i, j] /= it;
-                    if (jt != 0) grMAP[i, j] /= jt;
-                    else grMAP[i, j] = etconc / (m.fmAnProg.anProg.nMeas[i] - 1);
-					if (kt == 0) fShDelEt[i, j] = true;
+                    tmpMAP[i, j] /= nAcc;
+                    tmpMAPefAbs[i, j] /= nAcc;
+                    tmpMAPefRel[i, j] /= nAcc;
+                    if (nGr != 0) grMAP[i, j] /= nGr;
+                    else grMAP[i, j] = sumAll / (m.fmAnProg.anProg.nMeas[i] - 1);
+					if (nBit1Clear == 0) fShDelEt[i, j] = true;
 					else fShDelEt[i, j] = false;
-                    if (ct != 0)
+                    if (nExMous != 0)
                     {
-                        exMousDel[i, j] /= ct;
-                        exMousDelAbs[i, j] /= ct;
-                        exMousDelRel[i, j] /= ct;
+                        exMousDel[i, j] /= nExMous;
+                        exMousDelAbs[i, j] /= nExMous;
+                        exMousDelRel[i, j] /= nExMous;
                     }
                     else
                     {
@@ -753,12 +753,12 @@ namespace MIROTRO
                     for (int i = 0; i < nRowTmpMAP; ++i)
                         if (dtTmpMAP.Rows[i][0].ToString() != "")
                         {
-                            int il = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
-                            if (!Single.IsNaN(tmpMAP[il - 1, j]))
+                            int etNum = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
+                            if (!Single.IsNaN(tmpMAP[etNum - 1, j]))
                             {
-                                bufMAP[il - 1, j] = tmpMAP[il - 1, j];
-                                bufMAPefAbs[il - 1, j] = tmpMAPefAbs[il - 1,j];
-                                bufMAPefRel[il - 1, j] = tmpMAPefRel[il - 1, j];
+                                bufMAP[etNum - 1, j] = tmpMAP[etNum - 1, j];
+                                bufMAPefAbs[etNum - 1, j] = tmpMAPefAbs[etNum - 1,j];
+                                bufMAPefRel[etNum - 1, j] = tmpMAPefRel[etNum - 1, j];
                             }
 						}
 
@@ -766,12 +766,12 @@ namespace MIROTRO
                 for (int i = 0; i < nRowTmpMAP; ++i)
                     if (dtTmpMAP.Rows[i][0].ToString() != "")
                     {
-                        int il = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
+                        int etNum = Convert.ToInt32(dtTmpMAP.Rows[i][0]);
                         if (m.fmAnProg.anProg.fShEtSigma == 0)
                         {
-                            if (!Single.IsNaN(tmpMAP[il - 1, j]))
+                            if (!Single.IsNaN(tmpMAP[etNum - 1, j]))
                             {
-                                if (m.fmAnProg.anProg.fCtrlEt == 1 && m.fmAnProg.anProg.fScaleLog == 1 && m.fReMeasCtrlEt == 0 && il == 1)
+                                if (m.fmAnProg.anProg.fCtrlEt == 1 && m.fmAnProg.anProg.fScaleLog == 1 && m.fReMeasCtrlEt == 0 && etNum == 1)
                                     m.fmAnProg.anProg.OldMeasContrEt[j] = tmpMAP[0, j];
                                 // The deviation is given in percent of the stored control reading.
                                 // Example: a reading of 102 against a stored 100 gives 2.
@@ -786,25 +786,25 @@ namespace MIROTRO
                                             nStac[jj] = 0;
                                             for (int kkk = 0; kkk <= 50; ++kkk) kMul[jj, kkk] = 0.0f;
                                         }
-                                        cet = GetConcEt(il - 1, bufMAP[il - 1, j], j);
+                                        cet = GetConcEt(etNum - 1, bufMAP[etNum - 1, j], j);
                                         if (m.fmAnProg.anProg.fURO[j] == 1 && m.fmAnProg.anProg.fAbs[j] == 0)
-                                            cet /= kNorm[il - 1];
-                                        if (exMousDel[il - 1, j] != 0)
+                                            cet /= kNorm[etNum - 1];
+                                        if (exMousDel[etNum - 1, j] != 0)
                                         {
-                                            calcCEt[il - 1, j] = cet;
+                                            calcCEt[etNum - 1, j] = cet;
                                             if (m.fmAnProg.anProg.fShConcEt == 1)
                                                 dtTmpMAP.Rows[i][j + 2] = cet;
                                             if (m.fmAnProg.anProg.fShErrEt == 1)
                                             {
                                                 try
                                                 {
-                                                    float cetc = Convert.ToSingle(m.fmAnProg.anProg.dtAnProg.Rows[il][j + 1]);
+                                                    float cetc = Convert.ToSingle(m.fmAnProg.anProg.dtAnProg.Rows[etNum][j + 1]);
                                                     // This is the relative error against the declared
                                                     // concentration. A missing or non-numeric
                                                     // declaration falls into the catch and leaves the
                                                     // cell blank.
-                                                    erCet[il - 1, j] = Math.Abs(cet - cetc) / cetc;
-                                                    dtTmpMAP.Rows[i][j + 2] = (100.0f * erCet[il - 1, j]).ToString("F2");
+                                                    erCet[etNum - 1, j] = Math.Abs(cet - cetc) / cetc;
+                                                    dtTmpMAP.Rows[i][j + 2] = (100.0f * erCet[etNum - 1, j]).ToString("F2");
                                                 }
                                                 catch
                                                 {
@@ -818,9 +818,9 @@ namespace MIROTRO
                                     else
                                     {
                                         if (m.fmAnProg.anProg.indEfEl[m.curEfElInd, j] > 0 && m.fmAnProg.anProg.apOrd[j] > 0 && m.fmAnProg.anProg.IsElCompare(j) == 0)
-                                            dtTmpMAP.Rows[i][j + 2] = gsMAP[il - 1, j];
+                                            dtTmpMAP.Rows[i][j + 2] = gsMAP[etNum - 1, j];
                                         else
-                                            dtTmpMAP.Rows[i][j + 2] = bufMAP[il - 1, j];
+                                            dtTmpMAP.Rows[i][j + 2] = bufMAP[etNum - 1, j];
                                     }
                             }
                             else if (m.fmMeasAP.Visible && m.fmMeasAP.WindowState != FormWindowState.Minimized && m.fNoDrawMAP == 0)
@@ -828,7 +828,7 @@ namespace MIROTRO
                         }
                         else
                             if (m.fmMeasAP.Visible && m.fmMeasAP.WindowState != FormWindowState.Minimized && m.fNoDrawMAP == 0)
-                                dtTmpMAP.Rows[i][j + 2] = Sigma[il - 1, j];
+                                dtTmpMAP.Rows[i][j + 2] = Sigma[etNum - 1, j];
                     }
             
             if( m.fmAnProg.anProg.fShErrEt == 1 )
@@ -938,12 +938,12 @@ namespace MIROTRO
                             // element. A correction deeper than that is left out.
                             if (nStac[m.fmAnProg.anProg.indEfEl[i, el] - 1] < 49) // ограничение глубины рекурсии
 							{
-                                int b = m.fmAnProg.anProg.indEfEl[i, el] - 1;
+                                int efEl = m.fmAnProg.anProg.indEfEl[i, el] - 1;
 								float elProd = 0.0f;
-                                if (m.fmAnProg.anProg.fAbs[b] == 0)
-									elProd = GetConcEt(et, bufMAPefRel[et, b], b);
+                                if (m.fmAnProg.anProg.fAbs[efEl] == 0)
+									elProd = GetConcEt(et, bufMAPefRel[et, efEl], efEl);
 								else
-									elProd = GetConcEt(et, bufMAPefAbs[et, b], b);
+									elProd = GetConcEt(et, bufMAPefAbs[et, efEl], efEl);
                                 kMul[el, indStac[el]] += apw[i, el] * elProd;
 							}							
 						}
@@ -960,9 +960,9 @@ namespace MIROTRO
 			}
 			catch{}
 			if (conc[el, indStac[el]] < 0) conc[el, indStac[el]] = 0;
-			float f = conc[el, indStac[el]];
+			float res = conc[el, indStac[el]];
             --indStac[el];	
-			return f;
+			return res;
 		}
 
 		/// <summary>
@@ -991,7 +991,7 @@ namespace MIROTRO
         /// <summary>
         /// Fills Sigma with a variation measure per standard and element, from the accepted
         /// readings. Only formula 3 is reached, because eqSigma is set to 3 just before; it gives
-        /// the sum of squared deviations divided by the squared mean. With no accepted reading, M
+        /// the sum of squared deviations divided by the squared mean. With no accepted reading, av
         /// is NaN.
         /// </summary>
         private void GetEtSigma()
@@ -1001,14 +1001,14 @@ namespace MIROTRO
             {
                 for (int j = 0; j < m.fmAnProg.anProg.nEl; ++j)
                 {
-                    int s = 0;
+                    int n = 0;
                     int isC = m.fmAnProg.anProg.IsElCompare(j);
                     float sum = 0;
-                    float M = 0;
+                    float av = 0;
 
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {
-                        int p = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         float datwrk = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         if (m.fmAnProg.anProg.fAbs[j] == 0 && isC == 0)
                         {
@@ -1016,18 +1016,18 @@ namespace MIROTRO
                             if (elComprConc == 0) elComprConc = 1;
                             datwrk /= elComprConc;
                         }
-                        if (p == 0)
+                        if (fDel == 0)
                         {
-                            M += datwrk;
-                            ++s;
+                            av += datwrk;
+                            ++n;
                         }
                     }
 
-                    M /= s;
+                    av /= n;
 
                     for (int k = 0; k < m.fmAnProg.anProg.nMeas[i] - 1; ++k)
                     {
-                        int ip = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
+                        int fDel = Convert.ToInt32(dtMAPDel[i].Rows[k][j].ToString());
                         float datwrk = Convert.ToSingle(dtMeasAP[i].Rows[k][j]);
                         if (m.fmAnProg.anProg.fAbs[j] == 0 && isC == 0)
                         {
@@ -1035,26 +1035,26 @@ namespace MIROTRO
                             if (elComprConc == 0) elComprConc = 1;
                             datwrk /= elComprConc;
                         }
-                        datwrk -= M;
+                        datwrk -= av;
                         datwrk *= datwrk;
-                        if (ip == 0)
+                        if (fDel == 0)
                             sum += datwrk;
                     }
                     m.eqSigma = 3;
                     if (m.eqSigma == 1)
                     {
-                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / (s * (s - 1)))));
-                        Sigma[i, j] = 100 * sum / M;
+                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / (n * (n - 1)))));
+                        Sigma[i, j] = 100 * sum / av;
                     }
                     if (m.eqSigma == 2)
                     {
-                        --s;
-                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / s)));
-                        Sigma[i, j] = 100 * sum / M;
+                        --n;
+                        sum = Convert.ToSingle(Math.Sqrt((double)(sum / n)));
+                        Sigma[i, j] = 100 * sum / av;
                     }
                     if (m.eqSigma == 3)
                     {
-                        Sigma[i, j] = (sum / (M * M));
+                        Sigma[i, j] = (sum / (av * av));
                     }                       
                 }
             }
@@ -1074,7 +1074,7 @@ namespace MIROTRO
 		/// relative mode and in log when that scale is used. It returns 0 when the element is
 		/// marked fully rejected in that standard, or when no reading is accepted.
 		/// </summary>
-		private float GetAverEfElMAP(int nS, int el, int cc)
+		private float GetAverEfElMAP(int nS, int el, int corrEl)
 		{
             MainFm m = (MainFm)Owner;
 			if( etMAPDel[nS, el] != 0) return 0;
@@ -1082,10 +1082,10 @@ namespace MIROTRO
             int schavAv = 0;
             for (int i = 0; i < m.fmAnProg.anProg.nMeas[nS] - 1; ++i)
             {                
-                int d = Convert.ToInt32(dtMAPDel[nS].Rows[i][el].ToString());
-                int d0 = d & 3;
+                int fDel = Convert.ToInt32(dtMAPDel[nS].Rows[i][el].ToString());
+                int bits01 = fDel & 3;
                 float infl = Convert.ToSingle(dtMeasAP[nS].Rows[i][el]);
-                if (m.fmAnProg.anProg.fAbs[cc] == 0)
+                if (m.fmAnProg.anProg.fAbs[corrEl] == 0)
                 {
                     float elComprConc = Convert.ToSingle(dtMeasAP[nS].Rows[i][m.fmAnProg.anProg.elCompare[el]]);
                     if (elComprConc == 0) elComprConc = 1;
@@ -1093,7 +1093,7 @@ namespace MIROTRO
                 }
                 if (m.fmAnProg.anProg.fScaleLog == 1 && infl > 0)
                     infl = Convert.ToSingle(Math.Log(Convert.ToDouble(infl), FmMeasAP.TEN));
-                if (d0 == 0)
+                if (bits01 == 0)
                 {
                     av += infl;
                     ++schavAv;
@@ -1149,7 +1149,7 @@ namespace MIROTRO
                                     }
 								}
 							}
-                            nOpenRow = (int)MANY;
+                            nOpenRow = MANY;
                             rowFocusInd = hi.RowHandle;
                         }
                     }
@@ -1224,12 +1224,12 @@ namespace MIROTRO
 							}
 							else
 							{						
-                                int fm = 0;
+                                int fAccept = 0;
 								// If any element of the reading is rejected as exactly "1", the
 								// whole reading is accepted; otherwise the whole reading is
 								// rejected.
 								for (i = 0; i < m.fmAnProg.anProg.nEl; ++i)
-									if (dtMAPDel[tabR].Rows[rowR][i].ToString() == "1") fm = 1;
+									if (dtMAPDel[tabR].Rows[rowR][i].ToString() == "1") fAccept = 1;
 								for (i = 0; i < m.fmAnProg.anProg.nEl; ++i)
                                 {
 									s = dtMAPDel[tabR].Rows[rowR][i].ToString();
@@ -1241,7 +1241,7 @@ namespace MIROTRO
 									{
                                         val = 0;
 									}
-									if(fm == 1) dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val & 252);
+									if(fAccept == 1) dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val & 252);
 									else dtMAPDel[tabR].Rows[rowR][i] = Convert.ToString(val | 1);
                                 }
 							}
@@ -1513,11 +1513,11 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int k;
             fCalcEfEls = 1; fMesCalcNoSh = 1;                    // fMesCalcNoSh - отключает вывод Message из "BestDisp"
-            int numEf = 0, indGl = 0, kkk = 0, fFound = 0, numEfGl = 0,
+            int numEf = 0, indGl = 0, fMulFnd = 0, fFound = 0, numEfGl = 0,
                 percent = 0, oldPercent = 0, schav = 0;
             int[] subChFnd = new int[m.fmAnProg.anProg.nEl + 1];
-            int[] subChFnd2 = new int[m.fmAnProg.anProg.nEl + 1];
-            int[] schav3 = new int[m.fmAnProg.anProg.nEl + 1];
+            int[] mulCand = new int[m.fmAnProg.anProg.nEl + 1];
+            int[] mulSlot = new int[m.fmAnProg.anProg.nEl + 1];
             int[] indSch = new int[m.fmAnProg.anProg.nEl + 1];
             int[] mulAddSch = new int[m.fmAnProg.anProg.nEl + 1];
 			float[] disSch = new float[m.fmAnProg.anProg.nEl + 1];
@@ -1526,7 +1526,7 @@ namespace MIROTRO
             // same element at different lines count as one element and are never used to correct
             // each other.
             string syg0, syg2 = m.fmAnProg.anProg.dtAnProg.Columns[u + 1].ToString().TrimEnd(sygSep);
-            string[] syg1 = new string[80];
+            string[] syg1 = new string[AnProg.MAXEL];
             int ordSize = 2, indFnd = 0, numSchAller = nEfElsFnd;
             float disWrk = 0.0f, dispAp = dispers[u];
             for( int i = 0; i < m.fmAnProg.anProg.nEl; ++i )
@@ -1538,7 +1538,7 @@ namespace MIROTRO
                 m.fmAnProg.anProg.mulEf[i, u] = 0;
                 apu[i, u] = 0;
                 apw[i, u] = 0;                
-                schav3[i] = 0;
+                mulSlot[i] = 0;
             }
             // More refinement passes are made for cubic fits or for more than 6 slots, and fewer
             // for fewer than 3 slots.
@@ -1571,25 +1571,25 @@ namespace MIROTRO
                     m.fmAnProg.anProg.fAddSeek[i, u] = 1;
                     m.fmAnProg.anProg.fMulSeek[i, u] = 0;
                     m.fmAnProg.anProg.fConcEq[i, u] = 0;
-                    schav3[i] = 0;
+                    mulSlot[i] = 0;
                     if( om == 0 ) m.fmAnProg.anProg.numEfEl[u] = i + 1;
                     indGl = m.fmAnProg.anProg.indEfEl[i, u];
                     disAMin = DISMANY;
                     for( k = 0; k < numEf; ++k )
                     {
-                        int ffn = 0;
+                        int fUsed = 0;
                         disSch[k] = DISMANY;
-                        subChFnd2[k] = 0;
+                        mulCand[k] = 0;
                         // Unless repeats are allowed, an element already placed in an earlier slot
                         // is skipped, and its disSch stays at DISMANY.
                         if (sameEfElEnabl == 0)
                         {
                             for (int j = 0; j < i; ++j)
-                                if (m.fmAnProg.anProg.indEfEl[j, u] == indSch[k]) ffn = 1;
-                            if (ffn == 1) continue;
+                                if (m.fmAnProg.anProg.indEfEl[j, u] == indSch[k]) fUsed = 1;
+                            if (fUsed == 1) continue;
                         }
 
-                        GetEfPar( k, i, ref indSch, u, ref schav3, ref subChFnd2, ref disSch );  
+                        GetEfPar( k, i, ref indSch, u, ref mulSlot, ref mulCand, ref disSch );  
                     }
                     for (k = 0; k < numEf; ++k)
                     {
@@ -1608,21 +1608,21 @@ namespace MIROTRO
                     if (dispNumEfEls[m.fmAnProg.anProg.apOrd[u], i] < DISMANY) // для минимального количества эфф. эл.
                     {
                         indGl = indSch[indFnd];
-                        kkk = subChFnd2[indFnd];
+                        fMulFnd = mulCand[indFnd];
                         m.fmAnProg.anProg.indEfEl[numEfGl, u] = indGl;
-                        switch (kkk)
+                        switch (fMulFnd)
                         {
                             case 0:
                                 m.fmAnProg.anProg.fAddSeek[i, u] = 1;
                                 m.fmAnProg.anProg.fMulSeek[i, u] = 0;
                                 m.fmAnProg.anProg.fConcEq[i, u] = 0;
-                                schav3[i] = 0;
+                                mulSlot[i] = 0;
                                 break;
                             case 1:
                                 m.fmAnProg.anProg.fAddSeek[i, u] = 0;
                                 m.fmAnProg.anProg.fMulSeek[i, u] = 1;
                                 m.fmAnProg.anProg.fConcEq[i, u] = 1;
-                                schav3[i] = 1;
+                                mulSlot[i] = 1;
                                 break;
                         }
                     }
@@ -1667,7 +1667,7 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;        
+            int nEtIncl;        
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u]; 
             numc = 0;
             
@@ -1703,7 +1703,7 @@ namespace MIROTRO
                 aDisMin[ii] = apc[ii, u];
             }
             double disSum = 0;
-            numEfEls = 0;
+            nEtIncl = 0;
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {                             
                 float cCal = af(u, gs[indEt, u]);
@@ -1713,10 +1713,10 @@ namespace MIROTRO
                     double wWrk = disWrk * disWrk;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
                     disSum += wWrk;
-                    numEfEls++;
+                    nEtIncl++;
                 }
             }
-            disMin = Convert.ToSingle(disSum / numEfEls);
+            disMin = Convert.ToSingle(disSum / nEtIncl);
         }
 
         /// <summary>
@@ -1758,7 +1758,7 @@ namespace MIROTRO
 			float dispx = 0.0f, disMin = DISMANY;
 			float[,,] cEf1 = new float[m.fmAnProg.anProg.nEl + 1, numEfEls1 + 1, nEt + 1];
 			float[] rkEf = new float[numEfEls1+1];
-			float[] kenn = new float[numEfEls1+1];
+			float[] kMulEf = new float[numEfEls1+1];
 			double[,] sEf = new double[numEfEls1+1, nEt+1];
 			double[] xx = new double[numEfEls1+1];
 			double[] stp = new double[numEfEls1+1];
@@ -1786,28 +1786,28 @@ namespace MIROTRO
 				for(int ii = 0; ii < numEfEls1; ++ii)				// копируются значения поправок соотв. эфф. элементов
 				{
 				    if( mul[ii] == 0) rkEf[ii] = Convert.ToSingle(xx[ii+1]);         // Адд. поправка
-		    	        else kenn[ii] = Convert.ToSingle(xx[ii+1]);                     // Мульт. поправка
+		    	        else kMulEf[ii] = Convert.ToSingle(xx[ii+1]);                     // Мульт. поправка
 					if(Math.Abs(xx[ii+1]) > 2) return DISMANY;
 				}
 					if(m.fmAnProg.anProg.fScaleLog == 0 && XorYofEtIsMinus == 1) return DISMANY;	// значение аппроксимации, исх. данные или ординаты < 0
 					if (IsGraphBad(apOrd, m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) return DISMANY;
-                int indMinEt = 0;
-                float minDim = 0;
-                float oss = 0;
+                int indMaxEt = 0;
+                float sMax = 0;
+                float cMaxEt = 0;
                 for (int oo = 0; oo < m.fmAnProg.anProg.numEfEl[u]; ++oo)
                 {
                     bool aaa = true;
-                    if (Math.Abs(rkEf[oo]) > 100.0f || Math.Abs(kenn[oo]) > 100.0f) return DISMANY;		// 08-02-2018 для отброса мульт. модели без останова поиска
+                    if (Math.Abs(rkEf[oo]) > 100.0f || Math.Abs(kMulEf[oo]) > 100.0f) return DISMANY;		// 08-02-2018 для отброса мульт. модели без останова поиска
                 }
 
-                // This finds the standard with the largest intensity, not the smallest. The
+                // This finds the standard with the largest intensity. The
                 // concentration computed from it is not used further.
                 for (int oo = 0; oo < m.fmAnProg.anProg.nEt; ++oo)
                 {
-                    if (bufMAP[oo, u] > minDim)
+                    if (bufMAP[oo, u] > sMax)
                     {
-                        minDim = bufMAP[oo, u];
-                        indMinEt = oo;
+                        sMax = bufMAP[oo, u];
+                        indMaxEt = oo;
                     }
                 }
 
@@ -1820,7 +1820,7 @@ namespace MIROTRO
                     for (int kkk = 0; kkk <= 50; ++kkk) kMul[oo, kkk] = 0.0f;
                 }
 
-                oss = GetConcEt(indMinEt, bufMAP[indMinEt, u], u);  
+                cMaxEt = GetConcEt(indMaxEt, bufMAP[indMaxEt, u], u);  
 
                 return disMin;
 			}
@@ -1913,14 +1913,14 @@ namespace MIROTRO
 			if( m.fmAnProg.anProg.IsElCompare(u) == 1 ) return 0;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
             int nEt = m.fmAnProg.anProg.nEt;
-			int nom = 0, count = 5000, maxx = 50;
-            int[] etam2 = new int[80];
-            int[] el = new int[80];
-            int[] fAdd = new int[80];
-            int[] fMul = new int[80];
-            float[] addChA = new float[80];
-            float[] mulChA = new float[80];
-			double[,] sEf = new double[80, nEt+1];			
+			int fSeek = 0, count = 5000, maxStag = 50;
+            int[] indEf = new int[AnProg.MAXEF];
+            int[] el = new int[AnProg.MAXEF];
+            int[] fAdd = new int[AnProg.MAXEF];
+            int[] fMul = new int[AnProg.MAXEF];
+            float[] addChA = new float[AnProg.MAXEF];
+            float[] mulChA = new float[AnProg.MAXEF];
+			double[,] sEf = new double[AnProg.MAXEF, nEt+1];			
 			double[] xx = new double[81]; 
 			double[] stp = new double[81];
 			double fmin = 1000000;
@@ -1941,7 +1941,7 @@ namespace MIROTRO
                 if (m.fmAnProg.anProg.fAddSeek[ii, u] == 1 || m.fmAnProg.anProg.fMulSeek[ii, u] == 1)
                 {
                     fEfSeek[ii, u] = 1;
-                    nom = 1;
+                    fSeek = 1;
                 }
                 else
                 {
@@ -1949,7 +1949,7 @@ namespace MIROTRO
                     if (m.fmAnProg.anProg.fAddSeek[ii, u] == 0) apu[ii, u] = m.fmAnProg.anProg.addEf[ii, u];
                     if (m.fmAnProg.anProg.fMulSeek[ii, u] == 0) apw[ii, u] = m.fmAnProg.anProg.mulEf[ii, u];
                 }
-                if (el[ii] > 0) etam2[ii] = el[ii] - 1; else fEfSeek[ii, u] = 0;
+                if (el[ii] > 0) indEf[ii] = el[ii] - 1; else fEfSeek[ii, u] = 0;
                 kEfMin[ii] = 0;
             }
             if (m.fmAnProg.anProg.fCoefSeek[u] == 1)
@@ -1985,10 +1985,10 @@ namespace MIROTRO
 					if (el[ii] > 0)
 					{
                         if (m.fmAnProg.anProg.fAbs[u] == 1)
-                            sEf[ii, jj] = bufMAPefAbs[jj - 1, etam2[ii]];
+                            sEf[ii, jj] = bufMAPefAbs[jj - 1, indEf[ii]];
                         else
-                            sEf[ii, jj] = bufMAPefRel[jj - 1, etam2[ii]];
-                        cEf[u, ii, jj] = cEtCom[jj - 1, etam2[ii]];
+                            sEf[ii, jj] = bufMAPefRel[jj - 1, indEf[ii]];
+                        cEf[u, ii, jj] = cEtCom[jj - 1, indEf[ii]];
                         if (cEf[u, ii, jj] < 0.0f)
 							cEf[u, ii, jj] = 0.0f;              
 					}
@@ -2002,14 +2002,14 @@ namespace MIROTRO
 				disMin = DISMANY;
 				dispers[u] = disMin;
 				GetNotEfAp(u, ref sEf, ref cEf);
-				// When nothing is to be searched (nom == 0), the fit from GetNotEfAp is final.
-				if (nom != 0)
+				// When nothing is to be searched (fSeek == 0), the fit from GetNotEfAp is final.
+				if (fSeek != 0)
 				{
 					dispers[u] = disMin;
 					if (numEfEls1 != 0)
 					{
 						if (m.fmAnProg.anProg.indEfEl[0, u] == 4 && m.fmAnProg.anProg.indEfEl[1, u] == 5) blank = 1;
-						RosMin(u, numEfEls1, ref xx, ref fmin, stp, ref count, ref maxx, 10, 3.0, 0.5, 1, 1.0e-08, ref sEf, ref cEf, 0, fMul, ref apcs);
+						RosMin(u, numEfEls1, ref xx, ref fmin, stp, ref count, ref maxStag, 10, 3.0, 0.5, 1, 1.0e-08, ref sEf, ref cEf, 0, fMul, ref apcs);
 						disMin = Convert.ToSingle(GetDisp(u, xx, ref sEf, ref cEf));
 						if(notEf == 0)
 						{
@@ -2051,15 +2051,15 @@ namespace MIROTRO
 				cEtCom[jj - 1, u] = con[jj];
                 }
                 else con[jj] = cEtCom[jj - 1, u];
-				float cn = 0;						
+				float conMul = 0;						
 				for(int ii = 0; ii < numEfEls1; ++ii)
                     if (el[ii] > 0)
 						if (m.fmAnProg.anProg.fConcEq[ii, u] == 0)
 							gs[jj, u] += apu[ii, u] * sEf[ii, jj];
 						else
-							cn += apw[ii, u] * cEf[u, ii, jj];					
-				cn += 1.0f;
-				con[jj] *= cn;
+							conMul += apw[ii, u] * cEf[u, ii, jj];					
+				conMul += 1.0f;
+				con[jj] *= conMul;
 			}
 			// The best-fit coefficients saved in aDisMin are restored into apc, because the last
 			// GetDisp call may have left a different trial fit there.
@@ -2071,7 +2071,7 @@ namespace MIROTRO
 				if( inflect[u] > 0.0 ) m.fmMet.inflec[u] = Convert.ToString(inflect[u]);
 				else m.fmMet.inflec[u] = "";
 				m.fmMet.maxCalcRoz[u] = count.ToString();
-				m.fmMet.maxStagRoz[u] = maxx.ToString();		
+				m.fmMet.maxStagRoz[u] = maxStag.ToString();		
 			}		
             return m.fmMeasAP.M;
 		}
@@ -2079,44 +2079,44 @@ namespace MIROTRO
         /// <summary>
         /// Mean squared (optionally relative) residual of the current calibration over the included
         /// standards, with multiplicative corrections applied. It is 0 for curves with several
-        /// fragments. If no standard is included, cnr is 0 and the result is NaN.
+        /// fragments. If no standard is included, nEtIncl is 0 and the result is NaN.
         /// </summary>
         private float GetBeginDisp(int u)                   // Диспарность без ЭЭ
         {
             MainFm m = (MainFm)Owner;
             if (m.fmAnProg.anProg.numFrag[u] > 1) return 0;     // диспарность не считается для мультифрагмент.
-            float cnr = 0;
+            float nEtIncl = 0;
             float dispInc = 0;
             for (int indEt = 1; indEt <= m.fmAnProg.anProg.nEt; ++indEt)
             {
-                float _con = m.fmMeasAP.cEtCom[indEt - 1, u];
+                float conEt = m.fmMeasAP.cEtCom[indEt - 1, u];
                 if (m.fmAnProg.anProg.numEfEl[u] > 0)
                 {
-                    float cnt0 = 0;
+                    float conMul = 0;
                     for (int ii0 = 0; ii0 < m.fmAnProg.anProg.numEfEl[u]; ++ii0)
                     {
                         // The empty statement is deliberate: only multiplicative corrections
                         // contribute here, because additive ones are already in gs.
                         if (m.fmAnProg.anProg.fConcEq[ii0, u] == 0);
-                        else cnt0 += m.fmMeasAP.apw[ii0, u] * m.fmMeasAP.cEf[u, ii0, indEt];
+                        else conMul += m.fmMeasAP.apw[ii0, u] * m.fmMeasAP.cEf[u, ii0, indEt];
                     }
-                    cnt0 += 1;
-                    _con *= cnt0;
+                    conMul += 1;
+                    conEt *= conMul;
                 }
                 if (m.fmAnProg.anProg.fURO[u] == 1 && m.fmAnProg.anProg.fAbs[u] == 0)
-                    _con *= kNorm[indEt - 1];
+                    conEt *= kNorm[indEt - 1];
                 
-                float cntc = af(u, gs[indEt, u]);
-                float disWrk0 = cntc - _con;
+                float cCal = af(u, gs[indEt, u]);
+                float disWrk = cCal - conEt;
                 if (exclude[u, indEt] == 0)
                 {
-                    float wWrk = disWrk0 * disWrk0;
-                    if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cntc * cntc;
+                    float wWrk = disWrk * disWrk;
+                    if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
                     dispInc += wWrk;
-                    cnr++;
+                    nEtIncl++;
                 }
             }
-            return dispInc / cnr;
+            return dispInc / nEtIncl;
         }
 
         /// <summary>
@@ -2129,7 +2129,7 @@ namespace MIROTRO
         /// </summary>
         private int RosMin(int u, int n, ref double[] xx, ref double f, double[] eps, ref int maxk, ref int mkat, int mcyc, double alpha, double beta, int nstep, double epsy, ref double[,] sEf, ref float[,,] cEf, int sch, int[] mul, ref double[] apcs)
         {                                                                       // Минимизация методом Розенброка
-            int i, j, l, k, kyzd, cyc, nterr, res = 68;
+            int i, j, l, k, nEval, cyc, nSweep, res = 68;
             double[] p1 = new double[n + 1];            // суммарные шаги по направлениям
             double[] nrm = new double[n + 1];
             double[] p = new double[n + 1];             // шаги
@@ -2143,7 +2143,7 @@ namespace MIROTRO
             bool finished = false;
 
             // The search directions start as the unit axes.
-            kyzd = 1;
+            nEval = 1;
             for (i = 1; i <= n; i++)
                 for (j = 1; j <= n; j++)
                 {
@@ -2170,7 +2170,7 @@ namespace MIROTRO
                     if (nstep == 1) p[i] = eps[i];
                     p1[i] = 0.0;
                 }
-                nterr = 1;
+                nSweep = 1;
                 while (true)
                 {
                     bool allOff = false;
@@ -2179,8 +2179,8 @@ namespace MIROTRO
                         for (j = 1; j <= n; j++) xx[j] += p[i] * v[i, j];
                         if (sch == 0) d = GetDisp(u, xx, ref sEf, ref cEf);
                         else d = GetDispSch(u, xx, ref sEf, ref cEf, mul, ref apcs);
-                        kyzd++;
-                        if (kyzd >= maxk)
+                        nEval++;
+                        if (nEval >= maxk)
                         {
                             res = 66;
                             finished = true;
@@ -2222,9 +2222,9 @@ namespace MIROTRO
                             break;
                         }
                     if (again) continue;
-                    if (nterr < mcyc)
+                    if (nSweep < mcyc)
                     {
-                        nterr++;
+                        nSweep++;
                         continue;
                     }
                     break;
@@ -2280,7 +2280,7 @@ namespace MIROTRO
             for (i = 1; i <= n; i++) xx[i] = x1[i];
 
             mkat = cyc;
-            maxk = kyzd;
+            maxk = nEval;
             f = peval;
             return res;
         }
@@ -2297,9 +2297,9 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;
+            int nEtIncl;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
-            int[] fAdd = new int[80];
+            int[] fAdd = new int[AnProg.MAXEF];
             for (int indEt = 1; indEt <= nEt; ++indEt)      // Заполнение массива x,y,w
             {
                 if (exclude[u, indEt] == 1) continue;
@@ -2347,8 +2347,8 @@ namespace MIROTRO
                 apc[ii, u] = Convert.ToSingle(c[ii - 1]);
                 if (notEf == 1) aDisMin[ii] = apc[ii, u];
             }            
-            double disMin = 0;
-            numEfEls = 0;           
+            double disSum = 0;
+            nEtIncl = 0;           
 
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {
@@ -2358,15 +2358,15 @@ namespace MIROTRO
                 {
                     double wWrk = disWrk * disWrk;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
-                    disMin += wWrk;
-                    numEfEls++;
+                    disSum += wWrk;
+                    nEtIncl++;
                 }
             }
             // A curve that fails the shape check is penalised by multiplying the dispersion by
             // badGrCorDat, which IsGraphBad sets to a value of 1 or more for most rejections.
-            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref c) != 0) disMin *= badGrCorDat;  // Графики регрессии. Отбраковываем неорректные. 
-            // If no standard is included, numEfEls is 0 and the result is NaN or infinity.
-            return disMin / numEfEls;
+            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref c) != 0) disSum *= badGrCorDat;  // Графики регрессии. Отбраковываем неорректные. 
+            // If no standard is included, nEtIncl is 0 and the result is NaN or infinity.
+            return disSum / nEtIncl;
         }        
      
         /// <summary>
@@ -2380,9 +2380,9 @@ namespace MIROTRO
             MainFm m = (MainFm)Owner;
             int nEt = m.fmAnProg.anProg.nEt;
             int numc = 0;
-            int numEfEls;
+            int nEtIncl;
             int numEfEls1 = m.fmAnProg.anProg.numEfEl[u];
-            int[] fAdd = new int[80];
+            int[] fAdd = new int[AnProg.MAXEF];
             double[] w = new double[nEt + 1], x = new double[nEt + 1], y = new double[nEt + 1], gss = new double[nEt + 1];
             float[] cont = new float[nEt + 1];
             XorYofEtIsMinus = 0;
@@ -2416,8 +2416,8 @@ namespace MIROTRO
                 numc++;
             }
             bpl(ref x, ref y, ref w, numc, apOrd, ref apcs);
-            double disMin = 0;            
-            numEfEls = 0;
+            double disSum = 0;            
+            nEtIncl = 0;
 
             for (int indEt = 1; indEt <= nEt; ++indEt)
             {
@@ -2427,14 +2427,14 @@ namespace MIROTRO
                 {
                     double wWrk = disSc * disSc;
                     if (m.fmAnProg.anProg.fWeight[u] == 1 && m.fmAnProg.anProg.fScaleLog == 0) wWrk /= cCal * cCal;
-                    disMin += wWrk;
-                    numEfEls++;
+                    disSum += wWrk;
+                    nEtIncl++;
                 }
             }
             // Here the penalty is added rather than multiplied; the shape check reads the trial
             // fit apcs.
-            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) disMin += badGrCorDat;
-            return disMin / numEfEls;
+            if (IsGraphBad(m.fmAnProg.anProg.apOrd[u], m.fmAnProg.anProg.fScaleLog, ref apcs) != 0) disSum += badGrCorDat;
+            return disSum / nEtIncl;
         }
         
         /// <summary>
