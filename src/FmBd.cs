@@ -167,8 +167,8 @@ namespace MIROTRO
         public int AddRow(int rr)
         {
             MainFm owner = (MainFm) base.Owner;
-            int num = 0;
-            int num2;
+            int fInDb = 0;
+            int iCol;
             string cmdText;
             if (owner.fmReportCreated == 0)
             {
@@ -186,8 +186,8 @@ namespace MIROTRO
             {
                 return -1;
             }
-            char[] chArray = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
-            if (chArray.Length > 0 && chArray[0] == '#')
+            char[] chSampl = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
+            if (chSampl.Length > 0 && chSampl[0] == '#')
             {
                 return 1;
             }
@@ -195,21 +195,21 @@ namespace MIROTRO
             {
                 this.ConDb();
             }
-            int num3 = 0;
-            while (num3 < this.dtCopDb.Rows.Count)
+            int iRow = 0;
+            while (iRow < this.dtCopDb.Rows.Count)
             {
-                this.sCop = this.dtCopDb.Rows[num3][1].ToString().Trim();
+                this.sCop = this.dtCopDb.Rows[iRow][1].ToString().Trim();
                 this.sRep = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().Trim();
                 this.sRep2 = owner.fmMeasSampl.msDate[rr].ToString().Trim() + " " + owner.fmMeasSampl.msTim[rr].ToString().Trim();
-                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[num3][0], new CultureInfo("ru-RU"));
+                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[iRow][0], new CultureInfo("ru-RU"));
                 if ((this.sCop == this.sRep) && (this.sCop2 == this.sRep2))
                 {
-                    num = 1;
+                    fInDb = 1;
                     break;
                 }
-                num3++;
+                iRow++;
             }
-            if (num == 1)
+            if (fInDb == 1)
             {
                 return 1;
             }
@@ -218,10 +218,10 @@ namespace MIROTRO
                 if (owner.arl.rowFormatDb == "COM")
                 {
                     owner.arl.nComCols = 0;
-                    num2 = 0;
-                    while (num2 < 3)
+                    iCol = 0;
+                    while (iCol < 3)
                     {
-                        if (this.cols[num2] != this.strSp)
+                        if (this.cols[iCol] != this.strSp)
                         {
                             owner.arl.nComCols++;
                         }
@@ -229,12 +229,12 @@ namespace MIROTRO
                         {
                             break;
                         }
-                        num2++;
+                        iCol++;
                     }
                     this.nFstCols = owner.arl.nComCols + 4;
-                    for (num2 = 0; num2 < owner.arl.nComCols; num2++)
+                    for (iCol = 0; iCol < owner.arl.nComCols; iCol++)
                     {
-                        this.rowStr[num2] = "' ', ";
+                        this.rowStr[iCol] = "' ', ";
                     }
                     this.rowStr[owner.arl.nComCols] = "'" + this.SqlQuote(owner.arl.spNam) + "', ";
                     this.rowStr[owner.arl.nComCols + 1] = "'" + DateTime.Now.ToShortDateString() + "', ";
@@ -243,7 +243,7 @@ namespace MIROTRO
                 }
                 else
                 {
-                    this.nFstCols = 0x12;
+                    this.nFstCols = 18;
                     this.rowStr[0] = "'" + this.SqlQuote(this.bdNam) + "', ";
                     this.rowStr[1] = "'Conc', ";
                     this.rowStr[2] = "'" + this.SqlQuote(this.bdNam) + "', ";
@@ -252,28 +252,28 @@ namespace MIROTRO
                     this.rowStr[5] = "'" + DateTime.Now.ToShortDateString() + "', ";
                     this.rowStr[6] = "'" + DateTime.Now.Hour + ":" + DateTime.Now.Minute + ":" + DateTime.Now.Second + ":0', ";
                     this.rowStr[7] = "'" + this.SqlQuote(owner.fmMeasSampl.samplNam[rr]) + "', ";
-                    for (num2 = 8; num2 < 0x11; num2++)
+                    for (iCol = 8; iCol < 17; iCol++)
                     {
-                        this.rowStr[num2] = "' ', ";
+                        this.rowStr[iCol] = "' ', ";
                     }
-                    this.rowStr[0x11] = "' '";
+                    this.rowStr[17] = "' '";
                 }
-                for (num2 = this.nFstCols; num2 < this.cols.Length; num2++)
+                for (iCol = this.nFstCols; iCol < this.cols.Length; iCol++)
                 {
-                    this.rowStr[num2] = ",' '";
+                    this.rowStr[iCol] = ",' '";
                     for (int i = 0; i < owner.fmAnProg.anProg.dtReport.Columns.Count; i++)
                     {
                         string columnName = owner.fmAnProg.anProg.dtReport.Columns[i].ToString();
-                        if ((this.cols[num2] == columnName) || ((this.cols[num2] == "As_") && (columnName == "As")))
+                        if ((this.cols[iCol] == columnName) || ((this.cols[iCol] == "As_") && (columnName == "As")))
                         {
-                            this.rowStr[num2] = this.GetConcStr(rr, i - 1);
+                            this.rowStr[iCol] = this.GetConcStr(rr, i - 1);
                         }
                     }
                 }
                 cmdText = "INSERT INTO " + owner.arl.dfltTablNam + " VALUES (";
-                for (num2 = 0; num2 < this.cols.Length; num2++)
+                for (iCol = 0; iCol < this.cols.Length; iCol++)
                 {
-                    cmdText = cmdText + this.rowStr[num2];
+                    cmdText = cmdText + this.rowStr[iCol];
                 }
                 cmdText = cmdText + ")";
             }
@@ -287,28 +287,28 @@ namespace MIROTRO
                 this.rowStr[5] = owner.fmAnProg.anProg.nElReport + ",";
                 this.rowStr[6] = "'" + this.SqlQuote(owner.fmAnProg.matrix) + "',";
                 this.rowStr[7] = "' '";
-                for (num2 = 8; num2 < 40; num2++)
+                for (iCol = 8; iCol < 40; iCol++)
                 {
-                    int num4 = 0;
+                    int fFound = 0;
                     for (int j = 1; j < owner.fmAnProg.anProg.dtReport.Columns.Count; j++)
                     {
-                        string str3 = owner.fmAnProg.anProg.dtReport.Columns[j].ToString();
-                        if ((this.cols[num2] == str3) || ((this.cols[num2] == "[As]") && (str3 == "As")))
+                        string columnName = owner.fmAnProg.anProg.dtReport.Columns[j].ToString();
+                        if ((this.cols[iCol] == columnName) || ((this.cols[iCol] == "[As]") && (columnName == "As")))
                         {
-                            this.rowStr[num2] = "," + this.GetConcStr(rr, j - 1);
-                            num4 = 1;
+                            this.rowStr[iCol] = "," + this.GetConcStr(rr, j - 1);
+                            fFound = 1;
                             break;
                         }
                     }
-                    if (num4 == 0)
+                    if (fFound == 0)
                     {
-                        this.rowStr[num2] = "," + 0;
+                        this.rowStr[iCol] = "," + 0;
                     }
                 }
                 cmdText = "INSERT INTO " + owner.arl.dfltTablNam + " VALUES (";
-                for (num2 = 0; num2 < 0x29; num2++)
+                for (iCol = 0; iCol < 41; iCol++)
                 {
-                    cmdText = cmdText + this.rowStr[num2];
+                    cmdText = cmdText + this.rowStr[iCol];
                 }
                 cmdText = cmdText + ")";
             }
