@@ -612,13 +612,13 @@ namespace MIROTRO
             string dat = "";
             string tim = "";
             string sampl = "";
-            string str4 = "SELECT * FROM " + owner.arl.dfltTablNam;
+            string selCmdText = "SELECT * FROM " + owner.arl.dfltTablNam;
             if (owner.specDb == 1)
             {
-                str4 = str4 + " ORDER BY Run_date_time";
+                selCmdText = selCmdText + " ORDER BY Run_date_time";
             }
             DataSet dataSet = new DataSet();
-            SqlDataAdapter adapter = new SqlDataAdapter(str4, this.sqlCon);
+            SqlDataAdapter adapter = new SqlDataAdapter(selCmdText, this.sqlCon);
             try
             {
                 adapter.Fill(dataSet);
@@ -628,7 +628,7 @@ namespace MIROTRO
                 MessageBox.Show(this.impOpTab + owner.arl.dfltTablNam);
                 return;
             }
-            string selectCommandText = "";
+            string delCmdText = "";
             if (owner.specDb == 0)
             {
                 if (owner.arl.rowFormatDb == "COM")
@@ -658,7 +658,7 @@ namespace MIROTRO
                     }
                     if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                     }
                     else
                     {
@@ -692,7 +692,7 @@ namespace MIROTRO
                     }
                     if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                     }
                     else
                     {
@@ -715,7 +715,7 @@ namespace MIROTRO
                 }
                 if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
-                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                    delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                 }
                 else
                 {
@@ -726,7 +726,7 @@ namespace MIROTRO
             SqlTransaction tran = this.sqlCon.BeginTransaction();
             try
             {
-                new SqlCommand(selectCommandText, this.sqlCon, tran).ExecuteNonQuery();
+                new SqlCommand(delCmdText, this.sqlCon, tran).ExecuteNonQuery();
             }
             catch
             {
@@ -928,18 +928,18 @@ namespace MIROTRO
                 string dat = "";
                 string tim = "";
                 string sampl = "";
-                string str5 = "";
+                string delCmdText = "";
                 if (owner.fSQLConnected == 0)
                 {
                     this.ConDb();
                 }
-                string str6 = "SELECT * FROM " + owner.arl.dfltTablNam;
+                string selCmdText = "SELECT * FROM " + owner.arl.dfltTablNam;
                 if (owner.specDb == 1)
                 {
-                    str6 = str6 + " ORDER BY Run_date_time";
+                    selCmdText = selCmdText + " ORDER BY Run_date_time";
                 }
                 DataSet dataSet = new DataSet();
-                SqlDataAdapter adapter = new SqlDataAdapter(str6, this.sqlCon);
+                SqlDataAdapter adapter = new SqlDataAdapter(selCmdText, this.sqlCon);
                 try
                 {
                     adapter.Fill(dataSet);
@@ -979,7 +979,7 @@ namespace MIROTRO
                         }
                         if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
-                            str5 = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
+                            delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                         }
                         else
                         {
@@ -1013,7 +1013,7 @@ namespace MIROTRO
                         }
                         if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
-                            str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
+                            delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                         }
                         else
                         {
@@ -1036,7 +1036,7 @@ namespace MIROTRO
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
                     if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                     }
                     else
                     {
@@ -1045,7 +1045,7 @@ namespace MIROTRO
                 }
                 try
                 {
-                    new SqlCommand(str5, this.sqlCon).ExecuteNonQuery();
+                    new SqlCommand(delCmdText, this.sqlCon).ExecuteNonQuery();
                 }
                 catch
                 {
