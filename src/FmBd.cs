@@ -477,7 +477,7 @@ namespace MIROTRO
             if (owner.dtMSampCreated == 1)
             {
                 owner.msOpenedRow = owner.fmMeasSampl.nOpenRow;
-                owner.fmMeasSampl.nOpenRow = 0x2710;
+                owner.fmMeasSampl.nOpenRow = FmMeasSampl.MANY;
                 owner.fmAnProg.anProg.fShConProbStr = 1;
                 owner.fmMeasSampl.Form_dtTmpRows();
             }
