@@ -705,8 +705,7 @@ namespace MIROTRO
                 DateTime time;
                 try
                 {
-                    CultureInfo provider = new CultureInfo("ru-RU");
-                    time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], provider);
+                    time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], new CultureInfo("ru-RU"));
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
                 }
                 catch
@@ -1026,8 +1025,7 @@ namespace MIROTRO
                     DateTime time;
                     try
                     {
-                        CultureInfo provider = new CultureInfo("ru-RU");
-                        time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], provider);
+                        time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], new CultureInfo("ru-RU"));
                     }
                     catch
                     {
