@@ -801,16 +801,16 @@ namespace MIROTRO
             if (owner.arl.dfltPrvdr != "ACC")
             {
                 this.RdDbSQL();
-                decimal num = decimal.Subtract(this.nudWrNumRow.Value, 1M);
-                if (num >= owner.fmMeasSampl.nSamp)
+                decimal ind = decimal.Subtract(this.nudWrNumRow.Value, 1M);
+                if (ind >= owner.fmMeasSampl.nSamp)
                 {
-                    num = owner.fmMeasSampl.nSamp - 1;
+                    ind = owner.fmMeasSampl.nSamp - 1;
                 }
                 if (owner.dtMSampCreated == 1)
                 {
                     try
                     {
-                        if (this.AddRow(Convert.ToInt32(num)) == -1)
+                        if (this.AddRow(Convert.ToInt32(ind)) == -1)
                         {
                             MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
                         }
