@@ -857,7 +857,7 @@ namespace MIROTRO
                 if (owner.arl.rowFormatDb == "ARL")
                 {
                     this.FormARLCols();
-                    this.nFstCols = 0x12;
+                    this.nFstCols = 18;
                 }
                 else
                 {
@@ -869,16 +869,16 @@ namespace MIROTRO
                 {
                     for (int i = 2; i <= owner.arl.elColMax; i++)
                     {
-                        int num2 = 0;
+                        int fExist = 0;
                         for (int j = this.nFstCols; j < (this.nFstCols + this.nElDb); j++)
                         {
                             if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString().Trim('[', ']'))
                             {
-                                num2 = 1;
+                                fExist = 1;
                                 break;
                             }
                         }
-                        if (num2 == 0)
+                        if (fExist == 0)
                         {
                             string columnName = owner.arl.dtEl.Rows[0][i].ToString();
                             if (columnName == "As")
