@@ -841,10 +841,8 @@ namespace MIROTRO
 
         private string ConvDaTim(string str)
         {
-            char[] separator = new char[] { '.', ' ' };
-            string[] strArray = str.Split(separator);
-            string[] strArray2 = new string[] { strArray[2], "/", strArray[1], "/", strArray[0], " ", strArray[3] };
-            return string.Concat(strArray2);
+            string[] parts = str.Split(new char[] { '.', ' ' });
+            return string.Concat(new string[] { parts[2], "/", parts[1], "/", parts[0], " ", parts[3] });
         }
 
         public void Creat_dtDb()
