@@ -1194,16 +1194,14 @@ namespace MIROTRO
 
         private string FormTimStr(string fStr)
         {
-            int num = 0;
-            string str = fStr;
-            char[] separator = new char[] { ':' };
-            string[] strArray = str.Split(separator);
-            if (strArray.Length > 3)
+            int nCor = 0;
+            string[] parts = fStr.Split(new char[] { ':' });
+            if (parts.Length > 3)
             {
-                num = Convert.ToInt32(strArray[3]);
-                num++;
-                strArray[3] = num.ToString();
-                return string.Join(":", strArray);
+                nCor = Convert.ToInt32(parts[3]);
+                nCor++;
+                parts[3] = nCor.ToString();
+                return string.Join(":", parts);
             }
             return (fStr + ":1");
         }
