@@ -1214,9 +1214,9 @@ namespace MIROTRO
                 string s = Convert.ToString(owner.fmAnProg.anProg.dtReport.Rows[rr][cc + 1]);
                 if (owner.specDb == 0)
                 {
-                    return (", '" + s.ToString().Replace(',', '.') + "'");
+                    return (", '" + s.Replace(',', '.') + "'");
                 }
-                return s.ToString().Replace(',', '.');
+                return s.Replace(',', '.');
             }
             catch
             {
