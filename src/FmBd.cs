@@ -44,7 +44,7 @@ namespace MIROTRO
         private string datWr;
         private string sTim;
         private string strSmpl;
-        private string tb;
+        private string sTab;
         private string wDat;
         private string aTim;
         private string aSmpl;
@@ -376,7 +376,7 @@ namespace MIROTRO
             this.corWrSmpl = "Modify the record of sample: ";
             this.datWr = " (date of record: ";
             this.sTim = ", time: ";
-            this.tb = "Table:";
+            this.sTab = "Table:";
             this.wDat = " WHERE Date = '";
             this.aTim = "' AND Time = '";
             this.aSmpl = "' AND Sample = '";
@@ -656,7 +656,7 @@ namespace MIROTRO
                     {
                         return;
                     }
-                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
                         delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                     }
@@ -690,7 +690,7 @@ namespace MIROTRO
                     {
                         return;
                     }
-                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
                         delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                     }
@@ -712,7 +712,7 @@ namespace MIROTRO
                 {
                     return;
                 }
-                if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
                     delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                 }
@@ -974,7 +974,7 @@ namespace MIROTRO
                         {
                             return;
                         }
-                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
                             delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                         }
@@ -1008,7 +1008,7 @@ namespace MIROTRO
                         {
                             return;
                         }
-                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
                             delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                         }
@@ -1030,7 +1030,7 @@ namespace MIROTRO
                         return;
                     }
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
-                    if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
                         delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                     }
