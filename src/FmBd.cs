@@ -387,7 +387,7 @@ namespace MIROTRO
             this.chkDbPar = ". Check DB parameters by menu item: Settings/Data base";
         }
 
-        private void bAppl_Click(object sender, EventArgs e)
+        private void bShCom_Click(object sender, EventArgs e)
         {
             if (this.gbDb.Visible)
             {
@@ -1330,7 +1330,7 @@ namespace MIROTRO
             this.bShCom.TabIndex = 5;
             this.bShCom.Text = "Соединения";
             this.bShCom.UseVisualStyleBackColor = false;
-            this.bShCom.Click += new EventHandler(this.bAppl_Click);
+            this.bShCom.Click += new EventHandler(this.bShCom_Click);
             this.bWrBd.Location = new Point(660, 0x81);
             this.bWrBd.Name = "bWrBd";
             this.bWrBd.Size = new Size(0x67, 0x17);
