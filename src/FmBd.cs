@@ -1770,7 +1770,7 @@ namespace MIROTRO
                 }
                 else
                 {
-                    this.dgDb.Height = 0xf8;
+                    this.dgDb.Height = 248;
                     this.bNewTable.Visible = true;
                     this.bDelTabl.Visible = true;
                     this.bClosCon.Visible = true;
