@@ -1704,12 +1704,12 @@ namespace MIROTRO
             {
                 this.cols[i] = dataSet.Tables[0].Columns[i].ToString();
             }
-            int currentRowIndex = this.dtCopDb.Rows.Count - 1;
-            if (currentRowIndex < 0)
+            int lastRow = this.dtCopDb.Rows.Count - 1;
+            if (lastRow < 0)
             {
-                currentRowIndex = 0;
+                lastRow = 0;
             }
-            this.dgDb.CurrentRowIndex = currentRowIndex;
+            this.dgDb.CurrentRowIndex = lastRow;
             return 0;
         }
 
