@@ -44,7 +44,7 @@ namespace MIROTRO
         private string datWr;
         private string sTim;
         private string strSmpl;
-        private string tb;
+        private string sTab;
         private string wDat;
         private string aTim;
         private string aSmpl;
@@ -167,8 +167,8 @@ namespace MIROTRO
         public int AddRow(int rr)
         {
             MainFm owner = (MainFm) base.Owner;
-            int num = 0;
-            int num2;
+            int fInDb = 0;
+            int iCol;
             string cmdText;
             if (owner.fmReportCreated == 0)
             {
@@ -186,8 +186,8 @@ namespace MIROTRO
             {
                 return -1;
             }
-            char[] chArray = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
-            if (chArray.Length > 0 && chArray[0] == '#')
+            char[] chSampl = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().ToCharArray();
+            if (chSampl.Length > 0 && chSampl[0] == '#')
             {
                 return 1;
             }
@@ -195,21 +195,21 @@ namespace MIROTRO
             {
                 this.ConDb();
             }
-            int num3 = 0;
-            while (num3 < this.dtCopDb.Rows.Count)
+            int iRow = 0;
+            while (iRow < this.dtCopDb.Rows.Count)
             {
-                this.sCop = this.dtCopDb.Rows[num3][1].ToString().Trim();
+                this.sCop = this.dtCopDb.Rows[iRow][1].ToString().Trim();
                 this.sRep = owner.fmAnProg.anProg.dtReport.Rows[rr][0].ToString().Trim();
                 this.sRep2 = owner.fmMeasSampl.msDate[rr].ToString().Trim() + " " + owner.fmMeasSampl.msTim[rr].ToString().Trim();
-                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[num3][0], new CultureInfo("ru-RU"));
+                this.sCop2 = Convert.ToString(this.dtCopDb.Rows[iRow][0], new CultureInfo("ru-RU"));
                 if ((this.sCop == this.sRep) && (this.sCop2 == this.sRep2))
                 {
-                    num = 1;
+                    fInDb = 1;
                     break;
                 }
-                num3++;
+                iRow++;
             }
-            if (num == 1)
+            if (fInDb == 1)
             {
                 return 1;
             }
@@ -218,10 +218,10 @@ namespace MIROTRO
                 if (owner.arl.rowFormatDb == "COM")
                 {
                     owner.arl.nComCols = 0;
-                    num2 = 0;
-                    while (num2 < 3)
+                    iCol = 0;
+                    while (iCol < 3)
                     {
-                        if (this.cols[num2] != this.strSp)
+                        if (this.cols[iCol] != this.strSp)
                         {
                             owner.arl.nComCols++;
                         }
@@ -229,12 +229,12 @@ namespace MIROTRO
                         {
                             break;
                         }
-                        num2++;
+                        iCol++;
                     }
                     this.nFstCols = owner.arl.nComCols + 4;
-                    for (num2 = 0; num2 < owner.arl.nComCols; num2++)
+                    for (iCol = 0; iCol < owner.arl.nComCols; iCol++)
                     {
-                        this.rowStr[num2] = "' ', ";
+                        this.rowStr[iCol] = "' ', ";
                     }
                     this.rowStr[owner.arl.nComCols] = "'" + this.SqlQuote(owner.arl.spNam) + "', ";
                     this.rowStr[owner.arl.nComCols + 1] = "'" + DateTime.Now.ToShortDateString() + "', ";
@@ -243,7 +243,7 @@ namespace MIROTRO
                 }
                 else
                 {
-                    this.nFstCols = 0x12;
+                    this.nFstCols = 18;
                     this.rowStr[0] = "'" + this.SqlQuote(this.bdNam) + "', ";
                     this.rowStr[1] = "'Conc', ";
                     this.rowStr[2] = "'" + this.SqlQuote(this.bdNam) + "', ";
@@ -252,28 +252,28 @@ namespace MIROTRO
                     this.rowStr[5] = "'" + DateTime.Now.ToShortDateString() + "', ";
                     this.rowStr[6] = "'" + DateTime.Now.Hour + ":" + DateTime.Now.Minute + ":" + DateTime.Now.Second + ":0', ";
                     this.rowStr[7] = "'" + this.SqlQuote(owner.fmMeasSampl.samplNam[rr]) + "', ";
-                    for (num2 = 8; num2 < 0x11; num2++)
+                    for (iCol = 8; iCol < 17; iCol++)
                     {
-                        this.rowStr[num2] = "' ', ";
+                        this.rowStr[iCol] = "' ', ";
                     }
-                    this.rowStr[0x11] = "' '";
+                    this.rowStr[17] = "' '";
                 }
-                for (num2 = this.nFstCols; num2 < this.cols.Length; num2++)
+                for (iCol = this.nFstCols; iCol < this.cols.Length; iCol++)
                 {
-                    this.rowStr[num2] = ",' '";
+                    this.rowStr[iCol] = ",' '";
                     for (int i = 0; i < owner.fmAnProg.anProg.dtReport.Columns.Count; i++)
                     {
                         string columnName = owner.fmAnProg.anProg.dtReport.Columns[i].ToString();
-                        if ((this.cols[num2] == columnName) || ((this.cols[num2] == "As_") && (columnName == "As")))
+                        if ((this.cols[iCol] == columnName) || ((this.cols[iCol] == "As_") && (columnName == "As")))
                         {
-                            this.rowStr[num2] = this.GetConcStr(rr, i - 1);
+                            this.rowStr[iCol] = this.GetConcStr(rr, i - 1);
                         }
                     }
                 }
                 cmdText = "INSERT INTO " + owner.arl.dfltTablNam + " VALUES (";
-                for (num2 = 0; num2 < this.cols.Length; num2++)
+                for (iCol = 0; iCol < this.cols.Length; iCol++)
                 {
-                    cmdText = cmdText + this.rowStr[num2];
+                    cmdText = cmdText + this.rowStr[iCol];
                 }
                 cmdText = cmdText + ")";
             }
@@ -287,28 +287,28 @@ namespace MIROTRO
                 this.rowStr[5] = owner.fmAnProg.anProg.nElReport + ",";
                 this.rowStr[6] = "'" + this.SqlQuote(owner.fmAnProg.matrix) + "',";
                 this.rowStr[7] = "' '";
-                for (num2 = 8; num2 < 40; num2++)
+                for (iCol = 8; iCol < 40; iCol++)
                 {
-                    int num4 = 0;
+                    int fFound = 0;
                     for (int j = 1; j < owner.fmAnProg.anProg.dtReport.Columns.Count; j++)
                     {
-                        string str3 = owner.fmAnProg.anProg.dtReport.Columns[j].ToString();
-                        if ((this.cols[num2] == str3) || ((this.cols[num2] == "[As]") && (str3 == "As")))
+                        string columnName = owner.fmAnProg.anProg.dtReport.Columns[j].ToString();
+                        if ((this.cols[iCol] == columnName) || ((this.cols[iCol] == "[As]") && (columnName == "As")))
                         {
-                            this.rowStr[num2] = "," + this.GetConcStr(rr, j - 1);
-                            num4 = 1;
+                            this.rowStr[iCol] = "," + this.GetConcStr(rr, j - 1);
+                            fFound = 1;
                             break;
                         }
                     }
-                    if (num4 == 0)
+                    if (fFound == 0)
                     {
-                        this.rowStr[num2] = "," + 0;
+                        this.rowStr[iCol] = "," + 0;
                     }
                 }
                 cmdText = "INSERT INTO " + owner.arl.dfltTablNam + " VALUES (";
-                for (num2 = 0; num2 < 0x29; num2++)
+                for (iCol = 0; iCol < 41; iCol++)
                 {
-                    cmdText = cmdText + this.rowStr[num2];
+                    cmdText = cmdText + this.rowStr[iCol];
                 }
                 cmdText = cmdText + ")";
             }
@@ -376,7 +376,7 @@ namespace MIROTRO
             this.corWrSmpl = "Modify the record of sample: ";
             this.datWr = " (date of record: ";
             this.sTim = ", time: ";
-            this.tb = "Table:";
+            this.sTab = "Table:";
             this.wDat = " WHERE Date = '";
             this.aTim = "' AND Time = '";
             this.aSmpl = "' AND Sample = '";
@@ -387,7 +387,7 @@ namespace MIROTRO
             this.chkDbPar = ". Check DB parameters by menu item: Settings/Data base";
         }
 
-        private void bAppl_Click(object sender, EventArgs e)
+        private void bShCom_Click(object sender, EventArgs e)
         {
             if (this.gbDb.Visible)
             {
@@ -477,7 +477,7 @@ namespace MIROTRO
             if (owner.dtMSampCreated == 1)
             {
                 owner.msOpenedRow = owner.fmMeasSampl.nOpenRow;
-                owner.fmMeasSampl.nOpenRow = 0x2710;
+                owner.fmMeasSampl.nOpenRow = FmMeasSampl.MANY;
                 owner.fmAnProg.anProg.fShConProbStr = 1;
                 owner.fmMeasSampl.Form_dtTmpRows();
             }
@@ -612,13 +612,13 @@ namespace MIROTRO
             string dat = "";
             string tim = "";
             string sampl = "";
-            string str4 = "SELECT * FROM " + owner.arl.dfltTablNam;
+            string selCmdText = "SELECT * FROM " + owner.arl.dfltTablNam;
             if (owner.specDb == 1)
             {
-                str4 = str4 + " ORDER BY Run_date_time";
+                selCmdText = selCmdText + " ORDER BY Run_date_time";
             }
             DataSet dataSet = new DataSet();
-            SqlDataAdapter adapter = new SqlDataAdapter(str4, this.sqlCon);
+            SqlDataAdapter adapter = new SqlDataAdapter(selCmdText, this.sqlCon);
             try
             {
                 adapter.Fill(dataSet);
@@ -628,7 +628,7 @@ namespace MIROTRO
                 MessageBox.Show(this.impOpTab + owner.arl.dfltTablNam);
                 return;
             }
-            string selectCommandText = "";
+            string delCmdText = "";
             if (owner.specDb == 0)
             {
                 if (owner.arl.rowFormatDb == "COM")
@@ -656,9 +656,9 @@ namespace MIROTRO
                     {
                         return;
                     }
-                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                     }
                     else
                     {
@@ -690,9 +690,9 @@ namespace MIROTRO
                     {
                         return;
                     }
-                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.corWrSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                     }
                     else
                     {
@@ -705,17 +705,16 @@ namespace MIROTRO
                 DateTime time;
                 try
                 {
-                    CultureInfo provider = new CultureInfo("ru-RU");
-                    time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], provider);
+                    time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], new CultureInfo("ru-RU"));
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
                 }
                 catch
                 {
                     return;
                 }
-                if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                if (MessageBox.Show(this.corWrSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
-                    selectCommandText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                    delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                 }
                 else
                 {
@@ -726,7 +725,7 @@ namespace MIROTRO
             SqlTransaction tran = this.sqlCon.BeginTransaction();
             try
             {
-                new SqlCommand(selectCommandText, this.sqlCon, tran).ExecuteNonQuery();
+                new SqlCommand(delCmdText, this.sqlCon, tran).ExecuteNonQuery();
             }
             catch
             {
@@ -802,16 +801,16 @@ namespace MIROTRO
             if (owner.arl.dfltPrvdr != "ACC")
             {
                 this.RdDbSQL();
-                decimal num = decimal.Subtract(this.nudWrNumRow.Value, 1M);
-                if (num >= owner.fmMeasSampl.nSamp)
+                decimal ind = decimal.Subtract(this.nudWrNumRow.Value, 1M);
+                if (ind >= owner.fmMeasSampl.nSamp)
                 {
-                    num = owner.fmMeasSampl.nSamp - 1;
+                    ind = owner.fmMeasSampl.nSamp - 1;
                 }
                 if (owner.dtMSampCreated == 1)
                 {
                     try
                     {
-                        if (this.AddRow(Convert.ToInt32(num)) == -1)
+                        if (this.AddRow(Convert.ToInt32(ind)) == -1)
                         {
                             MessageBox.Show(this.impWrStr + this.nudWrNumRow.Value);
                         }
@@ -842,10 +841,8 @@ namespace MIROTRO
 
         private string ConvDaTim(string str)
         {
-            char[] separator = new char[] { '.', ' ' };
-            string[] strArray = str.Split(separator);
-            string[] strArray2 = new string[] { strArray[2], "/", strArray[1], "/", strArray[0], " ", strArray[3] };
-            return string.Concat(strArray2);
+            string[] parts = str.Split(new char[] { '.', ' ' });
+            return string.Concat(new string[] { parts[2], "/", parts[1], "/", parts[0], " ", parts[3] });
         }
 
         public void Creat_dtDb()
@@ -858,7 +855,7 @@ namespace MIROTRO
                 if (owner.arl.rowFormatDb == "ARL")
                 {
                     this.FormARLCols();
-                    this.nFstCols = 0x12;
+                    this.nFstCols = 18;
                 }
                 else
                 {
@@ -870,16 +867,16 @@ namespace MIROTRO
                 {
                     for (int i = 2; i <= owner.arl.elColMax; i++)
                     {
-                        int num2 = 0;
+                        int fExist = 0;
                         for (int j = this.nFstCols; j < (this.nFstCols + this.nElDb); j++)
                         {
                             if (owner.arl.dtEl.Rows[0][i].ToString() == this.dtDb.Columns[j].ToString().Trim('[', ']'))
                             {
-                                num2 = 1;
+                                fExist = 1;
                                 break;
                             }
                         }
-                        if (num2 == 0)
+                        if (fExist == 0)
                         {
                             string columnName = owner.arl.dtEl.Rows[0][i].ToString();
                             if (columnName == "As")
@@ -928,18 +925,18 @@ namespace MIROTRO
                 string dat = "";
                 string tim = "";
                 string sampl = "";
-                string str5 = "";
+                string delCmdText = "";
                 if (owner.fSQLConnected == 0)
                 {
                     this.ConDb();
                 }
-                string str6 = "SELECT * FROM " + owner.arl.dfltTablNam;
+                string selCmdText = "SELECT * FROM " + owner.arl.dfltTablNam;
                 if (owner.specDb == 1)
                 {
-                    str6 = str6 + " ORDER BY Run_date_time";
+                    selCmdText = selCmdText + " ORDER BY Run_date_time";
                 }
                 DataSet dataSet = new DataSet();
-                SqlDataAdapter adapter = new SqlDataAdapter(str6, this.sqlCon);
+                SqlDataAdapter adapter = new SqlDataAdapter(selCmdText, this.sqlCon);
                 try
                 {
                     adapter.Fill(dataSet);
@@ -977,9 +974,9 @@ namespace MIROTRO
                         {
                             return;
                         }
-                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
-                            str5 = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
+                            delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + this.wDat + this.SqlQuote(dat) + this.aTim + this.SqlQuote(tim) + this.aSmpl + this.SqlQuote(sampl) + "'";
                         }
                         else
                         {
@@ -1011,9 +1008,9 @@ namespace MIROTRO
                         {
                             return;
                         }
-                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                        if (MessageBox.Show(this.delSmpl + sampl + this.datWr + dat + this.sTim + tim + ") ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                         {
-                            str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
+                            delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE DATE = '" + this.SqlQuote(dat) + "' AND TIME = '" + this.SqlQuote(tim) + "' AND SID1 = '" + this.SqlQuote(sampl) + "'";
                         }
                         else
                         {
@@ -1026,17 +1023,16 @@ namespace MIROTRO
                     DateTime time;
                     try
                     {
-                        CultureInfo provider = new CultureInfo("ru-RU");
-                        time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], provider);
+                        time = Convert.ToDateTime(dataSet.Tables[0].Rows[this.rowNum][0], new CultureInfo("ru-RU"));
                     }
                     catch
                     {
                         return;
                     }
                     sampl = dataSet.Tables[0].Rows[this.rowNum][1].ToString();
-                    if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.tb + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
+                    if (MessageBox.Show(this.delSmpl + sampl.Trim() + " - " + time.ToString() + " ?", this.sTab + owner.arl.dfltTablNam, MessageBoxButtons.OKCancel) == DialogResult.OK)
                     {
-                        str5 = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
+                        delCmdText = "DELETE FROM " + owner.arl.dfltTablNam + " WHERE Run_date_time = '" + this.ConvDaTim(time.ToString("dd.MM.yyyy H:mm:ss", CultureInfo.InvariantCulture)) + "' AND Sample_id = '" + this.SqlQuote(sampl.Trim()) + "'";
                     }
                     else
                     {
@@ -1045,7 +1041,7 @@ namespace MIROTRO
                 }
                 try
                 {
-                    new SqlCommand(str5, this.sqlCon).ExecuteNonQuery();
+                    new SqlCommand(delCmdText, this.sqlCon).ExecuteNonQuery();
                 }
                 catch
                 {
@@ -1198,16 +1194,14 @@ namespace MIROTRO
 
         private string FormTimStr(string fStr)
         {
-            int num = 0;
-            string str = fStr;
-            char[] separator = new char[] { ':' };
-            string[] strArray = str.Split(separator);
-            if (strArray.Length > 3)
+            int nCor = 0;
+            string[] parts = fStr.Split(new char[] { ':' });
+            if (parts.Length > 3)
             {
-                num = Convert.ToInt32(strArray[3]);
-                num++;
-                strArray[3] = num.ToString();
-                return string.Join(":", strArray);
+                nCor = Convert.ToInt32(parts[3]);
+                nCor++;
+                parts[3] = nCor.ToString();
+                return string.Join(":", parts);
             }
             return (fStr + ":1");
         }
@@ -1220,9 +1214,9 @@ namespace MIROTRO
                 string s = Convert.ToString(owner.fmAnProg.anProg.dtReport.Rows[rr][cc + 1]);
                 if (owner.specDb == 0)
                 {
-                    return (", '" + s.ToString().Replace(',', '.') + "'");
+                    return (", '" + s.Replace(',', '.') + "'");
                 }
-                return s.ToString().Replace(',', '.');
+                return s.Replace(',', '.');
             }
             catch
             {
@@ -1306,102 +1300,102 @@ namespace MIROTRO
             this.gbNewTabl.SuspendLayout();
             ((ISupportInitialize) this.nudWrNumRow).BeginInit();
             base.SuspendLayout();
-            this.dgDb.AlternatingBackColor = Color.FromArgb(200, 0xe0, 0xd8);
-            this.dgDb.BackColor = Color.FromArgb(200, 0xe0, 0xd8);
+            this.dgDb.AlternatingBackColor = Color.FromArgb(200, 224, 216);
+            this.dgDb.BackColor = Color.FromArgb(200, 224, 216);
             this.dgDb.BackgroundColor = Color.LightSeaGreen;
             this.dgDb.DataMember = "";
             this.dgDb.GridLineColor = Color.LightSeaGreen;
             this.dgDb.HeaderForeColor = SystemColors.ControlText;
-            this.dgDb.Location = new Point(12, 0xa8);
+            this.dgDb.Location = new Point(12, 168);
             this.dgDb.Name = "dgDb";
-            this.dgDb.Size = new Size(0x3da, 0xf8);
+            this.dgDb.Size = new Size(986, 248);
             this.dgDb.TabIndex = 0;
             this.dgDb.MouseDown += new MouseEventHandler(this.dgDb_MouseDown);
-            this.tbAccess.Location = new Point(200, 0x3b);
+            this.tbAccess.Location = new Point(200, 59);
             this.tbAccess.Name = "tbAccess";
-            this.tbAccess.Size = new Size(0x177, 20);
+            this.tbAccess.Size = new Size(375, 20);
             this.tbAccess.TabIndex = 3;
-            this.bBrows.Location = new Point(0x389, 0x39);
+            this.bBrows.Location = new Point(905, 57);
             this.bBrows.Name = "bBrows";
-            this.bBrows.Size = new Size(0x4b, 0x17);
+            this.bBrows.Size = new Size(75, 23);
             this.bBrows.TabIndex = 4;
             this.bBrows.Text = "Обзор";
             this.bBrows.UseVisualStyleBackColor = true;
             this.bBrows.Click += new EventHandler(this.bBrows_Click);
             this.openFileDialogBd.Filter = "SQL (*.mdf)|*.mdf|Access (*.mdb)|*.mdb|Все файлы (*.*)|*.*";
             this.bShCom.BackColor = SystemColors.Control;
-            this.bShCom.Location = new Point(0x38c, 0x81);
+            this.bShCom.Location = new Point(908, 129);
             this.bShCom.Name = "bShCom";
-            this.bShCom.Size = new Size(0x54, 0x17);
+            this.bShCom.Size = new Size(84, 23);
             this.bShCom.TabIndex = 5;
             this.bShCom.Text = "Соединения";
             this.bShCom.UseVisualStyleBackColor = false;
-            this.bShCom.Click += new EventHandler(this.bAppl_Click);
-            this.bWrBd.Location = new Point(660, 0x81);
+            this.bShCom.Click += new EventHandler(this.bShCom_Click);
+            this.bWrBd.Location = new Point(660, 129);
             this.bWrBd.Name = "bWrBd";
-            this.bWrBd.Size = new Size(0x67, 0x17);
+            this.bWrBd.Size = new Size(103, 23);
             this.bWrBd.TabIndex = 6;
             this.bWrBd.Text = "Записать строки";
             this.bWrBd.UseVisualStyleBackColor = true;
             this.bWrBd.Click += new EventHandler(this.bWrBd_Click);
             this.gbFormTabl.Controls.Add(this.rbARLForm);
             this.gbFormTabl.Controls.Add(this.rbComForm);
-            this.gbFormTabl.Location = new Point(0x15d, 0x13);
+            this.gbFormTabl.Location = new Point(349, 19);
             this.gbFormTabl.Name = "gbFormTabl";
-            this.gbFormTabl.Size = new Size(0x87, 0x41);
+            this.gbFormTabl.Size = new Size(135, 65);
             this.gbFormTabl.TabIndex = 7;
             this.gbFormTabl.TabStop = false;
             this.gbFormTabl.Text = "Формат таблицы";
             this.rbARLForm.AutoSize = true;
-            this.rbARLForm.Location = new Point(6, 0x2a);
+            this.rbARLForm.Location = new Point(6, 42);
             this.rbARLForm.Name = "rbARLForm";
-            this.rbARLForm.Size = new Size(0x2e, 0x11);
+            this.rbARLForm.Size = new Size(46, 17);
             this.rbARLForm.TabIndex = 1;
             this.rbARLForm.Text = "ARL";
             this.rbARLForm.UseVisualStyleBackColor = true;
             this.rbComForm.AutoSize = true;
             this.rbComForm.Checked = true;
-            this.rbComForm.Location = new Point(6, 0x13);
+            this.rbComForm.Location = new Point(6, 19);
             this.rbComForm.Name = "rbComForm";
-            this.rbComForm.Size = new Size(0x3c, 0x11);
+            this.rbComForm.Size = new Size(60, 17);
             this.rbComForm.TabIndex = 0;
             this.rbComForm.TabStop = true;
             this.rbComForm.Text = "Общий";
             this.rbComForm.UseVisualStyleBackColor = true;
             this.gbElStruct.Controls.Add(this.rbModel);
             this.gbElStruct.Controls.Add(this.rbAllEl);
-            this.gbElStruct.Location = new Point(490, 0x13);
+            this.gbElStruct.Location = new Point(490, 19);
             this.gbElStruct.Name = "gbElStruct";
-            this.gbElStruct.Size = new Size(0x90, 0x41);
+            this.gbElStruct.Size = new Size(144, 65);
             this.gbElStruct.TabIndex = 8;
             this.gbElStruct.TabStop = false;
             this.gbElStruct.Text = "Элементная структура";
             this.rbModel.AutoSize = true;
-            this.rbModel.Location = new Point(6, 0x2a);
+            this.rbModel.Location = new Point(6, 42);
             this.rbModel.Name = "rbModel";
-            this.rbModel.Size = new Size(0x7b, 0x11);
+            this.rbModel.Size = new Size(123, 17);
             this.rbModel.TabIndex = 1;
             this.rbModel.Text = "Только по шаблону";
             this.rbModel.UseVisualStyleBackColor = true;
             this.rbAllEl.AutoSize = true;
             this.rbAllEl.Checked = true;
-            this.rbAllEl.Location = new Point(6, 0x13);
+            this.rbAllEl.Location = new Point(6, 19);
             this.rbAllEl.Name = "rbAllEl";
-            this.rbAllEl.Size = new Size(0x62, 0x11);
+            this.rbAllEl.Size = new Size(98, 17);
             this.rbAllEl.TabIndex = 0;
             this.rbAllEl.TabStop = true;
             this.rbAllEl.Text = "Все элементы";
             this.rbAllEl.UseVisualStyleBackColor = true;
-            this.bCreatTabl.Location = new Point(0x281, 0x1f);
+            this.bCreatTabl.Location = new Point(641, 31);
             this.bCreatTabl.Name = "bCreatTabl";
-            this.bCreatTabl.Size = new Size(0x7f, 0x17);
+            this.bCreatTabl.Size = new Size(127, 23);
             this.bCreatTabl.TabIndex = 9;
             this.bCreatTabl.Text = "Создать таблицу";
             this.bCreatTabl.UseVisualStyleBackColor = true;
             this.bCreatTabl.Click += new EventHandler(this.bCreatTabl_Click);
-            this.tbCol1.Location = new Point(6, 0x21);
+            this.tbCol1.Location = new Point(6, 33);
             this.tbCol1.Name = "tbCol1";
-            this.tbCol1.Size = new Size(0x4b, 20);
+            this.tbCol1.Size = new Size(75, 20);
             this.tbCol1.TabIndex = 10;
             this.gbComCols.Controls.Add(this.lSpectrometr);
             this.gbComCols.Controls.Add(this.tbSpectrometr);
@@ -1411,51 +1405,51 @@ namespace MIROTRO
             this.gbComCols.Controls.Add(this.tbCol3);
             this.gbComCols.Controls.Add(this.tbCol2);
             this.gbComCols.Controls.Add(this.tbCol1);
-            this.gbComCols.Location = new Point(6, 0x13);
+            this.gbComCols.Location = new Point(6, 19);
             this.gbComCols.Name = "gbComCols";
-            this.gbComCols.Size = new Size(0x151, 0x41);
+            this.gbComCols.Size = new Size(337, 65);
             this.gbComCols.TabIndex = 11;
             this.gbComCols.TabStop = false;
             this.gbComCols.Text = "Первые колонки";
             this.lSpectrometr.AutoSize = true;
-            this.lSpectrometr.Location = new Point(0x101, 0x11);
+            this.lSpectrometr.Location = new Point(257, 17);
             this.lSpectrometr.Name = "lSpectrometr";
-            this.lSpectrometr.Size = new Size(0x4a, 13);
-            this.lSpectrometr.TabIndex = 0x11;
+            this.lSpectrometr.Size = new Size(74, 13);
+            this.lSpectrometr.TabIndex = 17;
             this.lSpectrometr.Text = "Спектрометр";
-            this.tbSpectrometr.Location = new Point(0x100, 0x21);
+            this.tbSpectrometr.Location = new Point(256, 33);
             this.tbSpectrometr.Name = "tbSpectrometr";
-            this.tbSpectrometr.Size = new Size(0x4b, 20);
-            this.tbSpectrometr.TabIndex = 0x10;
+            this.tbSpectrometr.Size = new Size(75, 20);
+            this.tbSpectrometr.TabIndex = 16;
             this.lCol3.AutoSize = true;
-            this.lCol3.Location = new Point(0xc5, 0x11);
+            this.lCol3.Location = new Point(197, 17);
             this.lCol3.Name = "lCol3";
             this.lCol3.Size = new Size(13, 13);
             this.lCol3.TabIndex = 15;
             this.lCol3.Text = "3";
             this.lCol2.AutoSize = true;
-            this.lCol2.Location = new Point(0x76, 0x11);
+            this.lCol2.Location = new Point(118, 17);
             this.lCol2.Name = "lCol2";
             this.lCol2.Size = new Size(13, 13);
             this.lCol2.TabIndex = 14;
             this.lCol2.Text = "2";
             this.lCol1.AutoSize = true;
-            this.lCol1.Location = new Point(40, 0x11);
+            this.lCol1.Location = new Point(40, 17);
             this.lCol1.Name = "lCol1";
             this.lCol1.Size = new Size(13, 13);
             this.lCol1.TabIndex = 13;
             this.lCol1.Text = "1";
-            this.tbCol3.Location = new Point(0xa8, 0x21);
+            this.tbCol3.Location = new Point(168, 33);
             this.tbCol3.Name = "tbCol3";
-            this.tbCol3.Size = new Size(0x4b, 20);
+            this.tbCol3.Size = new Size(75, 20);
             this.tbCol3.TabIndex = 12;
-            this.tbCol2.Location = new Point(0x57, 0x21);
+            this.tbCol2.Location = new Point(87, 33);
             this.tbCol2.Name = "tbCol2";
-            this.tbCol2.Size = new Size(0x4b, 20);
+            this.tbCol2.Size = new Size(75, 20);
             this.tbCol2.TabIndex = 11;
-            this.tbSQL.Location = new Point(200, 0x19);
+            this.tbSQL.Location = new Point(200, 25);
             this.tbSQL.Name = "tbSQL";
-            this.tbSQL.Size = new Size(0x219, 20);
+            this.tbSQL.Size = new Size(537, 20);
             this.tbSQL.TabIndex = 14;
             this.gbDb.Controls.Add(this.lPlus1);
             this.gbDb.Controls.Add(this.tbSqlPath);
@@ -1468,45 +1462,45 @@ namespace MIROTRO
             this.gbDb.Controls.Add(this.bBrows);
             this.gbDb.Location = new Point(12, 12);
             this.gbDb.Name = "gbDb";
-            this.gbDb.Size = new Size(0x3da, 100);
+            this.gbDb.Size = new Size(986, 100);
             this.gbDb.TabIndex = 15;
             this.gbDb.TabStop = false;
             this.gbDb.Text = "База данных";
             this.gbDb.Visible = false;
             this.lPlus1.AutoSize = true;
-            this.lPlus1.Font = new Font("Microsoft Sans Serif", 11f, FontStyle.Bold, GraphicsUnit.Point, (byte) 0xcc);
-            this.lPlus1.Location = new Point(0x245, 0x3b);
+            this.lPlus1.Font = new Font("Microsoft Sans Serif", 11f, FontStyle.Bold, GraphicsUnit.Point, (byte) 204);
+            this.lPlus1.Location = new Point(581, 59);
             this.lPlus1.Name = "lPlus1";
-            this.lPlus1.Size = new Size(0x12, 0x12);
-            this.lPlus1.TabIndex = 0x15;
+            this.lPlus1.Size = new Size(18, 18);
+            this.lPlus1.TabIndex = 21;
             this.lPlus1.Text = "+";
-            this.tbSqlPath.Location = new Point(0x2ff, 0x19);
+            this.tbSqlPath.Location = new Point(767, 25);
             this.tbSqlPath.Name = "tbSqlPath";
-            this.tbSqlPath.Size = new Size(0xd5, 20);
+            this.tbSqlPath.Size = new Size(213, 20);
             this.tbSqlPath.TabIndex = 20;
             this.lPlus.AutoSize = true;
-            this.lPlus.Font = new Font("Microsoft Sans Serif", 11f, FontStyle.Bold, GraphicsUnit.Point, (byte) 0xcc);
-            this.lPlus.Location = new Point(0x2e7, 0x1a);
+            this.lPlus.Font = new Font("Microsoft Sans Serif", 11f, FontStyle.Bold, GraphicsUnit.Point, (byte) 204);
+            this.lPlus.Location = new Point(743, 26);
             this.lPlus.Name = "lPlus";
-            this.lPlus.Size = new Size(0x12, 0x12);
-            this.lPlus.TabIndex = 0x13;
+            this.lPlus.Size = new Size(18, 18);
+            this.lPlus.TabIndex = 19;
             this.lPlus.Text = "+";
-            this.tbAccPath.Location = new Point(0x25d, 0x3b);
+            this.tbAccPath.Location = new Point(605, 59);
             this.tbAccPath.Name = "tbAccPath";
-            this.tbAccPath.Size = new Size(0x126, 20);
+            this.tbAccPath.Size = new Size(294, 20);
             this.tbAccPath.TabIndex = 15;
             this.rbAccess.AutoSize = true;
             this.rbAccess.Location = new Point(12, 60);
             this.rbAccess.Name = "rbAccess";
-            this.rbAccess.Size = new Size(0xba, 0x11);
+            this.rbAccess.Size = new Size(186, 17);
             this.rbAccess.TabIndex = 1;
             this.rbAccess.Text = "Access        Строка соединения:";
             this.rbAccess.UseVisualStyleBackColor = true;
             this.rbSQL.AutoSize = true;
             this.rbSQL.Checked = true;
-            this.rbSQL.Location = new Point(12, 0x1a);
+            this.rbSQL.Location = new Point(12, 26);
             this.rbSQL.Name = "rbSQL";
-            this.rbSQL.Size = new Size(0xbb, 0x11);
+            this.rbSQL.Size = new Size(187, 17);
             this.rbSQL.TabIndex = 0;
             this.rbSQL.TabStop = true;
             this.rbSQL.Text = "SQL             Строка соединения:";
@@ -1517,98 +1511,95 @@ namespace MIROTRO
             this.gbNewTabl.Controls.Add(this.gbFormTabl);
             this.gbNewTabl.Controls.Add(this.gbElStruct);
             this.gbNewTabl.Controls.Add(this.bCreatTabl);
-            this.gbNewTabl.Location = new Point(12, 0x1a6);
+            this.gbNewTabl.Location = new Point(12, 422);
             this.gbNewTabl.Name = "gbNewTabl";
-            this.gbNewTabl.Size = new Size(0x30b, 0x58);
-            this.gbNewTabl.TabIndex = 0x10;
+            this.gbNewTabl.Size = new Size(779, 88);
+            this.gbNewTabl.TabIndex = 16;
             this.gbNewTabl.TabStop = false;
             this.gbNewTabl.Text = "   Новая таблица";
             this.gbNewTabl.Visible = false;
-            this.bInsTabl.Location = new Point(0x281, 0x3a);
+            this.bInsTabl.Location = new Point(641, 58);
             this.bInsTabl.Name = "bInsTabl";
-            this.bInsTabl.Size = new Size(0x7f, 0x17);
+            this.bInsTabl.Size = new Size(127, 23);
             this.bInsTabl.TabIndex = 12;
             this.bInsTabl.Text = "Добавить таблицу";
             this.bInsTabl.UseVisualStyleBackColor = true;
             this.bInsTabl.Click += new EventHandler(this.bInsTabl_Click);
-            this.bClosCon.Location = new Point(0x32b, 480);
+            this.bClosCon.Location = new Point(811, 480);
             this.bClosCon.Name = "bClosCon";
-            this.bClosCon.Size = new Size(0x7f, 0x17);
-            this.bClosCon.TabIndex = 0x10;
+            this.bClosCon.Size = new Size(127, 23);
+            this.bClosCon.TabIndex = 16;
             this.bClosCon.Text = "Закрыть соединения";
             this.bClosCon.UseVisualStyleBackColor = true;
             this.bClosCon.Click += new EventHandler(this.bClosCon_Click);
-            this.tbTablNam.Location = new Point(0xd4, 0x81);
+            this.tbTablNam.Location = new Point(212, 129);
             this.tbTablNam.Name = "tbTablNam";
-            this.tbTablNam.Size = new Size(0x99, 20);
+            this.tbTablNam.Size = new Size(153, 20);
             this.tbTablNam.TabIndex = 15;
-            this.bShTabs.Location = new Point(0x15, 0x81);
+            this.bShTabs.Location = new Point(21, 129);
             this.bShTabs.Name = "bShTabs";
-            this.bShTabs.Size = new Size(0x4b, 0x17);
+            this.bShTabs.Size = new Size(75, 23);
             this.bShTabs.TabIndex = 14;
             this.bShTabs.Text = "Таблицы";
             this.bShTabs.UseVisualStyleBackColor = true;
             this.bShTabs.Click += new EventHandler(this.bShTabs_Click);
-            this.bRdDb.Location = new Point(380, 0x81);
+            this.bRdDb.Location = new Point(380, 129);
             this.bRdDb.Name = "bRdDb";
-            this.bRdDb.Size = new Size(0x5d, 0x17);
+            this.bRdDb.Size = new Size(93, 23);
             this.bRdDb.TabIndex = 12;
             this.bRdDb.Text = "Читать записи";
             this.bRdDb.UseVisualStyleBackColor = true;
             this.bRdDb.Click += new EventHandler(this.bRdDb_Click);
-            this.bNewTable.Location = new Point(0x32b, 0x1a7);
+            this.bNewTable.Location = new Point(811, 423);
             this.bNewTable.Name = "bNewTable";
-            this.bNewTable.Size = new Size(0x7f, 0x1a);
-            this.bNewTable.TabIndex = 0x11;
+            this.bNewTable.Size = new Size(127, 26);
+            this.bNewTable.TabIndex = 17;
             this.bNewTable.Text = "Новая таблица";
             this.bNewTable.UseVisualStyleBackColor = true;
             this.bNewTable.Click += new EventHandler(this.bNewTable_Click);
             this.lTablNam.AutoSize = true;
-            this.lTablNam.Location = new Point(0x66, 0x86);
+            this.lTablNam.Location = new Point(102, 134);
             this.lTablNam.Name = "lTablNam";
-            this.lTablNam.Size = new Size(0x6a, 13);
-            this.lTablNam.TabIndex = 0x12;
+            this.lTablNam.Size = new Size(106, 13);
+            this.lTablNam.TabIndex = 18;
             this.lTablNam.Text = "Название таблицы:";
-            this.bDelTabl.Location = new Point(0x32b, 0x1c5);
+            this.bDelTabl.Location = new Point(811, 453);
             this.bDelTabl.Name = "bDelTabl";
-            this.bDelTabl.Size = new Size(0x7f, 0x17);
-            this.bDelTabl.TabIndex = 0x13;
+            this.bDelTabl.Size = new Size(127, 23);
+            this.bDelTabl.TabIndex = 19;
             this.bDelTabl.Text = "Удалить таблицу";
             this.bDelTabl.UseVisualStyleBackColor = true;
             this.bDelTabl.Click += new EventHandler(this.bDelTabl_Click);
-            this.bUpdateDB.Location = new Point(0x30b, 0x81);
+            this.bUpdateDB.Location = new Point(779, 129);
             this.bUpdateDB.Name = "bUpdateDB";
-            this.bUpdateDB.Size = new Size(0x6f, 0x17);
+            this.bUpdateDB.Size = new Size(111, 23);
             this.bUpdateDB.TabIndex = 20;
             this.bUpdateDB.Text = "Исправить строку";
             this.bUpdateDB.UseVisualStyleBackColor = true;
             this.bUpdateDB.Click += new EventHandler(this.bUpdateDB_Click);
-            this.bWrOneRow.Location = new Point(490, 0x81);
+            this.bWrOneRow.Location = new Point(490, 129);
             this.bWrOneRow.Name = "bWrOneRow";
-            this.bWrOneRow.Size = new Size(100, 0x17);
-            this.bWrOneRow.TabIndex = 0x15;
+            this.bWrOneRow.Size = new Size(100, 23);
+            this.bWrOneRow.TabIndex = 21;
             this.bWrOneRow.Text = "Записать строку";
             this.bWrOneRow.UseVisualStyleBackColor = true;
             this.bWrOneRow.Click += new EventHandler(this.bWrOneRow_Click);
-            this.nudWrNumRow.Location = new Point(0x254, 130);
-            NumericUpDown down = this.nudWrNumRow;
+            this.nudWrNumRow.Location = new Point(596, 130);
             int[] bits = new int[4];
-            bits[0] = 0x63;
-            down.Maximum = new decimal(bits);
-            NumericUpDown down2 = this.nudWrNumRow;
+            bits[0] = 99;
+            this.nudWrNumRow.Maximum = new decimal(bits);
             bits = new int[4];
             bits[0] = 1;
-            down2.Minimum = new decimal(bits);
+            this.nudWrNumRow.Minimum = new decimal(bits);
             this.nudWrNumRow.Name = "nudWrNumRow";
-            this.nudWrNumRow.Size = new Size(0x29, 20);
-            this.nudWrNumRow.TabIndex = 0x16;
-            NumericUpDown down3 = this.nudWrNumRow;
+            this.nudWrNumRow.Size = new Size(41, 20);
+            this.nudWrNumRow.TabIndex = 22;
             bits = new int[4];
             bits[0] = 1;
-            down3.Value = new decimal(bits);
+            this.nudWrNumRow.Value = new decimal(bits);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
-            base.ClientSize = new Size(0x3f0, 0x201);
+            base.ClientSize = new Size(1008, 513);
             base.Controls.Add(this.nudWrNumRow);
             base.Controls.Add(this.bWrOneRow);
             base.Controls.Add(this.bUpdateDB);
@@ -1713,12 +1704,12 @@ namespace MIROTRO
             {
                 this.cols[i] = dataSet.Tables[0].Columns[i].ToString();
             }
-            int currentRowIndex = this.dtCopDb.Rows.Count - 1;
-            if (currentRowIndex < 0)
+            int lastRow = this.dtCopDb.Rows.Count - 1;
+            if (lastRow < 0)
             {
-                currentRowIndex = 0;
+                lastRow = 0;
             }
-            this.dgDb.CurrentRowIndex = currentRowIndex;
+            this.dgDb.CurrentRowIndex = lastRow;
             return 0;
         }
 
@@ -1776,7 +1767,7 @@ namespace MIROTRO
                 }
                 else
                 {
-                    this.dgDb.Height = 0xf8;
+                    this.dgDb.Height = 248;
                     this.bNewTable.Visible = true;
                     this.bDelTabl.Visible = true;
                     this.bClosCon.Visible = true;
