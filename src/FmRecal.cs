@@ -413,11 +413,11 @@ namespace MIROTRO
         public void Fill_dtRecal()
         {
             MainFm fm = (MainFm)this.Owner;
-            int blanc;
+            int i;
 
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                for (i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                 {
                     dtRecal[ns].Rows.Add(new string[fm.fmAnProg.anProg.nEl]);
                     dtRecalDel[ns].Rows.Add(new string[fm.fmAnProg.anProg.nEl]);
@@ -428,10 +428,10 @@ namespace MIROTRO
             {
                 for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                 {
-                    for (blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        dtRecal[ns].Rows[blanc][e1] = fm.fmAnProg.anProg.OldRecalArr[ns,blanc,e1];
-                        dtRecalDel[ns].Rows[blanc][e1] = fm.fmAnProg.anProg.OldRecalDel[ns,blanc,e1];
+                        dtRecal[ns].Rows[i][e1] = fm.fmAnProg.anProg.OldRecalArr[ns,i,e1];
+                        dtRecalDel[ns].Rows[i][e1] = fm.fmAnProg.anProg.OldRecalDel[ns,i,e1];
                     }
                 }
             }
