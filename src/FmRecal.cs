@@ -468,7 +468,7 @@ namespace MIROTRO
             // is not run from here.
             if (fm.fmAnProg.anProg.fCtrlEt2 == 0 && fm.fmAnProg.anProg.fCtrlEt == 0)
 			    return;
-			DevExpress.XtraGrid.Views.Base.ColumnView VieW =  gcRecal.MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
+			DevExpress.XtraGrid.Views.Base.ColumnView view =  gcRecal.MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
 
 			// The grid is rebuilt from scratch: one header row per standard, followed by that
 			// standard's reading rows only for the standard in nOpenRow; 10000 means none is open.
@@ -476,7 +476,7 @@ namespace MIROTRO
             nRowTmpRecal = 0;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                int blanc = 0;
+                int i = 0;
 	
 				dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                 dtTmpRecal.Rows[nRowTmpRecal][1] = fm.fmAnProg.anProg.EtNamRecal[ns];
@@ -489,25 +489,25 @@ namespace MIROTRO
                     // rowCount is nMeasRecal, which is one more than the number of readings; the
                     // loop adds rowCount rows, and the last one stays empty as a place for a new
                     // reading.
-                    for (blanc = 0; blanc < (rowCount + 1) - 1; blanc++)
+                    for (i = 0; i < (rowCount + 1) - 1; i++)
 					{
 						dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                             
-						dtTmpRecal.Rows[nRowTmpRecal][1] = (blanc + 1).ToString();
+						dtTmpRecal.Rows[nRowTmpRecal][1] = (i + 1).ToString();
                         for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
-							if(blanc < rowCount - 1)
+							if(i < rowCount - 1)
 							{
 								try
 								{
-									float f1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
-									dtTmpRecal.Rows[nRowTmpRecal][e1+2] = f1;
+									float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
+									dtTmpRecal.Rows[nRowTmpRecal][e1+2] = val;
 									if(fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
 									{
-										float f2 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
+										float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
 										// A reference of zero or below is replaced by 1, so the
 										// cell shows the raw reading instead of an infinite ratio.
-										if(f2 <= 0f) f2 = 1f;
-										dtTmpRecal.Rows[nRowTmpRecal][e1+2] = f1/f2;
+										if(valRef <= 0f) valRef = 1f;
+										dtTmpRecal.Rows[nRowTmpRecal][e1+2] = val/valRef;
 									}
 								}
 								catch 
@@ -522,7 +522,7 @@ namespace MIROTRO
 				}
             }
 			AverageRecal();
-			VieW.FocusedRowHandle = rowFocusInd;
+			view.FocusedRowHandle = rowFocusInd;
 			dtTmpRecal.AcceptChanges();
 		}
 
