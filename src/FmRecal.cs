@@ -489,7 +489,7 @@ namespace MIROTRO
                     // rowCount is nMeasRecal, which is one more than the number of readings; the
                     // loop adds rowCount rows, and the last one stays empty as a place for a new
                     // reading.
-                    for (i = 0; i < (rowCount + 1) - 1; i++)
+                    for (i = 0; i < rowCount; i++)
 					{
 						dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                             
