@@ -536,7 +536,7 @@ namespace MIROTRO
                 {
                     try
                     {
-                        int num = fm.fmAnProg.anProg.nMeasRecal[ns] - 1;
+                        int n = fm.fmAnProg.anProg.nMeasRecal[ns] - 1;
                         midRecal[ns, e1] = 0;
                         midRef[ns, e1] = 0;
                         midNotRel[ns, e1] = 0;
@@ -545,29 +545,29 @@ namespace MIROTRO
                         // element was excluded.
                         RecalDel[ns, e1] = 1;  // признак калибровки данного элемента
 
-                        for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                        for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                         {
-                            str = dtRecalDel[ns].Rows[blanc][e1].ToString();
+                            str = dtRecalDel[ns].Rows[i][e1].ToString();
                             // The reading of the compare element is always converted, even for
                             // elements shown in absolute form, so a blank compare cell throws and
                             // the catch leaves this element's averages at the zeros set above.
-                            float f22 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            float f11 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+                            float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
                             if (str != "1")
                             {
-                                midRef[ns, e1] += f22;
-                                midNotRel[ns, e1] += f11;
+                                midRef[ns, e1] += valRef;
+                                midNotRel[ns, e1] += val;
                                 RecalDel[ns, e1] = 0;
                             }
                             else
-                                num--;
+                                n--;
                         }
 
-                        // num counts readings not tagged "1" in dtRecalDel; if every reading of a
-                        // standard is excluded num is 0, the averages become NaN, and the display
+                        // n counts readings not tagged "1" in dtRecalDel; if every reading of a
+                        // standard is excluded n is 0, the averages become NaN, and the display
                         // loop below blanks that cell because of the float.IsNaN check.
-                        midNotRel[ns, e1] /= num;
-                        midRef[ns, e1] /= num;
+                        midNotRel[ns, e1] /= n;
+                        midRef[ns, e1] /= n;
                         midRecal[ns, e1] = midNotRel[ns, e1];
 
                         // For relative elements the shown value is the ratio of the averages, not
@@ -611,18 +611,18 @@ namespace MIROTRO
                                     // raw and reference averages feed the new values during a
                                     // recalibration run and the old values otherwise, or when
                                     // fSetOldMeasRecal asks to overwrite the references.
-                                    for (int blanc = 0; blanc < 2; blanc++)
-                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[blanc, e1])
+                                    for (int hi = 0; hi < 2; hi++)
+                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[hi, e1])
                                         {
                                             if (fm.fBeginRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[blanc, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[blanc, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[hi, e1] = midNotRel[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[hi, e1] = midRef[ns - 1, e1];
                                             }
                                             if (fm.fBeginRecal != 1 || fm.fSetOldMeasRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[blanc, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[blanc, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[hi, e1] = midNotRel[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[hi, e1] = midRef[ns - 1, e1];
                                             }
                                         }
                                 }
