@@ -715,57 +715,57 @@ namespace MIROTRO
             {
                 for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                 {
-                    int num = 0;
+                    int n = 0;
                     int idComEl = fm.fmAnProg.anProg.IsElCompare(e1);
-                    float tmp = 0;
+                    float sigma = 0;
                     float aver = 0;
 
-                    for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[blanc][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                        str = dtRecalDel[ns].Rows[i][e1].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
                         if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
                             // Each reading is divided by its own reference reading here, unlike
                             // AverageRecal, which divides the averages; a zero reference makes val
                             // infinite.
-                            float  tmp1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            val /= tmp1;
+                            float  valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+                            val /= valRef;
                         }
                         if (str != "1")
                         {
                             aver += val;
-                            num++;
+                            n++;
                         }
                     }
-                    // With every reading excluded num is 0 and aver is NaN, so Sigma becomes NaN
-                    // for that standard and element; with a single kept reading num*(num-1) is 0
+                    // With every reading excluded n is 0 and aver is NaN, so Sigma becomes NaN
+                    // for that standard and element; with a single kept reading n*(n-1) is 0
                     // and the square root gives NaN.
-                    aver /= num;
+                    aver /= n;
                     
-                    for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[blanc][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                        str = dtRecalDel[ns].Rows[i][e1].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
                         if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
-                            float tmp1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            val /= tmp1;
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+                            val /= valRef;
                         }
                         val -= aver;
                         val *= val;
                         if (str != "1")
                         {
-                            tmp += val;
+                            sigma += val;
                         }
                         
                     }
-                    // num becomes n·(n-1), so Sigma is the standard error of the mean as a
+                    // n becomes n·(n-1), so Sigma is the standard error of the mean as a
                     // percentage of the mean rather than the sample deviation: values 9, 10, 11
                     // give sqrt(2 / 6) = 0.577, and 5.77% of 10.
-                    num *= (num - 1);
-                    tmp = Convert.ToSingle(Math.Sqrt(tmp / num));
-                    Sigma[ns, e1] = 100 * tmp / aver;
+                    n *= (n - 1);
+                    sigma = Convert.ToSingle(Math.Sqrt(sigma / n));
+                    Sigma[ns, e1] = 100 * sigma / aver;
                 }
             }
         }
