@@ -830,15 +830,15 @@ namespace MIROTRO
                                         {
                                             for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                                             {
-                                                for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; blanc++)
+                                                for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; i++)
                                                 {
                                                     // With hand entry on, the cells typed over are copied
                                                     // back into dtRecal before the standard closes (the
                                                     // others may show ratios); EndEdit commits a pending
                                                     // edit of dtTmpRecal first.
-                                                    dtTmpRecal.Rows[nOpenRow + 1 + blanc].EndEdit();
-                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2, DataRowVersion.Original].ToString())
-                                                        dtRecal[nOpenRow].Rows[blanc][e1] = dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2];
+                                                    dtTmpRecal.Rows[nOpenRow + 1 + i].EndEdit();
+                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2, DataRowVersion.Original].ToString())
+                                                        dtRecal[nOpenRow].Rows[i][e1] = dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2];
                                                 }
                                             }
                                         }
@@ -894,7 +894,7 @@ namespace MIROTRO
                 int tab = -1;
                 int row = -1;
                 int k = -1;
-                int nn;
+                int fDel;
                 DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo hitInfo = gvRecal.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
                 if (hitInfo.InRow)
                     if (dtTmpRecal.Rows[hitInfo.RowHandle][0].ToString() == "")
@@ -926,11 +926,11 @@ namespace MIROTRO
                                 // A click outside an element cell toggles the whole reading: if
                                 // any element is excluded, all are included again, otherwise all
                                 // are excluded, in both cases leaving "10" and "11" alone.
-                                nn = 0;
+                                fDel = 0;
                                 for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                                     if (dtRecalDel[tab].Rows[row][e1].ToString() == "1")
-                                        nn = 1;
-                                if (nn == 1)
+                                        fDel = 1;
+                                if (fDel == 1)
                                 {
                                     for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                                     {
