@@ -973,7 +973,7 @@ namespace MIROTRO
 
             if (hitInfo.Column == null)
                 return;
-            int ostr = 0;
+            int fNoTag = 0;
 
             // A click on the first header of the drift table, outside sigma mode and during
             // recalibration, copies every reading and exclusion mark into the old recalibration
@@ -994,9 +994,9 @@ namespace MIROTRO
                     for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                         for (int hi = 0; hi < 2; hi++)
                             if (fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.lowHiNET[hi, e1] == -1)
-                                ostr = 1;
+                                fNoTag = 1;
 
-                    if (ostr == 1)
+                    if (fNoTag == 1)
                         MessageBox.Show(nhlt);
 
                     fm.fSetOldMeasRecal = 1;
@@ -1005,11 +1005,11 @@ namespace MIROTRO
                         fm.fmAnProg.anProg.nMeasOldRecal[ns] = fm.fmAnProg.anProg.nMeasRecal[ns];
                         for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
                         {
-                            for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                            for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                             {
                                 try
                                 {
-                                    fm.fmAnProg.anProg.OldRecalArr[ns, blanc, e1] = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                                    fm.fmAnProg.anProg.OldRecalArr[ns, i, e1] = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
 
                                 }
                                 catch
@@ -1017,7 +1017,7 @@ namespace MIROTRO
                                 try
                                 {
                                     // An empty exclusion mark (reading included) is stored as 0.
-                                    fm.fmAnProg.anProg.OldRecalDel[ns, blanc, e1] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[blanc][e1]);
+                                    fm.fmAnProg.anProg.OldRecalDel[ns, i, e1] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[i][e1]);
                                 }
                                 catch
                                 { }
