@@ -1071,9 +1071,9 @@ namespace MIROTRO
 
         }
 
-        private int getTabRowNum(int row, string ind)
+        private int getTabRowNum(int row, string kind)
         {
-            int tmp = 0;
+            int n = 0;
             // Walks up from a reading row to its standard header; "tab" returns the 0-based
             // standard index, anything else the distance, which is the 1-based reading number.
             for (; ; )
@@ -1081,12 +1081,12 @@ namespace MIROTRO
                 if (dtTmpRecal.Rows[row][0].ToString() != "" || row == 0)
                     break;
                 row--;
-                tmp++;
+                n++;
             }
-            if (ind == "tab")
+            if (kind == "tab")
                 return System.Convert.ToInt32(dtTmpRecal.Rows[row][0]) - 1;
             else
-                return tmp;
+                return n;
         }
 
         private void gvRecal_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e) 
