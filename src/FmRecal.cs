@@ -1092,15 +1092,15 @@ namespace MIROTRO
         private void gvRecal_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e) 
         {
             MainFm fm = (MainFm)this.Owner;
-            int rHan = e.RowHandle;
-            int cVIn = e.Column.VisibleIndex;
+            int row = e.RowHandle;
+            int col = e.Column.VisibleIndex;
  
-           if(dtTmpRecal.Rows[rHan][0].ToString() == "")
+           if(dtTmpRecal.Rows[row][0].ToString() == "")
             {
-				if(cVIn > 1)
+				if(col > 1)
 				{
 					// getTabRowNum "row" is 1-based, so 1 is subtracted to index dtRecalDel.
-					str = dtRecalDel[getTabRowNum(rHan, "tab")].Rows[getTabRowNum(rHan, "row") - 1][cVIn - 2].ToString();
+					str = dtRecalDel[getTabRowNum(row, "tab")].Rows[getTabRowNum(row, "row") - 1][col - 2].ToString();
 					if(str == "1")e.CellStyle = gcRecal.Styles["Style1"];
 					if(str == "10" || str == "11") e.CellStyle = gcRecal.Styles["Style3"];
 				}
@@ -1108,20 +1108,20 @@ namespace MIROTRO
            else
            {
                 e.CellStyle = gcRecal.Styles["Style2"];
-                if (cVIn > 1)
-                    if (nOpenRow >= rHan)
+                if (col > 1)
+                    if (nOpenRow >= row)
                     {
-                        if (rHan == fm.fmAnProg.anProg.lowHiNET[1, cVIn - 2])
+                        if (row == fm.fmAnProg.anProg.lowHiNET[1, col - 2])
                             e.CellStyle = gcRecal.Styles["Style5"];
-                        if (rHan == fm.fmAnProg.anProg.lowHiNET[0, cVIn - 2])
+                        if (row == fm.fmAnProg.anProg.lowHiNET[0, col - 2])
                             e.CellStyle = gcRecal.Styles["Style4"];
                     }
                     else
                     {
                         int n = fm.fmAnProg.anProg.nMeasRecal[nOpenRow];
-                        if (rHan - n == fm.fmAnProg.anProg.lowHiNET[1, cVIn - 2])
+                        if (row - n == fm.fmAnProg.anProg.lowHiNET[1, col - 2])
                             e.CellStyle = gcRecal.Styles["Style5"];
-                        if (rHan - n == fm.fmAnProg.anProg.lowHiNET[0, cVIn - 2])
+                        if (row - n == fm.fmAnProg.anProg.lowHiNET[0, col - 2])
                             e.CellStyle = gcRecal.Styles["Style4"];
                     
                     }
@@ -1134,19 +1134,19 @@ namespace MIROTRO
         private void gvShowRecal_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e)
         {
             MainFm fm = (MainFm)this.Owner;
-            int rHan = e.RowHandle;
-            int cVIn = e.Column.VisibleIndex;
+            int row = e.RowHandle;
+            int col = e.Column.VisibleIndex;
 
             e.CellStyle = gcShowRecal.Styles["Style2"];
-            if (cVIn == 1)
+            if (col == 1)
             {
-                if (rHan == 2)
+                if (row == 2)
                     if (setLo == true)
                         e.CellStyle = gcShowRecal.Styles["Style4"];
                     else
                         e.CellStyle = gcShowRecal.Styles["Style6"];
 
-                if (rHan == 3)
+                if (row == 3)
                     if (setHi == true)
                         e.CellStyle = gcShowRecal.Styles["Style5"];
                     else
