@@ -46,12 +46,12 @@ namespace MIROTRO
             
         public int[] elRecal;			        // индексный массив выбранных элементов
         public int[,] RecalDel;
-        public int nOpenRow = 10000;
+        public int nOpenRow = MANY;
         public int rowFocusInd;
         public int err;
         public int nRowTmpRecal = 0;
-        public int rowDel = 10000;
-        public int colDel = 10000;
+        public int rowDel = MANY;
+        public int colDel = MANY;
         public int fDelElbl = 0;
         public int fClosEnbl = 0;
 
@@ -843,7 +843,7 @@ namespace MIROTRO
                                             }
                                         }
                                         // закрываем
-                                        nOpenRow = 10000;
+                                        nOpenRow = MANY;
                                         rowFocusInd = hitInfo.RowHandle;
                                     }
                         }
@@ -1050,7 +1050,7 @@ namespace MIROTRO
                     {
                         setLo = true;
                         setHi = false;
-                        nOpenRow = 10000;
+                        nOpenRow = MANY;
                     }
                 }
 
@@ -1062,7 +1062,7 @@ namespace MIROTRO
                     {
                         setHi = true;
                         setLo = false;
-                        nOpenRow = 10000;
+                        nOpenRow = MANY;
                     }
                 }
             }
