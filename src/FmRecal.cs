@@ -59,7 +59,7 @@ namespace MIROTRO
         public int nNamRow;
         public int rowNumRecal;
 
-        public float[,] Sigma = new float[MAXSAMP, 80];
+        public float[,] Sigma = new float[MAXSAMP, AnProg.MAXEL];
         public float[,] midRecal; 
         public float[,] midNotRel;
         public float[,] midRef;
