@@ -20,9 +20,9 @@ namespace MIROTRO
 
         public int nEditRow;
         public int nNamRow;
-        public int rowDel = 10000, colDel = 10000;
+        public int rowDel = MANY, colDel = MANY;
         public int fDelElbl = 0;
-        public int nOpenRow = 10000;
+        public int nOpenRow = MANY;
         public int rowNumMS = 0;
         public int rowFocusInd;
         public int nSamp;
