@@ -47,8 +47,8 @@ namespace MIROTRO
         public int[] nStac;
         public int[] indStac;
 
-        public string[] msTim = new string[100];
-        public string[] msDate = new string[100];
+        public string[] msTim = new string[MAXSAMP];
+        public string[] msDate = new string[MAXSAMP];
         public float[] sMS;
         public float[] sMSabs;
         public float[] sMSrel;
