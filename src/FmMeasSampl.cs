@@ -53,7 +53,7 @@ namespace MIROTRO
         public float[] sMSabs;
         public float[] sMSrel;
         public float[,] kMul;
-        public float[,] Sigma = new float[200, 80];
+        public float[,] Sigma = new float[200, AnProg.MAXEL];
         public float[,] conc;
         public int[,] MSDel;
 
