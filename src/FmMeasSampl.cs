@@ -507,10 +507,10 @@ namespace MIROTRO
             MainFm f = (MainFm)Owner;
 
             gcMeasSampl.DataSource = dtBlank;
-            int fSB = f.fmAnProg.anProg.fShConProbStr;
+            int fShConProb = f.fmAnProg.anProg.fShConProbStr;
 
             int ns, i, nn, fCompEl;
-            float tempF;
+            float flBp;
 
             for (ns = 0; ns < this.nSamp; ns++)
             {
@@ -526,12 +526,12 @@ namespace MIROTRO
                     {
                         this.str = this.dtMSDel[ns].Rows[n][i].ToString();
                         this.datMS[n, i] = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][i]);
-                        tempF = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[i]]);
-                        if (tempF <= 0) tempF = 1.0f;
+                        flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[i]]);
+                        if (flBp <= 0) flBp = 1.0f;
                         this.datMSabs[n, i] = this.datMS[n, i];
-                        this.datMSrel[n, i] = this.datMSabs[n, i] / tempF;
+                        this.datMSrel[n, i] = this.datMSabs[n, i] / flBp;
                         if ((f.fmAnProg.anProg.fAbs[i] == 0) && (fCompEl == 0))
-                            this.datMS[n, i] /= tempF;
+                            this.datMS[n, i] /= flBp;
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (f.fmAnProg.anProg.IsElCompare(i) == 0))
                         {
                             this.datMS[n, i] = this.datMS[n, i] * f.fmAnProg.anProg.mulShRec[i] + f.fmAnProg.anProg.addShRec[i];
@@ -580,7 +580,7 @@ namespace MIROTRO
                             {
                                 if (!Single.IsNaN(conc2))
                                 {
-                                    if (fSB == 0)
+                                    if (fShConProb == 0)
                                     {
                                         for (int j = 0; j < f.fmAnProg.anProg.numEfEl[i]; j++)
                                             if (f.fmAnProg.anProg.indEfEl[j, i] > 0 &&(f.fmAnProg.anProg.fConcEq[j, i] == 0))
@@ -589,7 +589,7 @@ namespace MIROTRO
                                                 else
                                                     conc2 += f.fmMeasAP.apu[j, i] * this.bufMSabs[ns2 - 1, f.fmAnProg.anProg.indEfEl[j, i] - 1];
                                     }
-                                    if (fSB == 1) 
+                                    if (fShConProb == 1) 
                                     {
                                         for (int j2 = 0; j2 < f.fmAnProg.anProg.nEl; j2++)
                                         {
