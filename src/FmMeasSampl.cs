@@ -794,8 +794,7 @@ namespace MIROTRO
                         if (f.fmAnProg.anProg.IsElCompare(i) == 1) continue;
                         f.fmMeasAP.approx(i);
                     }
-                    double filteredSensivityCorrectedBinStartPosition = f.fmMeasAP.gs[f.fmAnProg.anProg.indCtrlEt + 1, el];
-                    cOn = f.fmMeasAP.af(el, filteredSensivityCorrectedBinStartPosition) - f.fmAnProg.anProg.cEt[f.fmAnProg.anProg.indCtrlEt, el];
+                    cOn = f.fmMeasAP.af(el, f.fmMeasAP.gs[f.fmAnProg.anProg.indCtrlEt + 1, el]) - f.fmAnProg.anProg.cEt[f.fmAnProg.anProg.indCtrlEt, el];
                     outConc = f.fmMeasAP.af(el, s) - cOn;
                 }
             }
