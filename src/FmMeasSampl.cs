@@ -808,7 +808,7 @@ namespace MIROTRO
         {
             MainFm f = (MainFm)Owner;
 
-            for (int isp = 0; isp < this.nSamp; isp++)
+            for (int ns = 0; ns < this.nSamp; ns++)
             {
                 for (int el = 0; el < f.fmAnProg.anProg.nEl; el++)
                 {
@@ -818,13 +818,13 @@ namespace MIROTRO
                     float aver = 0.0f;
 
                     float met, metbufn;
-                    for (int n = 0; n < this.nSMeas[isp] - 1; n++)
+                    for (int n = 0; n < this.nSMeas[ns] - 1; n++)
                     {
-                        this.str = this.dtMSDel[isp].Rows[n][el].ToString();
-                        met = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][el]);
+                        this.str = this.dtMSDel[ns].Rows[n][el].ToString();
+                        met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            metbufn = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
                             if (metbufn == 0.0f) metbufn = 1.0f;
                             met /= metbufn;
                         }
@@ -839,13 +839,13 @@ namespace MIROTRO
                     }
                     aver /= n0;
 
-                    for (int n = 0; n < this.nSMeas[isp] - 1; n++)
+                    for (int n = 0; n < this.nSMeas[ns] - 1; n++)
                     {
-                        this.str = this.dtMSDel[isp].Rows[n][el].ToString();
-                        met = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][el]);
+                        this.str = this.dtMSDel[ns].Rows[n][el].ToString();
+                        met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            metbufn = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
                             if (metbufn == 0.0f) metbufn = 1.0f;
                             met /= metbufn;
                         }
@@ -858,7 +858,7 @@ namespace MIROTRO
                     }
                     n0--;
                     sigma = Convert.ToSingle(System.Math.Sqrt((double)(sigma / n0)));
-                    this.Sigma[isp, el] = 100.0f * sigma / aver;
+                    this.Sigma[ns, el] = 100.0f * sigma / aver;
                 }
             }
         }
