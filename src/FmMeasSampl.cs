@@ -817,16 +817,16 @@ namespace MIROTRO
                     float sigma = 0.0f;
                     float aver = 0.0f;
 
-                    float met, metbufn;
+                    float met, flBp;
                     for (int n = 0; n < this.nSMeas[ns] - 1; n++)
                     {
                         this.str = this.dtMSDel[ns].Rows[n][el].ToString();
                         met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
-                            if (metbufn == 0.0f) metbufn = 1.0f;
-                            met /= metbufn;
+                            flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            if (flBp == 0.0f) flBp = 1.0f;
+                            met /= flBp;
                         }
 
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (fCompEl == 0))
@@ -845,9 +845,9 @@ namespace MIROTRO
                         met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
-                            if (metbufn == 0.0f) metbufn = 1.0f;
-                            met /= metbufn;
+                            flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            if (flBp == 0.0f) flBp = 1.0f;
+                            met /= flBp;
                         }
 
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (fCompEl == 0))
