@@ -867,8 +867,8 @@ namespace MIROTRO
         {
             MainFm f = (MainFm)Owner;
 
-            float tempF1 = 0.0f;
-            float tempF2;
+            float aver = 0.0f;
+            float flBp;
             int n = this.nSMeas[nS] - 1;
 
             if (this.MSDel[nS, el] == 1) return 0.0f;
@@ -876,25 +876,25 @@ namespace MIROTRO
             for (int i = 0; i < this.nSMeas[nS] - 1; i++)
             {
                 string str = this.dtMSDel[nS].Rows[i][el].ToString();
-                float temp = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][el]);
+                float fl = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][el]);
                 if (fabs == 0)
                 {
-                    tempF2 = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][
+                    flBp = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][
                         f.fmAnProg.anProg.elCompare[el]]);
-                    if (tempF2 == 0.0f) tempF2 = 1.0f;
-                    temp /= tempF2;
+                    if (flBp == 0.0f) flBp = 1.0f;
+                    fl /= flBp;
                 }
                 if (f.fmAnProg.anProg.fCtrlEt2 == 1 &&
                     f.fmAnProg.anProg.IsElCompare(el) == 0)
-                    if (fabs == 1) temp = temp * f.fmAnProg.anProg.mulShRecAbs[el] + f.fmAnProg.anProg.addShRecAbs[el];
-                    else temp = temp * f.fmAnProg.anProg.mulShRecRel[el] + f.fmAnProg.anProg.addShRecRel[el];
-                if (f.fmAnProg.anProg.fScaleLog == 1 && temp > 0.0f)
-                    temp = Convert.ToSingle(System.Math.Log(Convert.ToDouble(temp), 10));
-                if (str != "1") tempF1 += temp;
+                    if (fabs == 1) fl = fl * f.fmAnProg.anProg.mulShRecAbs[el] + f.fmAnProg.anProg.addShRecAbs[el];
+                    else fl = fl * f.fmAnProg.anProg.mulShRecRel[el] + f.fmAnProg.anProg.addShRecRel[el];
+                if (f.fmAnProg.anProg.fScaleLog == 1 && fl > 0.0f)
+                    fl = Convert.ToSingle(System.Math.Log(Convert.ToDouble(fl), 10));
+                if (str != "1") aver += fl;
                 else n--;
             }
-            tempF1 /= n;
-            return tempF1;
+            aver /= n;
+            return aver;
         }
 
         private void gvMeasSampl_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e)
