@@ -940,7 +940,7 @@ namespace MIROTRO
         {
         }
 
-        private int GetTabRowNum(int row, string ind)
+        private int GetTabRowNum(int row, string kind)
         {
             int n = 0;
             while (true)
@@ -949,7 +949,7 @@ namespace MIROTRO
                 row--;
                 n++;
             }
-            if (ind == "tab") return Convert.ToInt32(dtTmpMS.Rows[row][0]) - 1;
+            if (kind == "tab") return Convert.ToInt32(dtTmpMS.Rows[row][0]) - 1;
             else return n;
         }
 
