@@ -1050,11 +1050,11 @@ namespace MIROTRO
                         }
                         else
                         {
-                            int itemp = 0;
+                            int fDel = 0;
                             for (int i = 0; i < f.fmAnProg.anProg.nEl; i++)
-                                if (this.dtMSDel[indTab].Rows[indRow][i].ToString() == "1") itemp = 1;
+                                if (this.dtMSDel[indTab].Rows[indRow][i].ToString() == "1") fDel = 1;
                             
-                            if (itemp == 1)
+                            if (fDel == 1)
                             {
                                 for (int i = 0; i < f.fmAnProg.anProg.nEl; i++)
                                     this.dtMSDel[indTab].Rows[indRow][i] = "";
