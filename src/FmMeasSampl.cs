@@ -965,7 +965,6 @@ namespace MIROTRO
                 GridHitInfo hitInfo = gvMeasSampl.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
                 if (hitInfo.InRow == true)
                 {
-                    string lstr = dtTmpMS.Rows[hitInfo.RowHandle][0].ToString();
                     if (dtTmpMS.Rows[hitInfo.RowHandle][0].ToString() != "")
                     {
                         fMeasChsd = 0;
