@@ -707,15 +707,15 @@ namespace MIROTRO
 
             if (f.fmAnProg.anProg.IsElCompare(el) == 1) return 0.0f;
 
-            float temp = 0.0f;
+            float aver = 0.0f;
 
             for (int i = 0; i < f.fmAnProg.anProg.numEfEl[el]; i++)
                 if (f.fmAnProg.anProg.indEfEl[i, el] > 0 &&
                     f.fmAnProg.anProg.fConcEq[i, el] == 0)
                 {
                     int fAbs = f.fmAnProg.anProg.fAbs[el];
-                    temp = GetAverSampEl(nSmpl, f.fmAnProg.anProg.indEfEl[i, el] - 1, fAbs);
-                    s += f.fmMeasAP.apu[i, el] * temp;
+                    aver = GetAverSampEl(nSmpl, f.fmAnProg.anProg.indEfEl[i, el] - 1, fAbs);
+                    s += f.fmMeasAP.apu[i, el] * aver;
                 }
 
             this.nStac[el]++;
