@@ -380,7 +380,7 @@ namespace MIROTRO
 
             this.MSRows.Clear();
             this.nRowTmpMS = 0;
-            int nS, ns, i;
+            int nS, n, i;
             float datBsBp, conc_f;
 
             for (i = 0; i < f.fmAnProg.anProg.nEl; i++)
@@ -395,7 +395,7 @@ namespace MIROTRO
 
             for (i = 0; i <= this.nSamp; i++)
             {
-                ns = 0;
+                n = 0;
 
                 dtTmpMS.Rows.Add(new string[f.fmAnProg.anProg.nEl + 2]);
                 dtTmpMS.Rows[nRowTmpMS][1] = samplNam[i];
@@ -405,19 +405,19 @@ namespace MIROTRO
                 if (nOpenRow == i)
                 {
                     nS = this.nSMeas[i];
-                    ns = 0;
-                    while (ns < nS)
+                    n = 0;
+                    while (n < nS)
                     {
                         dtTmpMS.Rows.Add(new string[f.fmAnProg.anProg.nEl + 2]);
-                        dtTmpMS.Rows[nRowTmpMS][1] = Convert.ToString(ns + 1);
+                        dtTmpMS.Rows[nRowTmpMS][1] = Convert.ToString(n + 1);
                         datBsBp = 0.0f;
                         for (int ii = 0; ii < f.fmAnProg.anProg.nEl; ii++)
                         {
                             int fCompEl = f.fmAnProg.anProg.IsElCompare(ii);
-                            if (ns < nS - 1)
+                            if (n < nS - 1)
                             {
-                                float fl = Convert.ToSingle(this.dtMeasSampl[i].Rows[ns][ii]);
-                                float flBp = Convert.ToSingle(this.dtMeasSampl[i].Rows[ns][f.fmAnProg.anProg.elCompare[ii]]);
+                                float fl = Convert.ToSingle(this.dtMeasSampl[i].Rows[n][ii]);
+                                float flBp = Convert.ToSingle(this.dtMeasSampl[i].Rows[n][f.fmAnProg.anProg.elCompare[ii]]);
 
                                 if (flBp <= 0) flBp = 1.0f;
                                 
@@ -476,7 +476,7 @@ namespace MIROTRO
                         {
                             for (int ii = 0; ii < f.fmAnProg.anProg.nEl; ii++)
                             {
-                                if (ns < nS - 1 && f.fmAnProg.anProg.IsElCompare(ii) == 0)
+                                if (n < nS - 1 && f.fmAnProg.anProg.IsElCompare(ii) == 0)
                                 {
                                     for (int j = 0; j < f.fmAnProg.anProg.nEl; j++)
                                     {
@@ -493,7 +493,7 @@ namespace MIROTRO
                         }
 
                         nRowTmpMS++;
-                        ns++;
+                        n++;
                     }
                 }
             }
