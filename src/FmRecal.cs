@@ -297,9 +297,9 @@ namespace MIROTRO
 		    dtRecalDel[0] = new System.Data.DataTable();
 
             int ns;
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[0].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
                 dtRecalDel[0].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
             }
@@ -313,9 +313,9 @@ namespace MIROTRO
 
             dtRecal[1] = new System.Data.DataTable();
             dtRecalDel[1] = new System.Data.DataTable();
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[1].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
                 dtRecalDel[1].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
             }
@@ -426,12 +426,12 @@ namespace MIROTRO
 
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
                     for (i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        dtRecal[ns].Rows[i][e1] = fm.fmAnProg.anProg.OldRecalArr[ns,i,e1];
-                        dtRecalDel[ns].Rows[i][e1] = fm.fmAnProg.anProg.OldRecalDel[ns,i,e1];
+                        dtRecal[ns].Rows[i][el] = fm.fmAnProg.anProg.OldRecalArr[ns,i,el];
+                        dtRecalDel[ns].Rows[i][el] = fm.fmAnProg.anProg.OldRecalDel[ns,i,el];
                     }
                 }
             }
@@ -444,9 +444,9 @@ namespace MIROTRO
 
             dtRecal[ns] = new System.Data.DataTable();
             dtRecalDel[ns] = new System.Data.DataTable();
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[ns].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
                 dtRecalDel[ns].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
             }
@@ -494,20 +494,20 @@ namespace MIROTRO
 						dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                             
 						dtTmpRecal.Rows[nRowTmpRecal][1] = (i + 1).ToString();
-                        for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                        for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
 							if(i < rowCount - 1)
 							{
 								try
 								{
-									float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
-									dtTmpRecal.Rows[nRowTmpRecal][e1+2] = val;
-									if(fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+									float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+									dtTmpRecal.Rows[nRowTmpRecal][el+2] = val;
+									if(fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
 									{
-										float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+										float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
 										// A reference of zero or below is replaced by 1, so the
 										// cell shows the raw reading instead of an infinite ratio.
 										if(valRef <= 0f) valRef = 1f;
-										dtTmpRecal.Rows[nRowTmpRecal][e1+2] = val/valRef;
+										dtTmpRecal.Rows[nRowTmpRecal][el+2] = val/valRef;
 									}
 								}
 								catch 
@@ -532,32 +532,32 @@ namespace MIROTRO
             MainFm fm = (MainFm)this.Owner;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
                     try
                     {
                         int n = fm.fmAnProg.anProg.nMeasRecal[ns] - 1;
-                        midRecal[ns, e1] = 0;
-                        midRef[ns, e1] = 0;
-                        midNotRel[ns, e1] = 0;
+                        midRecal[ns, el] = 0;
+                        midRef[ns, el] = 0;
+                        midNotRel[ns, el] = 0;
                         // RecalDel starts at 1 for each standard and element and drops to 0 as
                         // soon as one reading is kept, so 1 here means every reading of that
                         // element was excluded.
-                        RecalDel[ns, e1] = 1;  // признак калибровки данного элемента
+                        RecalDel[ns, el] = 1;  // признак калибровки данного элемента
 
                         for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                         {
-                            str = dtRecalDel[ns].Rows[i][e1].ToString();
+                            str = dtRecalDel[ns].Rows[i][el].ToString();
                             // The reading of the compare element is always converted, even for
                             // elements shown in absolute form, so a blank compare cell throws and
                             // the catch leaves this element's averages at the zeros set above.
-                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
-                            float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
+                            float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
                             if (str != "1")
                             {
-                                midRef[ns, e1] += valRef;
-                                midNotRel[ns, e1] += val;
-                                RecalDel[ns, e1] = 0;
+                                midRef[ns, el] += valRef;
+                                midNotRel[ns, el] += val;
+                                RecalDel[ns, el] = 0;
                             }
                             else
                                 n--;
@@ -566,16 +566,16 @@ namespace MIROTRO
                         // n counts readings not tagged "1" in dtRecalDel; if every reading of a
                         // standard is excluded n is 0, the averages become NaN, and the display
                         // loop below blanks that cell because of the float.IsNaN check.
-                        midNotRel[ns, e1] /= n;
-                        midRef[ns, e1] /= n;
-                        midRecal[ns, e1] = midNotRel[ns, e1];
+                        midNotRel[ns, el] /= n;
+                        midRef[ns, el] /= n;
+                        midRecal[ns, el] = midNotRel[ns, el];
 
                         // For relative elements the shown value is the ratio of the averages, not
                         // the average of the ratios: readings 10 and 20 against references 2 and 8
                         // give 15 / 5 = 3, whereas the per-row ratios 5 and 2.5 would average to
                         // 3.75.
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
-                            midRecal[ns, e1] /= midRef[ns, e1];
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                            midRecal[ns, el] /= midRef[ns, el];
 
                     }
                     catch
@@ -588,7 +588,7 @@ namespace MIROTRO
             if (fShSigma == 1)
                 GetSigma();
             
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
                 for (int mm = 0; mm < nRowTmpRecal; mm++)
                     if (dtTmpRecal.Rows[mm][0].ToString() != "")
@@ -601,33 +601,33 @@ namespace MIROTRO
                             // skipped.
                             if (ns <= fm.fmAnProg.anProg.nEtRecal)
                             {
-                                if (!float.IsNaN(midRecal[ns - 1, e1]))
+                                if (!float.IsNaN(midRecal[ns - 1, el]))
                                 {
                                     if (fm.fBeginRecal == 1 || fm.fmAnProg.anProg.fShOldRecal == 1)
-                                        dtTmpRecal.Rows[mm][e1 + 2] = midRecal[ns - 1, e1];
+                                        dtTmpRecal.Rows[mm][el + 2] = midRecal[ns - 1, el];
 
-                                    // lowHiNET[0, e1] and lowHiNET[1, e1] hold the standard index
+                                    // lowHiNET[0, el] and lowHiNET[1, el] hold the standard index
                                     // tagged Low and High for the element; the matching standard's
                                     // raw and reference averages feed the new values during a
                                     // recalibration run and the old values otherwise, or when
                                     // fSetOldMeasRecal asks to overwrite the references.
                                     for (int hi = 0; hi < 2; hi++)
-                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[hi, e1])
+                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[hi, el])
                                         {
                                             if (fm.fBeginRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[hi, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[hi, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[hi, el] = midNotRel[ns - 1, el];
+                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[hi, el] = midRef[ns - 1, el];
                                             }
                                             if (fm.fBeginRecal != 1 || fm.fSetOldMeasRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[hi, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[hi, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[hi, el] = midNotRel[ns - 1, el];
+                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[hi, el] = midRef[ns - 1, el];
                                             }
                                         }
                                 }
                                 else
-                                    dtTmpRecal.Rows[mm][e1 + 2] = "";
+                                    dtTmpRecal.Rows[mm][el + 2] = "";
                             }
 
                         }
@@ -636,70 +636,70 @@ namespace MIROTRO
                             // In sigma mode the last standard is always left blank, since ns is
                             // 1-based and only values below nEtRecal are shown.
                             if (ns < fm.fmAnProg.anProg.nEtRecal)
-                                dtTmpRecal.Rows[mm][e1 + 2] = Sigma[ns - 1, e1];
+                                dtTmpRecal.Rows[mm][el + 2] = Sigma[ns - 1, el];
                             else
-                                dtTmpRecal.Rows[mm][e1 + 2] = "";
+                                dtTmpRecal.Rows[mm][el + 2] = "";
                         }
 
                     }
                 // GetShRec is called once per element after the low and high averages above are
                 // stored, so the shift and factor it fills in addShRec and mulShRec rely on this
                 // order.
-                fm.fmAnProg.anProg.GetShRec(e1, fm.fmAnProg.anProg.elCompare[e1]);
+                fm.fmAnProg.anProg.GetShRec(el, fm.fmAnProg.anProg.elCompare[el]);
             }
          
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
-                    float attrLo = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, e1];
-                    float attrHi = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, e1];
+                    float attrLo = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, el];
+                    float attrHi = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, el];
                     // Relative values are shown with 4 decimals and absolute values with 7.
-                    if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                    if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                     {
-						    dtShowRecal.Rows[1][e1 + 2] = fm.fmAnProg.anProg.mulShRec[e1].ToString("F4");
-						    dtShowRecal.Rows[0][e1 + 2] = fm.fmAnProg.anProg.addShRec[e1].ToString("F4");
+						    dtShowRecal.Rows[1][el + 2] = fm.fmAnProg.anProg.mulShRec[el].ToString("F4");
+						    dtShowRecal.Rows[0][el + 2] = fm.fmAnProg.anProg.addShRec[el].ToString("F4");
                     }
                     else
                     {
-						    dtShowRecal.Rows[1][e1 + 2] = fm.fmAnProg.anProg.mulShRec[e1].ToString("F7");
-						    dtShowRecal.Rows[0][e1 + 2] = fm.fmAnProg.anProg.addShRec[e1].ToString("F7");
+						    dtShowRecal.Rows[1][el + 2] = fm.fmAnProg.anProg.mulShRec[el].ToString("F7");
+						    dtShowRecal.Rows[0][el + 2] = fm.fmAnProg.anProg.addShRec[el].ToString("F7");
                     }
                     // Relative elements show Low and High as the ratio of the raw average to the
                     // reference average; a zero reference gives an infinite or NaN value in the
                     // cell.
-                    if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                    if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                     {
-						attrLo /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, e1];
-						attrHi /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, e1];
+						attrLo /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, el];
+						attrHi /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, el];
                     }
-					    dtShowRecal.Rows[2][e1 + 2] = attrLo;
-					    dtShowRecal.Rows[3][e1 + 2] = attrHi;		
+					    dtShowRecal.Rows[2][el + 2] = attrLo;
+					    dtShowRecal.Rows[3][el + 2] = attrHi;		
                     // предыдущая калибровка
 					float attrLo2=0;
 					float attrHi2=0;
                     if (fm.fmAnProg.anProg.fShOldRecal == 0)
 					{
-						attrLo2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[0, e1];
-						attrHi2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[1, e1];
+						attrLo2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[0, el];
+						attrHi2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[1, el];
 					}
 					else
 					{
-						attrLo2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, e1];
-						attrHi2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, e1];
+						attrLo2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, el];
+						attrHi2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, el];
 					}
-					if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+					if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
 						if (fm.fmAnProg.anProg.fShOldRecal == 0)
 					    {
-							attrLo2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[0, e1];
-							attrHi2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[1, e1];
+							attrLo2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[0, el];
+							attrHi2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[1, el];
 					    }
 					    else
 					    {
-							attrLo2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, e1];
-							attrHi2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, e1];
+							attrLo2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, el];
+							attrHi2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, el];
 						}
 
-					dtShowRecal.Rows[4][e1 + 2] = attrLo2;
-					dtShowRecal.Rows[5][e1 + 2] = attrHi2;		
+					dtShowRecal.Rows[4][el + 2] = attrLo2;
+					dtShowRecal.Rows[5][el + 2] = attrHi2;		
                 }
             // Without an old recalibration loaded, the request to overwrite the old references is
             // cleared once they have been written above, so it applies to a single pass.
@@ -713,23 +713,23 @@ namespace MIROTRO
             MainFm fm = (MainFm)this.Owner;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
                     int n = 0;
-                    int idComEl = fm.fmAnProg.anProg.IsElCompare(e1);
+                    int idComEl = fm.fmAnProg.anProg.IsElCompare(el);
                     float sigma = 0;
                     float aver = 0;
 
                     for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[i][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                        str = dtRecalDel[ns].Rows[i][el].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
                             // Each reading is divided by its own reference reading here, unlike
                             // AverageRecal, which divides the averages; a zero reference makes val
                             // infinite.
-                            float  valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+                            float  valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
                             val /= valRef;
                         }
                         if (str != "1")
@@ -745,11 +745,11 @@ namespace MIROTRO
                     
                     for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[i][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                        str = dtRecalDel[ns].Rows[i][el].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
-                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[e1]]);
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
                             val /= valRef;
                         }
                         val -= aver;
@@ -765,7 +765,7 @@ namespace MIROTRO
                     // give sqrt(2 / 6) = 0.577, and 5.77% of 10.
                     n *= (n - 1);
                     sigma = Convert.ToSingle(Math.Sqrt(sigma / n));
-                    Sigma[ns, e1] = 100 * sigma / aver;
+                    Sigma[ns, el] = 100 * sigma / aver;
                 }
             }
         }
@@ -828,7 +828,7 @@ namespace MIROTRO
                                         // принудительно записываем вручную введенные значения
                                         if (fm.fmAnProg.anProg.fHandWrite == 1)
                                         {
-                                            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                             {
                                                 for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; i++)
                                                 {
@@ -837,8 +837,8 @@ namespace MIROTRO
                                                     // others may show ratios); EndEdit commits a pending
                                                     // edit of dtTmpRecal first.
                                                     dtTmpRecal.Rows[nOpenRow + 1 + i].EndEdit();
-                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2, DataRowVersion.Original].ToString())
-                                                        dtRecal[nOpenRow].Rows[i][e1] = dtTmpRecal.Rows[nOpenRow + 1 + i][e1 + 2];
+                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2, DataRowVersion.Original].ToString())
+                                                        dtRecal[nOpenRow].Rows[i][el] = dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2];
                                                 }
                                             }
                                         }
@@ -927,23 +927,23 @@ namespace MIROTRO
                                 // any element is excluded, all are included again, otherwise all
                                 // are excluded, in both cases leaving "10" and "11" alone.
                                 fDel = 0;
-                                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
-                                    if (dtRecalDel[tab].Rows[row][e1].ToString() == "1")
+                                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
+                                    if (dtRecalDel[tab].Rows[row][el].ToString() == "1")
                                         fDel = 1;
                                 if (fDel == 1)
                                 {
-                                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                     {
-                                        if (dtRecalDel[tab].Rows[row][e1].ToString() != "10" && dtRecalDel[tab].Rows[row][e1].ToString() != "11")
-                                            dtRecalDel[tab].Rows[row][e1] = "";
+                                        if (dtRecalDel[tab].Rows[row][el].ToString() != "10" && dtRecalDel[tab].Rows[row][el].ToString() != "11")
+                                            dtRecalDel[tab].Rows[row][el] = "";
                                     }
                                 }
                                 else
                                 {
-                                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                     {
-                                        if (dtRecalDel[tab].Rows[row][e1].ToString() != "10" && dtRecalDel[tab].Rows[row][e1].ToString() != "11")
-                                            dtRecalDel[tab].Rows[row][e1] = "1";
+                                        if (dtRecalDel[tab].Rows[row][el].ToString() != "10" && dtRecalDel[tab].Rows[row][el].ToString() != "11")
+                                            dtRecalDel[tab].Rows[row][el] = "1";
                                     }
                                 }
                             }
@@ -991,9 +991,9 @@ namespace MIROTRO
                 {
                     // Only elements that are not compare elements need both Low and High tags; a
                     // missing tag only gives a warning and the save goes on.
-                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                         for (int hi = 0; hi < 2; hi++)
-                            if (fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.lowHiNET[hi, e1] == -1)
+                            if (fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.lowHiNET[hi, el] == -1)
                                 fNoTag = 1;
 
                     if (fNoTag == 1)
@@ -1003,13 +1003,13 @@ namespace MIROTRO
                     for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
                     {
                         fm.fmAnProg.anProg.nMeasOldRecal[ns] = fm.fmAnProg.anProg.nMeasRecal[ns];
-                        for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                        for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                         {
                             for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                             {
                                 try
                                 {
-                                    fm.fmAnProg.anProg.OldRecalArr[ns, i, e1] = System.Convert.ToSingle(dtRecal[ns].Rows[i][e1]);
+                                    fm.fmAnProg.anProg.OldRecalArr[ns, i, el] = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
 
                                 }
                                 catch
@@ -1017,7 +1017,7 @@ namespace MIROTRO
                                 try
                                 {
                                     // An empty exclusion mark (reading included) is stored as 0.
-                                    fm.fmAnProg.anProg.OldRecalDel[ns, i, e1] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[i][e1]);
+                                    fm.fmAnProg.anProg.OldRecalDel[ns, i, el] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[i][el]);
                                 }
                                 catch
                                 { }
