@@ -590,10 +590,10 @@ namespace MIROTRO
             
             for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                for (int mm = 0; mm < nRowTmpRecal; mm++)
-                    if (dtTmpRecal.Rows[mm][0].ToString() != "")
+                for (int row = 0; row < nRowTmpRecal; row++)
+                    if (dtTmpRecal.Rows[row][0].ToString() != "")
                     {
-                        int ns = System.Convert.ToInt32(dtTmpRecal.Rows[mm][0]);
+                        int ns = System.Convert.ToInt32(dtTmpRecal.Rows[row][0]);
                         if (fShSigma == 0)
                         {
                             // dtTmpRecal column 0 holds the 1-based standard number, so ns - 1
@@ -604,7 +604,7 @@ namespace MIROTRO
                                 if (!float.IsNaN(midRecal[ns - 1, el]))
                                 {
                                     if (fm.fBeginRecal == 1 || fm.fmAnProg.anProg.fShOldRecal == 1)
-                                        dtTmpRecal.Rows[mm][el + 2] = midRecal[ns - 1, el];
+                                        dtTmpRecal.Rows[row][el + 2] = midRecal[ns - 1, el];
 
                                     // lowHiNET[0, el] and lowHiNET[1, el] hold the standard index
                                     // tagged Low and High for the element; the matching standard's
@@ -627,7 +627,7 @@ namespace MIROTRO
                                         }
                                 }
                                 else
-                                    dtTmpRecal.Rows[mm][el + 2] = "";
+                                    dtTmpRecal.Rows[row][el + 2] = "";
                             }
 
                         }
@@ -636,9 +636,9 @@ namespace MIROTRO
                             // In sigma mode the last standard is always left blank, since ns is
                             // 1-based and only values below nEtRecal are shown.
                             if (ns < fm.fmAnProg.anProg.nEtRecal)
-                                dtTmpRecal.Rows[mm][el + 2] = Sigma[ns - 1, el];
+                                dtTmpRecal.Rows[row][el + 2] = Sigma[ns - 1, el];
                             else
-                                dtTmpRecal.Rows[mm][el + 2] = "";
+                                dtTmpRecal.Rows[row][el + 2] = "";
                         }
 
                     }
