@@ -449,17 +449,17 @@ namespace MIROTRO
 		private void dgReport_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
 		{
 			MainFm fm=(MainFm)Owner;
-			string s="Left";
+			string btn="Left";
 			DataGrid.HitTestInfo hti = dgReport.HitTest(e.X,e.Y);
 			if(hti.Type == DataGrid.HitTestType.ColumnHeader) reportColNum=hti.Column;
 			else reportColNum=-1;
-			if(e.Button == MouseButtons.Left)s="Left";
-			if(e.Button == MouseButtons.Right)s="Right";
+			if(e.Button == MouseButtons.Left)btn="Left";
+			if(e.Button == MouseButtons.Right)btn="Right";
 
 			// Only a right click on a column header other than column 0 removes a column.
 			// ReportCols was set to dtReport.Columns on load, and nElReport is kept one per
 			// removed column.
-			if(s == "Right" && reportColNum>0) 
+			if(btn == "Right" && reportColNum>0) 
 			{
 				fm.fmAnProg.anProg.ReportCols.RemoveAt(reportColNum);
 				fm.fmAnProg.anProg.nElReport--;
