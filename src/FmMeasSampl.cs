@@ -20,9 +20,9 @@ namespace MIROTRO
 
         public int nEditRow;
         public int nNamRow;
-        public int rowDel = 10000, colDel = 10000;
+        public int rowDel = MANY, colDel = MANY;
         public int fDelElbl = 0;
-        public int nOpenRow = 10000;
+        public int nOpenRow = MANY;
         public int rowNumMS = 0;
         public int rowFocusInd;
         public int nSamp;
@@ -47,13 +47,13 @@ namespace MIROTRO
         public int[] nStac;
         public int[] indStac;
 
-        public string[] msTim = new string[100];
-        public string[] msDate = new string[100];
+        public string[] msTim = new string[MAXSAMP];
+        public string[] msDate = new string[MAXSAMP];
         public float[] sMS;
         public float[] sMSabs;
         public float[] sMSrel;
         public float[,] kMul;
-        public float[,] Sigma = new float[200, 80];
+        public float[,] Sigma = new float[200, AnProg.MAXEL];
         public float[,] conc;
         public int[,] MSDel;
 
@@ -380,7 +380,7 @@ namespace MIROTRO
 
             this.MSRows.Clear();
             this.nRowTmpMS = 0;
-            int nS, ns, i;
+            int nS, n, i;
             float datBsBp, conc_f;
 
             for (i = 0; i < f.fmAnProg.anProg.nEl; i++)
@@ -395,7 +395,7 @@ namespace MIROTRO
 
             for (i = 0; i <= this.nSamp; i++)
             {
-                ns = 0;
+                n = 0;
 
                 dtTmpMS.Rows.Add(new string[f.fmAnProg.anProg.nEl + 2]);
                 dtTmpMS.Rows[nRowTmpMS][1] = samplNam[i];
@@ -405,19 +405,19 @@ namespace MIROTRO
                 if (nOpenRow == i)
                 {
                     nS = this.nSMeas[i];
-                    ns = 0;
-                    while (ns < nS)
+                    n = 0;
+                    while (n < nS)
                     {
                         dtTmpMS.Rows.Add(new string[f.fmAnProg.anProg.nEl + 2]);
-                        dtTmpMS.Rows[nRowTmpMS][1] = Convert.ToString(ns + 1);
+                        dtTmpMS.Rows[nRowTmpMS][1] = Convert.ToString(n + 1);
                         datBsBp = 0.0f;
                         for (int ii = 0; ii < f.fmAnProg.anProg.nEl; ii++)
                         {
                             int fCompEl = f.fmAnProg.anProg.IsElCompare(ii);
-                            if (ns < nS - 1)
+                            if (n < nS - 1)
                             {
-                                float fl = Convert.ToSingle(this.dtMeasSampl[i].Rows[ns][ii]);
-                                float flBp = Convert.ToSingle(this.dtMeasSampl[i].Rows[ns][f.fmAnProg.anProg.elCompare[ii]]);
+                                float fl = Convert.ToSingle(this.dtMeasSampl[i].Rows[n][ii]);
+                                float flBp = Convert.ToSingle(this.dtMeasSampl[i].Rows[n][f.fmAnProg.anProg.elCompare[ii]]);
 
                                 if (flBp <= 0) flBp = 1.0f;
                                 
@@ -476,7 +476,7 @@ namespace MIROTRO
                         {
                             for (int ii = 0; ii < f.fmAnProg.anProg.nEl; ii++)
                             {
-                                if (ns < nS - 1 && f.fmAnProg.anProg.IsElCompare(ii) == 0)
+                                if (n < nS - 1 && f.fmAnProg.anProg.IsElCompare(ii) == 0)
                                 {
                                     for (int j = 0; j < f.fmAnProg.anProg.nEl; j++)
                                     {
@@ -493,7 +493,7 @@ namespace MIROTRO
                         }
 
                         nRowTmpMS++;
-                        ns++;
+                        n++;
                     }
                 }
             }
@@ -507,10 +507,10 @@ namespace MIROTRO
             MainFm f = (MainFm)Owner;
 
             gcMeasSampl.DataSource = dtBlank;
-            int fSB = f.fmAnProg.anProg.fShConProbStr;
+            int fShConProb = f.fmAnProg.anProg.fShConProbStr;
 
             int ns, i, nn, fCompEl;
-            float tempF;
+            float flBp;
 
             for (ns = 0; ns < this.nSamp; ns++)
             {
@@ -526,12 +526,12 @@ namespace MIROTRO
                     {
                         this.str = this.dtMSDel[ns].Rows[n][i].ToString();
                         this.datMS[n, i] = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][i]);
-                        tempF = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[i]]);
-                        if (tempF <= 0) tempF = 1.0f;
+                        flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[i]]);
+                        if (flBp <= 0) flBp = 1.0f;
                         this.datMSabs[n, i] = this.datMS[n, i];
-                        this.datMSrel[n, i] = this.datMSabs[n, i] / tempF;
+                        this.datMSrel[n, i] = this.datMSabs[n, i] / flBp;
                         if ((f.fmAnProg.anProg.fAbs[i] == 0) && (fCompEl == 0))
-                            this.datMS[n, i] /= tempF;
+                            this.datMS[n, i] /= flBp;
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (f.fmAnProg.anProg.IsElCompare(i) == 0))
                         {
                             this.datMS[n, i] = this.datMS[n, i] * f.fmAnProg.anProg.mulShRec[i] + f.fmAnProg.anProg.addShRec[i];
@@ -580,7 +580,7 @@ namespace MIROTRO
                             {
                                 if (!Single.IsNaN(conc2))
                                 {
-                                    if (fSB == 0)
+                                    if (fShConProb == 0)
                                     {
                                         for (int j = 0; j < f.fmAnProg.anProg.numEfEl[i]; j++)
                                             if (f.fmAnProg.anProg.indEfEl[j, i] > 0 &&(f.fmAnProg.anProg.fConcEq[j, i] == 0))
@@ -589,7 +589,7 @@ namespace MIROTRO
                                                 else
                                                     conc2 += f.fmMeasAP.apu[j, i] * this.bufMSabs[ns2 - 1, f.fmAnProg.anProg.indEfEl[j, i] - 1];
                                     }
-                                    if (fSB == 1) 
+                                    if (fShConProb == 1) 
                                     {
                                         for (int j2 = 0; j2 < f.fmAnProg.anProg.nEl; j2++)
                                         {
@@ -707,15 +707,15 @@ namespace MIROTRO
 
             if (f.fmAnProg.anProg.IsElCompare(el) == 1) return 0.0f;
 
-            float temp = 0.0f;
+            float aver = 0.0f;
 
             for (int i = 0; i < f.fmAnProg.anProg.numEfEl[el]; i++)
                 if (f.fmAnProg.anProg.indEfEl[i, el] > 0 &&
                     f.fmAnProg.anProg.fConcEq[i, el] == 0)
                 {
                     int fAbs = f.fmAnProg.anProg.fAbs[el];
-                    temp = GetAverSampEl(nSmpl, f.fmAnProg.anProg.indEfEl[i, el] - 1, fAbs);
-                    s += f.fmMeasAP.apu[i, el] * temp;
+                    aver = GetAverSampEl(nSmpl, f.fmAnProg.anProg.indEfEl[i, el] - 1, fAbs);
+                    s += f.fmMeasAP.apu[i, el] * aver;
                 }
 
             this.nStac[el]++;
@@ -794,8 +794,7 @@ namespace MIROTRO
                         if (f.fmAnProg.anProg.IsElCompare(i) == 1) continue;
                         f.fmMeasAP.approx(i);
                     }
-                    double filteredSensivityCorrectedBinStartPosition = f.fmMeasAP.gs[f.fmAnProg.anProg.indCtrlEt + 1, el];
-                    cOn = f.fmMeasAP.af(el, filteredSensivityCorrectedBinStartPosition) - f.fmAnProg.anProg.cEt[f.fmAnProg.anProg.indCtrlEt, el];
+                    cOn = f.fmMeasAP.af(el, f.fmMeasAP.gs[f.fmAnProg.anProg.indCtrlEt + 1, el]) - f.fmAnProg.anProg.cEt[f.fmAnProg.anProg.indCtrlEt, el];
                     outConc = f.fmMeasAP.af(el, s) - cOn;
                 }
             }
@@ -809,7 +808,7 @@ namespace MIROTRO
         {
             MainFm f = (MainFm)Owner;
 
-            for (int isp = 0; isp < this.nSamp; isp++)
+            for (int ns = 0; ns < this.nSamp; ns++)
             {
                 for (int el = 0; el < f.fmAnProg.anProg.nEl; el++)
                 {
@@ -818,16 +817,16 @@ namespace MIROTRO
                     float sigma = 0.0f;
                     float aver = 0.0f;
 
-                    float met, metbufn;
-                    for (int n = 0; n < this.nSMeas[isp] - 1; n++)
+                    float met, flBp;
+                    for (int n = 0; n < this.nSMeas[ns] - 1; n++)
                     {
-                        this.str = this.dtMSDel[isp].Rows[n][el].ToString();
-                        met = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][el]);
+                        this.str = this.dtMSDel[ns].Rows[n][el].ToString();
+                        met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
-                            if (metbufn == 0.0f) metbufn = 1.0f;
-                            met /= metbufn;
+                            flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            if (flBp == 0.0f) flBp = 1.0f;
+                            met /= flBp;
                         }
 
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (fCompEl == 0))
@@ -840,15 +839,15 @@ namespace MIROTRO
                     }
                     aver /= n0;
 
-                    for (int n = 0; n < this.nSMeas[isp] - 1; n++)
+                    for (int n = 0; n < this.nSMeas[ns] - 1; n++)
                     {
-                        this.str = this.dtMSDel[isp].Rows[n][el].ToString();
-                        met = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][el]);
+                        this.str = this.dtMSDel[ns].Rows[n][el].ToString();
+                        met = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][el]);
                         if ((f.fmAnProg.anProg.fAbs[el] == 0) && (fCompEl == 0))
                         {
-                            metbufn = Convert.ToSingle(this.dtMeasSampl[isp].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
-                            if (metbufn == 0.0f) metbufn = 1.0f;
-                            met /= metbufn;
+                            flBp = Convert.ToSingle(this.dtMeasSampl[ns].Rows[n][f.fmAnProg.anProg.elCompare[el]]);
+                            if (flBp == 0.0f) flBp = 1.0f;
+                            met /= flBp;
                         }
 
                         if ((f.fmAnProg.anProg.fCtrlEt2 == 1) && (fCompEl == 0))
@@ -859,7 +858,7 @@ namespace MIROTRO
                     }
                     n0--;
                     sigma = Convert.ToSingle(System.Math.Sqrt((double)(sigma / n0)));
-                    this.Sigma[isp, el] = 100.0f * sigma / aver;
+                    this.Sigma[ns, el] = 100.0f * sigma / aver;
                 }
             }
         }
@@ -868,8 +867,8 @@ namespace MIROTRO
         {
             MainFm f = (MainFm)Owner;
 
-            float tempF1 = 0.0f;
-            float tempF2;
+            float aver = 0.0f;
+            float flBp;
             int n = this.nSMeas[nS] - 1;
 
             if (this.MSDel[nS, el] == 1) return 0.0f;
@@ -877,25 +876,25 @@ namespace MIROTRO
             for (int i = 0; i < this.nSMeas[nS] - 1; i++)
             {
                 string str = this.dtMSDel[nS].Rows[i][el].ToString();
-                float temp = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][el]);
+                float fl = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][el]);
                 if (fabs == 0)
                 {
-                    tempF2 = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][
+                    flBp = Convert.ToSingle(this.dtMeasSampl[nS].Rows[i][
                         f.fmAnProg.anProg.elCompare[el]]);
-                    if (tempF2 == 0.0f) tempF2 = 1.0f;
-                    temp /= tempF2;
+                    if (flBp == 0.0f) flBp = 1.0f;
+                    fl /= flBp;
                 }
                 if (f.fmAnProg.anProg.fCtrlEt2 == 1 &&
                     f.fmAnProg.anProg.IsElCompare(el) == 0)
-                    if (fabs == 1) temp = temp * f.fmAnProg.anProg.mulShRecAbs[el] + f.fmAnProg.anProg.addShRecAbs[el];
-                    else temp = temp * f.fmAnProg.anProg.mulShRecRel[el] + f.fmAnProg.anProg.addShRecRel[el];
-                if (f.fmAnProg.anProg.fScaleLog == 1 && temp > 0.0f)
-                    temp = Convert.ToSingle(System.Math.Log(Convert.ToDouble(temp), 10));
-                if (str != "1") tempF1 += temp;
+                    if (fabs == 1) fl = fl * f.fmAnProg.anProg.mulShRecAbs[el] + f.fmAnProg.anProg.addShRecAbs[el];
+                    else fl = fl * f.fmAnProg.anProg.mulShRecRel[el] + f.fmAnProg.anProg.addShRecRel[el];
+                if (f.fmAnProg.anProg.fScaleLog == 1 && fl > 0.0f)
+                    fl = Convert.ToSingle(System.Math.Log(Convert.ToDouble(fl), 10));
+                if (str != "1") aver += fl;
                 else n--;
             }
-            tempF1 /= n;
-            return tempF1;
+            aver /= n;
+            return aver;
         }
 
         private void gvMeasSampl_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e)
@@ -941,7 +940,7 @@ namespace MIROTRO
         {
         }
 
-        private int GetTabRowNum(int row, string ind)
+        private int GetTabRowNum(int row, string kind)
         {
             int n = 0;
             while (true)
@@ -950,7 +949,7 @@ namespace MIROTRO
                 row--;
                 n++;
             }
-            if (ind == "tab") return Convert.ToInt32(dtTmpMS.Rows[row][0]) - 1;
+            if (kind == "tab") return Convert.ToInt32(dtTmpMS.Rows[row][0]) - 1;
             else return n;
         }
 
@@ -966,7 +965,6 @@ namespace MIROTRO
                 GridHitInfo hitInfo = gvMeasSampl.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
                 if (hitInfo.InRow == true)
                 {
-                    string lstr = dtTmpMS.Rows[hitInfo.RowHandle][0].ToString();
                     if (dtTmpMS.Rows[hitInfo.RowHandle][0].ToString() != "")
                     {
                         fMeasChsd = 0;
@@ -1051,11 +1049,11 @@ namespace MIROTRO
                         }
                         else
                         {
-                            int itemp = 0;
+                            int fDel = 0;
                             for (int i = 0; i < f.fmAnProg.anProg.nEl; i++)
-                                if (this.dtMSDel[indTab].Rows[indRow][i].ToString() == "1") itemp = 1;
+                                if (this.dtMSDel[indTab].Rows[indRow][i].ToString() == "1") fDel = 1;
                             
-                            if (itemp == 1)
+                            if (fDel == 1)
                             {
                                 for (int i = 0; i < f.fmAnProg.anProg.nEl; i++)
                                     this.dtMSDel[indTab].Rows[indRow][i] = "";

@@ -46,12 +46,12 @@ namespace MIROTRO
             
         public int[] elRecal;			        // индексный массив выбранных элементов
         public int[,] RecalDel;
-        public int nOpenRow = 10000;
+        public int nOpenRow = MANY;
         public int rowFocusInd;
         public int err;
         public int nRowTmpRecal = 0;
-        public int rowDel = 10000;
-        public int colDel = 10000;
+        public int rowDel = MANY;
+        public int colDel = MANY;
         public int fDelElbl = 0;
         public int fClosEnbl = 0;
 
@@ -59,7 +59,7 @@ namespace MIROTRO
         public int nNamRow;
         public int rowNumRecal;
 
-        public float[,] Sigma = new float[MAXSAMP, 80];
+        public float[,] Sigma = new float[MAXSAMP, AnProg.MAXEL];
         public float[,] midRecal; 
         public float[,] midNotRel;
         public float[,] midRef;
@@ -297,9 +297,9 @@ namespace MIROTRO
 		    dtRecalDel[0] = new System.Data.DataTable();
 
             int ns;
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[0].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
                 dtRecalDel[0].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
             }
@@ -313,9 +313,9 @@ namespace MIROTRO
 
             dtRecal[1] = new System.Data.DataTable();
             dtRecalDel[1] = new System.Data.DataTable();
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[1].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
                 dtRecalDel[1].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
             }
@@ -413,11 +413,11 @@ namespace MIROTRO
         public void Fill_dtRecal()
         {
             MainFm fm = (MainFm)this.Owner;
-            int blanc;
+            int i;
 
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                for (i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                 {
                     dtRecal[ns].Rows.Add(new string[fm.fmAnProg.anProg.nEl]);
                     dtRecalDel[ns].Rows.Add(new string[fm.fmAnProg.anProg.nEl]);
@@ -426,12 +426,12 @@ namespace MIROTRO
 
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
-                    for (blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        dtRecal[ns].Rows[blanc][e1] = fm.fmAnProg.anProg.OldRecalArr[ns,blanc,e1];
-                        dtRecalDel[ns].Rows[blanc][e1] = fm.fmAnProg.anProg.OldRecalDel[ns,blanc,e1];
+                        dtRecal[ns].Rows[i][el] = fm.fmAnProg.anProg.OldRecalArr[ns,i,el];
+                        dtRecalDel[ns].Rows[i][el] = fm.fmAnProg.anProg.OldRecalDel[ns,i,el];
                     }
                 }
             }
@@ -444,9 +444,9 @@ namespace MIROTRO
 
             dtRecal[ns] = new System.Data.DataTable();
             dtRecalDel[ns] = new System.Data.DataTable();
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[e1 + 1].ToString();
+                string nameCol = fm.fmAnProg.anProg.dtAnProg.Columns[el + 1].ToString();
                 dtRecal[ns].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));  
                 dtRecalDel[ns].Columns.Add(new System.Data.DataColumn(nameCol, typeof(string)));
             }
@@ -468,7 +468,7 @@ namespace MIROTRO
             // is not run from here.
             if (fm.fmAnProg.anProg.fCtrlEt2 == 0 && fm.fmAnProg.anProg.fCtrlEt == 0)
 			    return;
-			DevExpress.XtraGrid.Views.Base.ColumnView VieW =  gcRecal.MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
+			DevExpress.XtraGrid.Views.Base.ColumnView view =  gcRecal.MainView as DevExpress.XtraGrid.Views.Base.ColumnView;
 
 			// The grid is rebuilt from scratch: one header row per standard, followed by that
 			// standard's reading rows only for the standard in nOpenRow; 10000 means none is open.
@@ -476,7 +476,7 @@ namespace MIROTRO
             nRowTmpRecal = 0;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                int blanc = 0;
+                int i = 0;
 	
 				dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                 dtTmpRecal.Rows[nRowTmpRecal][1] = fm.fmAnProg.anProg.EtNamRecal[ns];
@@ -489,25 +489,25 @@ namespace MIROTRO
                     // rowCount is nMeasRecal, which is one more than the number of readings; the
                     // loop adds rowCount rows, and the last one stays empty as a place for a new
                     // reading.
-                    for (blanc = 0; blanc < (rowCount + 1) - 1; blanc++)
+                    for (i = 0; i < rowCount; i++)
 					{
 						dtTmpRecal.Rows.Add(new string[fm.fmAnProg.anProg.nEl + 2]);
                             
-						dtTmpRecal.Rows[nRowTmpRecal][1] = (blanc + 1).ToString();
-                        for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
-							if(blanc < rowCount - 1)
+						dtTmpRecal.Rows[nRowTmpRecal][1] = (i + 1).ToString();
+                        for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
+							if(i < rowCount - 1)
 							{
 								try
 								{
-									float f1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
-									dtTmpRecal.Rows[nRowTmpRecal][e1+2] = f1;
-									if(fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+									float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+									dtTmpRecal.Rows[nRowTmpRecal][el+2] = val;
+									if(fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
 									{
-										float f2 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
+										float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
 										// A reference of zero or below is replaced by 1, so the
 										// cell shows the raw reading instead of an infinite ratio.
-										if(f2 <= 0f) f2 = 1f;
-										dtTmpRecal.Rows[nRowTmpRecal][e1+2] = f1/f2;
+										if(valRef <= 0f) valRef = 1f;
+										dtTmpRecal.Rows[nRowTmpRecal][el+2] = val/valRef;
 									}
 								}
 								catch 
@@ -522,7 +522,7 @@ namespace MIROTRO
 				}
             }
 			AverageRecal();
-			VieW.FocusedRowHandle = rowFocusInd;
+			view.FocusedRowHandle = rowFocusInd;
 			dtTmpRecal.AcceptChanges();
 		}
 
@@ -532,50 +532,50 @@ namespace MIROTRO
             MainFm fm = (MainFm)this.Owner;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
                     try
                     {
-                        int num = fm.fmAnProg.anProg.nMeasRecal[ns] - 1;
-                        midRecal[ns, e1] = 0;
-                        midRef[ns, e1] = 0;
-                        midNotRel[ns, e1] = 0;
+                        int n = fm.fmAnProg.anProg.nMeasRecal[ns] - 1;
+                        midRecal[ns, el] = 0;
+                        midRef[ns, el] = 0;
+                        midNotRel[ns, el] = 0;
                         // RecalDel starts at 1 for each standard and element and drops to 0 as
                         // soon as one reading is kept, so 1 here means every reading of that
                         // element was excluded.
-                        RecalDel[ns, e1] = 1;  // признак калибровки данного элемента
+                        RecalDel[ns, el] = 1;  // признак калибровки данного элемента
 
-                        for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                        for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                         {
-                            str = dtRecalDel[ns].Rows[blanc][e1].ToString();
+                            str = dtRecalDel[ns].Rows[i][el].ToString();
                             // The reading of the compare element is always converted, even for
                             // elements shown in absolute form, so a blank compare cell throws and
                             // the catch leaves this element's averages at the zeros set above.
-                            float f22 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            float f11 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
+                            float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
                             if (str != "1")
                             {
-                                midRef[ns, e1] += f22;
-                                midNotRel[ns, e1] += f11;
-                                RecalDel[ns, e1] = 0;
+                                midRef[ns, el] += valRef;
+                                midNotRel[ns, el] += val;
+                                RecalDel[ns, el] = 0;
                             }
                             else
-                                num--;
+                                n--;
                         }
 
-                        // num counts readings not tagged "1" in dtRecalDel; if every reading of a
-                        // standard is excluded num is 0, the averages become NaN, and the display
+                        // n counts readings not tagged "1" in dtRecalDel; if every reading of a
+                        // standard is excluded n is 0, the averages become NaN, and the display
                         // loop below blanks that cell because of the float.IsNaN check.
-                        midNotRel[ns, e1] /= num;
-                        midRef[ns, e1] /= num;
-                        midRecal[ns, e1] = midNotRel[ns, e1];
+                        midNotRel[ns, el] /= n;
+                        midRef[ns, el] /= n;
+                        midRecal[ns, el] = midNotRel[ns, el];
 
                         // For relative elements the shown value is the ratio of the averages, not
                         // the average of the ratios: readings 10 and 20 against references 2 and 8
                         // give 15 / 5 = 3, whereas the per-row ratios 5 and 2.5 would average to
                         // 3.75.
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
-                            midRecal[ns, e1] /= midRef[ns, e1];
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                            midRecal[ns, el] /= midRef[ns, el];
 
                     }
                     catch
@@ -588,12 +588,12 @@ namespace MIROTRO
             if (fShSigma == 1)
                 GetSigma();
             
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
             {
-                for (int mm = 0; mm < nRowTmpRecal; mm++)
-                    if (dtTmpRecal.Rows[mm][0].ToString() != "")
+                for (int row = 0; row < nRowTmpRecal; row++)
+                    if (dtTmpRecal.Rows[row][0].ToString() != "")
                     {
-                        int ns = System.Convert.ToInt32(dtTmpRecal.Rows[mm][0]);
+                        int ns = System.Convert.ToInt32(dtTmpRecal.Rows[row][0]);
                         if (fShSigma == 0)
                         {
                             // dtTmpRecal column 0 holds the 1-based standard number, so ns - 1
@@ -601,33 +601,33 @@ namespace MIROTRO
                             // skipped.
                             if (ns <= fm.fmAnProg.anProg.nEtRecal)
                             {
-                                if (!float.IsNaN(midRecal[ns - 1, e1]))
+                                if (!float.IsNaN(midRecal[ns - 1, el]))
                                 {
                                     if (fm.fBeginRecal == 1 || fm.fmAnProg.anProg.fShOldRecal == 1)
-                                        dtTmpRecal.Rows[mm][e1 + 2] = midRecal[ns - 1, e1];
+                                        dtTmpRecal.Rows[row][el + 2] = midRecal[ns - 1, el];
 
-                                    // lowHiNET[0, e1] and lowHiNET[1, e1] hold the standard index
+                                    // lowHiNET[0, el] and lowHiNET[1, el] hold the standard index
                                     // tagged Low and High for the element; the matching standard's
                                     // raw and reference averages feed the new values during a
                                     // recalibration run and the old values otherwise, or when
                                     // fSetOldMeasRecal asks to overwrite the references.
-                                    for (int blanc = 0; blanc < 2; blanc++)
-                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[blanc, e1])
+                                    for (int hi = 0; hi < 2; hi++)
+                                        if (ns - 1 == fm.fmAnProg.anProg.lowHiNET[hi, el])
                                         {
                                             if (fm.fBeginRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[blanc, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[blanc, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiNewMeasRecal[hi, el] = midNotRel[ns - 1, el];
+                                                fm.fmAnProg.anProg.lowHiRefNewMeasRecal[hi, el] = midRef[ns - 1, el];
                                             }
                                             if (fm.fBeginRecal != 1 || fm.fSetOldMeasRecal == 1)
                                             {
-                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[blanc, e1] = midNotRel[ns - 1, e1];
-                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[blanc, e1] = midRef[ns - 1, e1];
+                                                fm.fmAnProg.anProg.lowHiOldMeasRecal[hi, el] = midNotRel[ns - 1, el];
+                                                fm.fmAnProg.anProg.lowHiRefOldMeasRecal[hi, el] = midRef[ns - 1, el];
                                             }
                                         }
                                 }
                                 else
-                                    dtTmpRecal.Rows[mm][e1 + 2] = "";
+                                    dtTmpRecal.Rows[row][el + 2] = "";
                             }
 
                         }
@@ -636,70 +636,70 @@ namespace MIROTRO
                             // In sigma mode the last standard is always left blank, since ns is
                             // 1-based and only values below nEtRecal are shown.
                             if (ns < fm.fmAnProg.anProg.nEtRecal)
-                                dtTmpRecal.Rows[mm][e1 + 2] = Sigma[ns - 1, e1];
+                                dtTmpRecal.Rows[row][el + 2] = Sigma[ns - 1, el];
                             else
-                                dtTmpRecal.Rows[mm][e1 + 2] = "";
+                                dtTmpRecal.Rows[row][el + 2] = "";
                         }
 
                     }
                 // GetShRec is called once per element after the low and high averages above are
                 // stored, so the shift and factor it fills in addShRec and mulShRec rely on this
                 // order.
-                fm.fmAnProg.anProg.GetShRec(e1, fm.fmAnProg.anProg.elCompare[e1]);
+                fm.fmAnProg.anProg.GetShRec(el, fm.fmAnProg.anProg.elCompare[el]);
             }
          
-            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
-                    float attrLo = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, e1];
-                    float attrHi = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, e1];
+                    float attrLo = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, el];
+                    float attrHi = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, el];
                     // Relative values are shown with 4 decimals and absolute values with 7.
-                    if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                    if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                     {
-						    dtShowRecal.Rows[1][e1 + 2] = fm.fmAnProg.anProg.mulShRec[e1].ToString("F4");
-						    dtShowRecal.Rows[0][e1 + 2] = fm.fmAnProg.anProg.addShRec[e1].ToString("F4");
+						    dtShowRecal.Rows[1][el + 2] = fm.fmAnProg.anProg.mulShRec[el].ToString("F4");
+						    dtShowRecal.Rows[0][el + 2] = fm.fmAnProg.anProg.addShRec[el].ToString("F4");
                     }
                     else
                     {
-						    dtShowRecal.Rows[1][e1 + 2] = fm.fmAnProg.anProg.mulShRec[e1].ToString("F7");
-						    dtShowRecal.Rows[0][e1 + 2] = fm.fmAnProg.anProg.addShRec[e1].ToString("F7");
+						    dtShowRecal.Rows[1][el + 2] = fm.fmAnProg.anProg.mulShRec[el].ToString("F7");
+						    dtShowRecal.Rows[0][el + 2] = fm.fmAnProg.anProg.addShRec[el].ToString("F7");
                     }
                     // Relative elements show Low and High as the ratio of the raw average to the
                     // reference average; a zero reference gives an infinite or NaN value in the
                     // cell.
-                    if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                    if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                     {
-						attrLo /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, e1];
-						attrHi /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, e1];
+						attrLo /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, el];
+						attrHi /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, el];
                     }
-					    dtShowRecal.Rows[2][e1 + 2] = attrLo;
-					    dtShowRecal.Rows[3][e1 + 2] = attrHi;		
+					    dtShowRecal.Rows[2][el + 2] = attrLo;
+					    dtShowRecal.Rows[3][el + 2] = attrHi;		
                     // предыдущая калибровка
 					float attrLo2=0;
 					float attrHi2=0;
                     if (fm.fmAnProg.anProg.fShOldRecal == 0)
 					{
-						attrLo2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[0, e1];
-						attrHi2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[1, e1];
+						attrLo2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[0, el];
+						attrHi2 = fm.fmAnProg.anProg.lowHiPreMeasRecal[1, el];
 					}
 					else
 					{
-						attrLo2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, e1];
-						attrHi2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, e1];
+						attrLo2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[0, el];
+						attrHi2 = fm.fmAnProg.anProg.lowHiOldMeasRecal[1, el];
 					}
-					if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+					if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
 						if (fm.fmAnProg.anProg.fShOldRecal == 0)
 					    {
-							attrLo2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[0, e1];
-							attrHi2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[1, e1];
+							attrLo2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[0, el];
+							attrHi2 /= fm.fmAnProg.anProg.lowHiRefPreMeasRecal[1, el];
 					    }
 					    else
 					    {
-							attrLo2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, e1];
-							attrHi2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, e1];
+							attrLo2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[0, el];
+							attrHi2 /= fm.fmAnProg.anProg.lowHiRefOldMeasRecal[1, el];
 						}
 
-					dtShowRecal.Rows[4][e1 + 2] = attrLo2;
-					dtShowRecal.Rows[5][e1 + 2] = attrHi2;		
+					dtShowRecal.Rows[4][el + 2] = attrLo2;
+					dtShowRecal.Rows[5][el + 2] = attrHi2;		
                 }
             // Without an old recalibration loaded, the request to overwrite the old references is
             // cleared once they have been written above, so it applies to a single pass.
@@ -713,59 +713,59 @@ namespace MIROTRO
             MainFm fm = (MainFm)this.Owner;
             for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
             {
-                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                 {
-                    int num = 0;
-                    int idComEl = fm.fmAnProg.anProg.IsElCompare(e1);
-                    float tmp = 0;
+                    int n = 0;
+                    int idComEl = fm.fmAnProg.anProg.IsElCompare(el);
+                    float sigma = 0;
                     float aver = 0;
 
-                    for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[blanc][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                        str = dtRecalDel[ns].Rows[i][el].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
                             // Each reading is divided by its own reference reading here, unlike
                             // AverageRecal, which divides the averages; a zero reference makes val
                             // infinite.
-                            float  tmp1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            val /= tmp1;
+                            float  valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
+                            val /= valRef;
                         }
                         if (str != "1")
                         {
                             aver += val;
-                            num++;
+                            n++;
                         }
                     }
-                    // With every reading excluded num is 0 and aver is NaN, so Sigma becomes NaN
-                    // for that standard and element; with a single kept reading num*(num-1) is 0
+                    // With every reading excluded n is 0 and aver is NaN, so Sigma becomes NaN
+                    // for that standard and element; with a single kept reading n*(n-1) is 0
                     // and the square root gives NaN.
-                    aver /= num;
+                    aver /= n;
                     
-                    for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                    for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                     {
-                        str = dtRecalDel[ns].Rows[blanc][e1].ToString();
-                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
-                        if (fm.fmAnProg.anProg.fAbs[e1] == 0 && fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
+                        str = dtRecalDel[ns].Rows[i][el].ToString();
+                        float val = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
+                        if (fm.fmAnProg.anProg.fAbs[el] == 0 && fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.fAlAbsRecal == 0)
                         {
-                            float tmp1 = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][fm.fmAnProg.anProg.elCompare[e1]]);
-                            val /= tmp1;
+                            float valRef = System.Convert.ToSingle(dtRecal[ns].Rows[i][fm.fmAnProg.anProg.elCompare[el]]);
+                            val /= valRef;
                         }
                         val -= aver;
                         val *= val;
                         if (str != "1")
                         {
-                            tmp += val;
+                            sigma += val;
                         }
                         
                     }
-                    // num becomes n·(n-1), so Sigma is the standard error of the mean as a
+                    // n becomes n·(n-1), so Sigma is the standard error of the mean as a
                     // percentage of the mean rather than the sample deviation: values 9, 10, 11
                     // give sqrt(2 / 6) = 0.577, and 5.77% of 10.
-                    num *= (num - 1);
-                    tmp = Convert.ToSingle(Math.Sqrt(tmp / num));
-                    Sigma[ns, e1] = 100 * tmp / aver;
+                    n *= (n - 1);
+                    sigma = Convert.ToSingle(Math.Sqrt(sigma / n));
+                    Sigma[ns, el] = 100 * sigma / aver;
                 }
             }
         }
@@ -828,22 +828,22 @@ namespace MIROTRO
                                         // принудительно записываем вручную введенные значения
                                         if (fm.fmAnProg.anProg.fHandWrite == 1)
                                         {
-                                            for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                            for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                             {
-                                                for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; blanc++)
+                                                for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[nOpenRow]; i++)
                                                 {
                                                     // With hand entry on, the cells typed over are copied
                                                     // back into dtRecal before the standard closes (the
                                                     // others may show ratios); EndEdit commits a pending
                                                     // edit of dtTmpRecal first.
-                                                    dtTmpRecal.Rows[nOpenRow + 1 + blanc].EndEdit();
-                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2, DataRowVersion.Original].ToString())
-                                                        dtRecal[nOpenRow].Rows[blanc][e1] = dtTmpRecal.Rows[nOpenRow + 1 + blanc][e1 + 2];
+                                                    dtTmpRecal.Rows[nOpenRow + 1 + i].EndEdit();
+                                                    if (dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2].ToString() != dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2, DataRowVersion.Original].ToString())
+                                                        dtRecal[nOpenRow].Rows[i][el] = dtTmpRecal.Rows[nOpenRow + 1 + i][el + 2];
                                                 }
                                             }
                                         }
                                         // закрываем
-                                        nOpenRow = 10000;
+                                        nOpenRow = MANY;
                                         rowFocusInd = hitInfo.RowHandle;
                                     }
                         }
@@ -894,7 +894,7 @@ namespace MIROTRO
                 int tab = -1;
                 int row = -1;
                 int k = -1;
-                int nn;
+                int fDel;
                 DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo hitInfo = gvRecal.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
                 if (hitInfo.InRow)
                     if (dtTmpRecal.Rows[hitInfo.RowHandle][0].ToString() == "")
@@ -926,24 +926,24 @@ namespace MIROTRO
                                 // A click outside an element cell toggles the whole reading: if
                                 // any element is excluded, all are included again, otherwise all
                                 // are excluded, in both cases leaving "10" and "11" alone.
-                                nn = 0;
-                                for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
-                                    if (dtRecalDel[tab].Rows[row][e1].ToString() == "1")
-                                        nn = 1;
-                                if (nn == 1)
+                                fDel = 0;
+                                for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
+                                    if (dtRecalDel[tab].Rows[row][el].ToString() == "1")
+                                        fDel = 1;
+                                if (fDel == 1)
                                 {
-                                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                     {
-                                        if (dtRecalDel[tab].Rows[row][e1].ToString() != "10" && dtRecalDel[tab].Rows[row][e1].ToString() != "11")
-                                            dtRecalDel[tab].Rows[row][e1] = "";
+                                        if (dtRecalDel[tab].Rows[row][el].ToString() != "10" && dtRecalDel[tab].Rows[row][el].ToString() != "11")
+                                            dtRecalDel[tab].Rows[row][el] = "";
                                     }
                                 }
                                 else
                                 {
-                                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                                     {
-                                        if (dtRecalDel[tab].Rows[row][e1].ToString() != "10" && dtRecalDel[tab].Rows[row][e1].ToString() != "11")
-                                            dtRecalDel[tab].Rows[row][e1] = "1";
+                                        if (dtRecalDel[tab].Rows[row][el].ToString() != "10" && dtRecalDel[tab].Rows[row][el].ToString() != "11")
+                                            dtRecalDel[tab].Rows[row][el] = "1";
                                     }
                                 }
                             }
@@ -973,7 +973,7 @@ namespace MIROTRO
 
             if (hitInfo.Column == null)
                 return;
-            int ostr = 0;
+            int fNoTag = 0;
 
             // A click on the first header of the drift table, outside sigma mode and during
             // recalibration, copies every reading and exclusion mark into the old recalibration
@@ -991,25 +991,25 @@ namespace MIROTRO
                 {
                     // Only elements that are not compare elements need both Low and High tags; a
                     // missing tag only gives a warning and the save goes on.
-                    for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                    for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                         for (int hi = 0; hi < 2; hi++)
-                            if (fm.fmAnProg.anProg.IsElCompare(e1) == 0 && fm.fmAnProg.anProg.lowHiNET[hi, e1] == -1)
-                                ostr = 1;
+                            if (fm.fmAnProg.anProg.IsElCompare(el) == 0 && fm.fmAnProg.anProg.lowHiNET[hi, el] == -1)
+                                fNoTag = 1;
 
-                    if (ostr == 1)
+                    if (fNoTag == 1)
                         MessageBox.Show(nhlt);
 
                     fm.fSetOldMeasRecal = 1;
                     for (int ns = 0; ns < fm.fmAnProg.anProg.nEtRecal; ns++)
                     {
                         fm.fmAnProg.anProg.nMeasOldRecal[ns] = fm.fmAnProg.anProg.nMeasRecal[ns];
-                        for (int e1 = 0; e1 < fm.fmAnProg.anProg.nEl; e1++)
+                        for (int el = 0; el < fm.fmAnProg.anProg.nEl; el++)
                         {
-                            for (int blanc = 0; blanc < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; blanc++)
+                            for (int i = 0; i < fm.fmAnProg.anProg.nMeasRecal[ns] - 1; i++)
                             {
                                 try
                                 {
-                                    fm.fmAnProg.anProg.OldRecalArr[ns, blanc, e1] = System.Convert.ToSingle(dtRecal[ns].Rows[blanc][e1]);
+                                    fm.fmAnProg.anProg.OldRecalArr[ns, i, el] = System.Convert.ToSingle(dtRecal[ns].Rows[i][el]);
 
                                 }
                                 catch
@@ -1017,7 +1017,7 @@ namespace MIROTRO
                                 try
                                 {
                                     // An empty exclusion mark (reading included) is stored as 0.
-                                    fm.fmAnProg.anProg.OldRecalDel[ns, blanc, e1] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[blanc][e1]);
+                                    fm.fmAnProg.anProg.OldRecalDel[ns, i, el] = System.Convert.ToSingle("0" + dtRecalDel[ns].Rows[i][el]);
                                 }
                                 catch
                                 { }
@@ -1050,7 +1050,7 @@ namespace MIROTRO
                     {
                         setLo = true;
                         setHi = false;
-                        nOpenRow = 10000;
+                        nOpenRow = MANY;
                     }
                 }
 
@@ -1062,7 +1062,7 @@ namespace MIROTRO
                     {
                         setHi = true;
                         setLo = false;
-                        nOpenRow = 10000;
+                        nOpenRow = MANY;
                     }
                 }
             }
@@ -1071,9 +1071,9 @@ namespace MIROTRO
 
         }
 
-        private int getTabRowNum(int row, string ind)
+        private int getTabRowNum(int row, string kind)
         {
-            int tmp = 0;
+            int n = 0;
             // Walks up from a reading row to its standard header; "tab" returns the 0-based
             // standard index, anything else the distance, which is the 1-based reading number.
             for (; ; )
@@ -1081,26 +1081,26 @@ namespace MIROTRO
                 if (dtTmpRecal.Rows[row][0].ToString() != "" || row == 0)
                     break;
                 row--;
-                tmp++;
+                n++;
             }
-            if (ind == "tab")
+            if (kind == "tab")
                 return System.Convert.ToInt32(dtTmpRecal.Rows[row][0]) - 1;
             else
-                return tmp;
+                return n;
         }
 
         private void gvRecal_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e) 
         {
             MainFm fm = (MainFm)this.Owner;
-            int rHan = e.RowHandle;
-            int cVIn = e.Column.VisibleIndex;
+            int row = e.RowHandle;
+            int col = e.Column.VisibleIndex;
  
-           if(dtTmpRecal.Rows[rHan][0].ToString() == "")
+           if(dtTmpRecal.Rows[row][0].ToString() == "")
             {
-				if(cVIn > 1)
+				if(col > 1)
 				{
 					// getTabRowNum "row" is 1-based, so 1 is subtracted to index dtRecalDel.
-					str = dtRecalDel[getTabRowNum(rHan, "tab")].Rows[getTabRowNum(rHan, "row") - 1][cVIn - 2].ToString();
+					str = dtRecalDel[getTabRowNum(row, "tab")].Rows[getTabRowNum(row, "row") - 1][col - 2].ToString();
 					if(str == "1")e.CellStyle = gcRecal.Styles["Style1"];
 					if(str == "10" || str == "11") e.CellStyle = gcRecal.Styles["Style3"];
 				}
@@ -1108,20 +1108,20 @@ namespace MIROTRO
            else
            {
                 e.CellStyle = gcRecal.Styles["Style2"];
-                if (cVIn > 1)
-                    if (nOpenRow >= rHan)
+                if (col > 1)
+                    if (nOpenRow >= row)
                     {
-                        if (rHan == fm.fmAnProg.anProg.lowHiNET[1, cVIn - 2])
+                        if (row == fm.fmAnProg.anProg.lowHiNET[1, col - 2])
                             e.CellStyle = gcRecal.Styles["Style5"];
-                        if (rHan == fm.fmAnProg.anProg.lowHiNET[0, cVIn - 2])
+                        if (row == fm.fmAnProg.anProg.lowHiNET[0, col - 2])
                             e.CellStyle = gcRecal.Styles["Style4"];
                     }
                     else
                     {
                         int n = fm.fmAnProg.anProg.nMeasRecal[nOpenRow];
-                        if (rHan - n == fm.fmAnProg.anProg.lowHiNET[1, cVIn - 2])
+                        if (row - n == fm.fmAnProg.anProg.lowHiNET[1, col - 2])
                             e.CellStyle = gcRecal.Styles["Style5"];
-                        if (rHan - n == fm.fmAnProg.anProg.lowHiNET[0, cVIn - 2])
+                        if (row - n == fm.fmAnProg.anProg.lowHiNET[0, col - 2])
                             e.CellStyle = gcRecal.Styles["Style4"];
                     
                     }
@@ -1134,19 +1134,19 @@ namespace MIROTRO
         private void gvShowRecal_RowCellStyle(object sender, DevExpress.XtraGrid.Views.Grid.RowCellStyleEventArgs e)
         {
             MainFm fm = (MainFm)this.Owner;
-            int rHan = e.RowHandle;
-            int cVIn = e.Column.VisibleIndex;
+            int row = e.RowHandle;
+            int col = e.Column.VisibleIndex;
 
             e.CellStyle = gcShowRecal.Styles["Style2"];
-            if (cVIn == 1)
+            if (col == 1)
             {
-                if (rHan == 2)
+                if (row == 2)
                     if (setLo == true)
                         e.CellStyle = gcShowRecal.Styles["Style4"];
                     else
                         e.CellStyle = gcShowRecal.Styles["Style6"];
 
-                if (rHan == 3)
+                if (row == 3)
                     if (setHi == true)
                         e.CellStyle = gcShowRecal.Styles["Style5"];
                     else
