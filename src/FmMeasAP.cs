@@ -51,7 +51,7 @@ namespace MIROTRO
         private double[] c = new double[10];
         private double[] tmpAPC = new double[6];
 		private string strCancel = "Отмена";
-		public string nButton = "Left";
+		public string mouseButton = "Left";
 		public int rowDel = MANY;
 		public int colDel = MANY;		public int fDelElbl = 0;	  
 		public int nOpenRow = MANY;
@@ -1112,7 +1112,7 @@ namespace MIROTRO
 		private void gcMeasAP_Click(object sender, System.EventArgs e)
 		{	
             MainFm m = (MainFm)Owner;
-            if (nButton == "Left")
+            if (mouseButton == "Left")
             {
                 GridHitInfo hi;
                 hi = gvMeasAP.CalcHitInfo(((Control)sender).PointToClient(Control.MousePosition));
@@ -1180,7 +1180,7 @@ namespace MIROTRO
                         m.fReMeasCtrlEt = 0;
                 }
             }
-            if (nButton == "Right" )            /* Индексация в процессе измерения РСА */
+            if (mouseButton == "Right" )            /* Индексация в процессе измерения РСА */
             {
                 int tabR = -1;
                 int rowR = -1;
@@ -2738,9 +2738,9 @@ namespace MIROTRO
     void gvMeasAP_MouseDown(object sender, MouseEventArgs e)
     {
             if (e.Button == MouseButtons.Right)
-                nButton = "Right";
+                mouseButton = "Right";
             if(e.Button == MouseButtons.Left)
-                nButton = "Left";
+                mouseButton = "Left";
     }
 
     void FmMeasAP_VisibleChanged(object sender, EventArgs e)

@@ -41,7 +41,7 @@ namespace MIROTRO
         public string strPr;
         public string cVar;
         public string spSmpl;
-        public string nButton = "Left";
+        public string mouseButton = "Left";
 
         public int[] nSMeas;
         public int[] nStac;
@@ -960,7 +960,7 @@ namespace MIROTRO
             f.fMeasSamplCreated = 1;
             f.dtMSampCreated = 1;
 
-            if (nButton == "Left")
+            if (mouseButton == "Left")
             {
                 GridHitInfo hitInfo = gvMeasSampl.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
                 if (hitInfo.InRow == true)
@@ -1027,7 +1027,7 @@ namespace MIROTRO
                     gcMeasSampl.Focus();
                 }
             }
-            if (nButton == "Right")
+            if (mouseButton == "Right")
             {
                 int indTab = -1, indRow = -1, indColEl = -1;
                 GridHitInfo hitInfo = gvMeasSampl.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
@@ -1141,8 +1141,8 @@ namespace MIROTRO
 
         private void gvMeasSampl_MouseDown(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right) this.nButton = "Right";
-            if (e.Button == MouseButtons.Left) this.nButton = "Left";
+            if (e.Button == MouseButtons.Right) this.mouseButton = "Right";
+            if (e.Button == MouseButtons.Left) this.mouseButton = "Left";
         }
 
         private void gvMeasSampl_CellValueChanging(object sender, DevExpress.XtraGrid.Views.Base.CellValueChangedEventArgs e)

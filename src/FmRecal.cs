@@ -14,7 +14,7 @@ namespace MIROTRO
 {
 	public class FmRecal : System.Windows.Forms.Form
 	{
-        public string nButton = " ";											
+        public string mouseButton = " ";											
         public string str;																			
         public string strReclPr;																		
         public string cVar;																		
@@ -774,7 +774,7 @@ namespace MIROTRO
         private void gcRecal_Click(object sender, System.EventArgs e) 
         {
             MainFm fm = (MainFm)this.Owner;
-            if (nButton == "Left")
+            if (mouseButton == "Left")
             {
                 DevExpress.XtraGrid.Views.Grid.ViewInfo.GridHitInfo hitInfo = gvRecal.CalcHitInfo((sender as Control).PointToClient(Control.MousePosition));
 
@@ -889,7 +889,7 @@ namespace MIROTRO
 				gvRecal.InvalidateRow(hitInfo.RowHandle);
 				
             }
-            if (nButton == "Right")
+            if (mouseButton == "Right")
             {
                 int tab = -1;
                 int row = -1;
@@ -1247,8 +1247,8 @@ namespace MIROTRO
 		{
             MainFm fm = (MainFm)this.Owner;
 			
-				if(e.Button == MouseButtons.Right) nButton = "Right";
-				if(e.Button == MouseButtons.Left) nButton = "Left";
+				if(e.Button == MouseButtons.Right) mouseButton = "Right";
+				if(e.Button == MouseButtons.Left) mouseButton = "Left";
 		}
 
 		private void gvRecal_CellValueChanged(object sender, CellValueChangedEventArgs e)

@@ -150,7 +150,7 @@ namespace MIROTRO.Tests
 			Control rc = (Control)typeof(FmRecal).GetField("gcRecal", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m.fmRecal);
 			Action<string, int, int> click = (b, col, row) =>
 			{
-				m.fmRecal.nButton = b;
+				m.fmRecal.mouseButton = b;
 				WindowsTests.ClickCell(rc, col, row);
 			};
 			Action replace = () => Assert.Single(WindowsTests.Answer(() => WindowsTests.ClickCell(m.fmRecal.gcShowRecal, 0, -1)));
