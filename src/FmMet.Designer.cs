@@ -2205,8 +2205,8 @@ namespace MIROTRO
 			int ind = 0;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == ""))
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == ""))
 				{
 				}
 				else
@@ -2229,8 +2229,8 @@ namespace MIROTRO
 			int ind = 0;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == ""))
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == ""))
 				{
 				}
 				else
@@ -2335,8 +2335,8 @@ namespace MIROTRO
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
 				if (MF.fmMeasAP.etMAPDel[i, el] == 1) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				if (MF.fmMeasAP.calcCEt[i, el] != 0) div = MF.fmAnProg.anProg.cEt[i, el] / MF.fmMeasAP.calcCEt[i, el];
 				else div = 0;
 				if ((div > ddiv) && (div > divMax))
@@ -2368,8 +2368,8 @@ namespace MIROTRO
 			for (int k = 0; k < MF.fmAnProg.anProg.nEt; k++)
 			{
 				if (MF.fmMeasAP.etMAPDel[k, el] == 0) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				numd++;
 				MF.fmMeasAP.approx(el);
 				MF.fmMeasAP.Form_dtTmpRows();
@@ -2474,7 +2474,7 @@ namespace MIROTRO
 		{
 			MainFm MF = (MainFm)Owner;
 			GetMaxConcEts(ee);
-			string catchProb = "";
+			string concStr = "";
 			int num = 0;
 			int numm = 0;
 			float sg = 0;
@@ -2483,8 +2483,8 @@ namespace MIROTRO
 			float avc = maxCEndRow[ee, 0] / 2;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][ee + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "") || (MF.fmMeasAP.etMAPDel[i, ee] == 1)) continue;
+				concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][ee + 1].ToString();
+				if ((concStr == " ") || (concStr == "") || (MF.fmMeasAP.etMAPDel[i, ee] == 1)) continue;
 				sg = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, ee]);
 				if (sg < maxEt)
 				{
@@ -2532,8 +2532,8 @@ namespace MIROTRO
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
 				if (MF.fmMeasAP.etMAPDel[i, el] == 1) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				float s = 0;
 				s = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, el]);
 				if ((s == 0) && (MF.fmMeasAP.etMAPDel[i, el] != 0)) continue;
@@ -2822,8 +2822,8 @@ namespace MIROTRO
 					}
 					else
 					{
-						string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
-						if ((catchProb == " ") || (catchProb == "")) continue;
+						string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
+						if ((concStr == " ") || (concStr == "")) continue;
 						int itis = 0;
 						for (int j = 0; j < i; j++) if (k == maxCEndPoints[el, j]) itis = 1;
 						if (itis == 1) continue;
