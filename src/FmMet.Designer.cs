@@ -2824,9 +2824,9 @@ namespace MIROTRO
 					{
 						string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
 						if ((concStr == " ") || (concStr == "")) continue;
-						int itis = 0;
-						for (int j = 0; j < i; j++) if (k == maxCEndPoints[el, j]) itis = 1;
-						if (itis == 1) continue;
+						int fUsed = 0;
+						for (int j = 0; j < i; j++) if (k == maxCEndPoints[el, j]) fUsed = 1;
+						if (fUsed == 1) continue;
 					}
 					if (MF.fmAnProg.anProg.cEt[k, el] > concen)
 					{
