@@ -1048,7 +1048,7 @@ namespace MIROTRO
             this.Name = "FmMet";
             this.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-            this.Load += new System.EventHandler(this.FmCond_Load);
+            this.Load += new System.EventHandler(this.FmMet_Load);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FmMet_MouseDown);
             this.gbScale.ResumeLayout(false);
             this.gbCntEt.ResumeLayout(false);
@@ -1069,7 +1069,7 @@ namespace MIROTRO
 
 		}
 
-		private void FmCond_Load(object sender, System.EventArgs e)
+		private void FmMet_Load(object sender, System.EventArgs e)
 		{
 			no = "No";
 			titMet = "Methods. ";
@@ -1088,10 +1088,10 @@ namespace MIROTRO
 			rbRel.Text = "Relative";
 			bMatrCor.Text = "Criteria of Autosearch";
 			chbAbs.Text = "Absolute value of element";
-			FmCond_Fill();
+			FmMet_Fill();
 		}
 
-		public void FmCond_Fill()
+		public void FmMet_Fill()
 		{
 			
 			MainFm MF = (MainFm)Owner;
