@@ -1095,7 +1095,7 @@ namespace MIROTRO
 		{
 			
 			MainFm MF = (MainFm)Owner;
-			int ii = 0;
+			int indCmp = 0;
 			dGs = new float[MF.fmAnProg.anProg.nEl + 1];
 			maxCalcRoz = new string[(MF.fmAnProg.anProg.nEl)];
 			maxStagRoz = new string[(MF.fmAnProg.anProg.nEl)];
@@ -1160,11 +1160,11 @@ namespace MIROTRO
 			{
 				if (MF.fmAnProg.anProg.IsElCompare(i) == 1)
 				{
-					ii = i;
+					indCmp = i;
 				}
 				else
 				{
-					if (MF.fmAnProg.anProg.letElNam[i] != MF.fmAnProg.anProg.letElNam[ii])
+					if (MF.fmAnProg.anProg.letElNam[i] != MF.fmAnProg.anProg.letElNam[indCmp])
 					{
 						fstEl = i;
 						break;
