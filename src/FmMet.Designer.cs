@@ -1266,15 +1266,15 @@ namespace MIROTRO
 			chbShConProbStr.Checked = MF.fmAnProg.anProg.fShConProbStr == 1 ? true: false;
 			chbShConMeaStr.Checked = MF.fmAnProg.anProg.fShConMeaStr == 1 ? true: false;
 			chbNoShDel.Checked = MF.fmAnProg.anProg.fNoShDel == 1 ? true: false;
-			int rel = 1;
-			int abs = 1;
+			int fAllAbs = 1;
+			int fAllRel = 1;
 			for (int i = 1; i < MF.fmAnProg.anProg.nEl; i++)
 			{
-				if (MF.fmAnProg.anProg.fAbs[(i)] == 0) rel = 0;
-				else abs = 0;
+				if (MF.fmAnProg.anProg.fAbs[(i)] == 0) fAllAbs = 0;
+				else fAllRel = 0;
 			}
-			if (rel == 1) rbAbs.Checked = true;
-			else if (abs == 1) rbRel.Checked = true;
+			if (fAllAbs == 1) rbAbs.Checked = true;
+			else if (fAllRel == 1) rbRel.Checked = true;
 			refElNam = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[1].ToString());
 			for (int i = 2; i < MF.fmAnProg.anProg.nEl; i++)
 			{
