@@ -63,7 +63,7 @@ namespace MIROTRO
 
 		public string kVar;
 
-		public string blank;
+		public string elNam;
 
 		public string refElNam;
 
@@ -1278,8 +1278,8 @@ namespace MIROTRO
 			refElNam = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[1].ToString());
 			for (int i = 2; i < MF.fmAnProg.anProg.nEl; i++)
 			{
-				blank = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[i].ToString());
-				if (blank == refElNam)
+				elNam = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[i].ToString());
+				if (elNam == refElNam)
 				{
 					numElCompares = i;
 				}
