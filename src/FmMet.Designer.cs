@@ -19,7 +19,7 @@ namespace MIROTRO
 
 		public int nCompEls = 1;
 
-		public int nce = 0;
+		public int bestElCompare = 0;
 
 		public int bCtrl = 0;
 
@@ -2273,7 +2273,7 @@ namespace MIROTRO
 			MF.fInitElCompare = 1;
 			minOff = 1000000;
 			off = 0;
-			nce = 0;
+			bestElCompare = 0;
 			for (int j = 0; j < numElCompares; j++)
 			{
 				MF.fmAnProg.anProg.elCompare[el] = j;
@@ -2284,12 +2284,12 @@ namespace MIROTRO
 				{
 					ndsch = ordsch;
 					minOff = off;
-					nce = j;
+					bestElCompare = j;
 				}
 			}
 			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
-			MF.fmAnProg.anProg.elCompare[el] = nce;
-			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[nce + 1].ToString();
+			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
+			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 			MF.fInitElCompare = 0;
 		}
 
@@ -2302,7 +2302,7 @@ namespace MIROTRO
 			int ndsch = 0;
 			minOff = 1000000;
 			off = 0;
-			nce = 0;
+			bestElCompare = 0;
 			for (int j = 0; j < numElCompares; j++)
 			{
 				MF.fmAnProg.anProg.elCompare[el] = j;
@@ -2315,12 +2315,12 @@ namespace MIROTRO
 				{
 					ndsch = ordsch;
 					minOff = off;
-					nce = j;
+					bestElCompare = j;
 				}
 			}
 			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
-			MF.fmAnProg.anProg.elCompare[el] = nce;
-			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[nce + 1].ToString();
+			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
+			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 		}
 
 		private int GetMaxDivErr(int el, float errMax, float divMax)
