@@ -23,7 +23,7 @@ namespace MIROTRO
 
 		public int bCtrl = 0;
 
-		public int nud = 4;
+		public int nMaxEfElAS = 4;
 
 		public int fMaxInflecEnabl = 1;
 
@@ -2554,7 +2554,7 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			float l = 0;
-			nud = System.Convert.ToInt32(nudMaxEfElAS.Value);
+			nMaxEfElAS = System.Convert.ToInt32(nudMaxEfElAS.Value);
 			numDelPnts[MF.curElInd] = 0;
 			for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 			{
@@ -2604,7 +2604,7 @@ namespace MIROTRO
 
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 				{
-					maxAsEls[i] = nud;
+					maxAsEls[i] = nMaxEfElAS;
 					if (MF.fmMeasAP.numActivEts[i] < 6) maxAsEls[i] = 1;
 				}
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
@@ -2663,7 +2663,7 @@ namespace MIROTRO
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 					if ((MF.fmAnProg.anProg.distrEl[1, i] != 101) && (MF.fmMeasAP.disErCel[i] > limDisEr))
 					{
-						maxAsEls[i] = nud;
+						maxAsEls[i] = nMaxEfElAS;
 						if (MF.fmMeasAP.numActivEts[i] < 6) maxAsEls[i] = 1;
 						MF.curElInd = i;
 						float crAd = critAddEl[i];
@@ -2971,7 +2971,7 @@ namespace MIROTRO
 				MF.fmAnProg.anProg.fShErrEt = 1;
 				MF.fmMeasAP.AverageMAP();
 			}
-			maxAsEls[MF.curElInd] = nud;
+			maxAsEls[MF.curElInd] = nMaxEfElAS;
 			SchCurElEfEls();
 			ShowLbDispers();
 		}
