@@ -2143,7 +2143,7 @@ namespace MIROTRO
 			int ordac = 0;
 			int ordacfin = 0;
 			int ordDis = MF.fmAnProg.anProg.nEl;
-			int lo = MF.curElInd;
+			int el = MF.curElInd;
 			int[] maxEfElsAS = new int[MF.fmAnProg.anProg.nEl];
 			MF.fmMeasAP.fEndGOrd = 0;
 			for (int i = 0; i <= maxAsEls[MF.curElInd]; i++)
@@ -2151,11 +2151,11 @@ namespace MIROTRO
 				nudMaxEfElAS.Value = i;
 				maxEfElsAS[MF.curElInd] = i;
 				ordac = GetOrdOfNumEfEls(maxEfElsAS[MF.curElInd], critAdd);
-				asOrd[lo, maxEfElsAS[MF.curElInd]] = ordac;
+				asOrd[el, maxEfElsAS[MF.curElInd]] = ordac;
 			}
 			for (int i = 0; i < maxEfElsAS[MF.curElInd]; i++)
 			{
-				difOff = dispErCsch[lo, ordacfin] / dispErCsch[lo, i + 1];
+				difOff = dispErCsch[el, ordacfin] / dispErCsch[el, i + 1];
 				if ((difOff > critAdd) && (fCrOrdDisp == 1))
 				{
 					ordacfin = i + 1;
@@ -2166,14 +2166,14 @@ namespace MIROTRO
 			maxEfElsAS[MF.curElInd] = ordacfin;
 			if (MF.fmMeasAP.fEndGOrd > 0)
 				if ((MF.fmMeasAP.fEndGOrd <= ordacfin) ||
-					(dispErCsch[lo, ordacfin] >= limDisEr))
+					(dispErCsch[el, ordacfin] >= limDisEr))
 					maxEfElsAS[MF.curElInd] = MF.fmMeasAP.fEndGOrd;
 			MF.fmAnProg.anProg.numEfEl[MF.curElInd] = maxEfElsAS[MF.curElInd];
 			MF.nEfElSch = maxEfElsAS[MF.curElInd];
 			nudMaxEfElAS.Value = maxEfElsAS[MF.curElInd];
-			if (asOrd[lo, maxEfElsAS[MF.curElInd]] > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = asOrd[lo, maxEfElsAS[MF.curElInd]];
+			if (asOrd[el, maxEfElsAS[MF.curElInd]] > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = asOrd[el, maxEfElsAS[MF.curElInd]];
 			if ((maxEfElsAS[MF.curElInd] == 0) &&
-				(asOrd[lo, 0] == 0))
+				(asOrd[el, 0] == 0))
 			{
 				MF.fmAnProg.anProg.apOrd[MF.curElInd] = 1;
 			}
