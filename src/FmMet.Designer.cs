@@ -2224,7 +2224,7 @@ namespace MIROTRO
 		private int GetMaxDiv(int el)
 		{
 			MainFm MF = (MainFm)Owner;
-			float maxDis = 0;
+			float maxDiv = 0;
 			float div = 0;
 			int ind = 0;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
@@ -2236,9 +2236,9 @@ namespace MIROTRO
 				else
 				{
 					div = MF.fmAnProg.anProg.cEt[i, el] / MF.fmMeasAP.calcCEt[i, el];
-					if (div > maxDis)
+					if (div > maxDiv)
 					{
-						maxDis = div;
+						maxDiv = div;
 						ind = i;
 					}
 				}
