@@ -2470,56 +2470,56 @@ namespace MIROTRO
 			MF.fmMeasAP.Form_dtTmpRows();
 		}
 
-		private void DelWrongPnt(int ee)
+		private void DelWrongPnt(int el)
 		{
 			MainFm MF = (MainFm)Owner;
-			GetMaxConcEts(ee);
+			GetMaxConcEts(el);
 			string concStr = "";
-			int num = 0;
-			int numm = 0;
+			int etDel = 0;
+			int etMinSg = 0;
 			float sg = 0;
 			float min = 1000000;
-			float maxEt = 1000000;
-			float avc = maxCEndRow[ee, 0] / 2;
+			float minSg = 1000000;
+			float avc = maxCEndRow[el, 0] / 2;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][ee + 1].ToString();
-				if ((concStr == " ") || (concStr == "") || (MF.fmMeasAP.etMAPDel[i, ee] == 1)) continue;
-				sg = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, ee]);
-				if (sg < maxEt)
+				concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "") || (MF.fmMeasAP.etMAPDel[i, el] == 1)) continue;
+				sg = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, el]);
+				if (sg < minSg)
 				{
-					maxEt = sg;
-					numm = i;
+					minSg = sg;
+					etMinSg = i;
 				}
-				if (MF.fmAnProg.anProg.cEt[i, ee] > avc)
+				if (MF.fmAnProg.anProg.cEt[i, el] > avc)
 				{
 					if (sg < min)
 					{
 						min = sg;
-						num = i;
+						etDel = i;
 					}
 				}
 			}
-			MF.fmMeasAP.etMAPDel[num, ee] = 1;
-			MF.fmMeasAP.fMousDel[num, ee] = 1;
-			for (int i = 0; i < MF.fmAnProg.anProg.nMeas[num] - 1; i++)
+			MF.fmMeasAP.etMAPDel[etDel, el] = 1;
+			MF.fmMeasAP.fMousDel[etDel, el] = 1;
+			for (int i = 0; i < MF.fmAnProg.anProg.nMeas[etDel] - 1; i++)
 			{
-				byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[num].Rows[i][ee].ToString());
-				MF.fmMeasAP.dtMAPDel[num].Rows[i][ee] = System.Convert.ToString(ch | 2);
+				byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el].ToString());
+				MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el] = System.Convert.ToString(ch | 2);
 			}
-			MF.fmMeasAP.approx(ee);
-			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, ee];
-			MF.fmMeasAP.badGraphs[ee] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[ee], MF.fmAnProg.anProg.fScaleLog, ref apcs);
-			if (((MF.fmMeasAP.badGraphs[ee] == 4)) && (numm != num))
+			MF.fmMeasAP.approx(el);
+			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, el];
+			MF.fmMeasAP.badGraphs[el] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[el], MF.fmAnProg.anProg.fScaleLog, ref apcs);
+			if (((MF.fmMeasAP.badGraphs[el] == 4)) && (etMinSg != etDel))
 			{
-				for (int i = 0; i < MF.fmAnProg.anProg.nMeas[num] - 1; i++)
+				for (int i = 0; i < MF.fmAnProg.anProg.nMeas[etDel] - 1; i++)
 				{
-					byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[num].Rows[i][ee].ToString());
-					MF.fmMeasAP.dtMAPDel[num].Rows[i][ee] = System.Convert.ToString(ch & 253);
+					byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el].ToString());
+					MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el] = System.Convert.ToString(ch & 253);
 				}
-				MF.fmMeasAP.etMAPDel[num, ee] = 0;
-				MF.fmMeasAP.fMousDel[num, ee] = 0;
-				MF.fmMeasAP.approx(ee);
+				MF.fmMeasAP.etMAPDel[etDel, el] = 0;
+				MF.fmMeasAP.fMousDel[etDel, el] = 0;
+				MF.fmMeasAP.approx(el);
 			}
 			MF.fmMeasAP.Form_dtTmpRows();
 		}
