@@ -2869,11 +2869,11 @@ namespace MIROTRO
 			if (numBad > 0)
 				for (int k = 0; k <= numBad; k++)
 				{
-					int l = delEndPoints[el, k];
-					for (int i = 0; i < MF.fmAnProg.anProg.nMeas[l] - 1; i++)
+					int et = delEndPoints[el, k];
+					for (int i = 0; i < MF.fmAnProg.anProg.nMeas[et] - 1; i++)
 					{
-						byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[l].Rows[i][el].ToString());
-						MF.fmMeasAP.dtMAPDel[l].Rows[i][el] = System.Convert.ToString(ch | 2);
+						byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[et].Rows[i][el].ToString());
+						MF.fmMeasAP.dtMAPDel[et].Rows[i][el] = System.Convert.ToString(ch | 2);
 					}
 				}
 		}
