@@ -1378,7 +1378,7 @@ namespace MIROTRO
 				{
 				}
 
-				for (int i = 79; i >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; i--) MF.fmAnProg.anProg.indEfEl[i, MF.curElInd] = 0;
+				for (int i = AnProg.MAXEF - 1; i >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; i--) MF.fmAnProg.anProg.indEfEl[i, MF.curElInd] = 0;
 				chbEfEl.SelectedIndex = MF.fmAnProg.anProg.indEfEl[MF.curEfElInd, MF.curElInd];
 				nudNumEfEl.Value = MF.curEfElInd + 1;
 				if ((MF.fmAnProg.anProg.indEfEl[MF.curEfElInd, MF.curElInd] > 0) &&
@@ -1621,7 +1621,7 @@ namespace MIROTRO
 
 			if (MF.fmAnProg.anProg.indEfEl[0, MF.curElInd] == 0)
 			{
-				for (int k = 0; k <= 79; k++)
+				for (int k = 0; k <= AnProg.MAXEF - 1; k++)
 				{
 					MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[k, MF.curElInd] = 0;
@@ -1635,7 +1635,7 @@ namespace MIROTRO
 			if (MF.fmMeasAP.schEfElMode == 1)
 			{
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int kk = 79; kk >= 0; kk--)
+				for (int kk = AnProg.MAXEF - 1; kk >= 0; kk--)
 					if (MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] > 0)
 					{
 						MF.fmAnProg.anProg.numEfEl[MF.curElInd] = kk + 1;
@@ -1644,7 +1644,7 @@ namespace MIROTRO
 			}
 			else
 			{
-				for (int kk = 79; kk >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk--) MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] = 0;
+				for (int kk = AnProg.MAXEF - 1; kk >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk--) MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] = 0;
 			}
 			MF.fmAnProg.anProg.numActivEfEl[MF.curElInd] = 0;
 			for (int kk = 0; kk <= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk++)
@@ -1888,7 +1888,7 @@ namespace MIROTRO
 				MF.fmAnProg.anProg.fConcEq[MF.curEfElInd, MF.curElInd] = 0;
 			}
 			else MF.fmAnProg.anProg.fAddSeek[MF.curEfElInd, MF.curElInd] = 0;
-			for (int k = 79; k >= 0; k--)
+			for (int k = AnProg.MAXEF - 1; k >= 0; k--)
 				if (MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] > 0)
 				{
 					MF.fmAnProg.anProg.numEfEl[MF.curElInd] = k + 1;
@@ -1929,7 +1929,7 @@ namespace MIROTRO
 				else chbMulSeek.Checked = false;
 			}
 			else MF.fmAnProg.anProg.fMulSeek[MF.curEfElInd, MF.curElInd] = 0;
-			for (int k = 79; k >= 0; k--)
+			for (int k = AnProg.MAXEF - 1; k >= 0; k--)
 				if (MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] > 0)
 				{
 					MF.fmAnProg.anProg.numEfEl[MF.curElInd] = k + 1;
@@ -2090,7 +2090,7 @@ namespace MIROTRO
 			if ((nEls == 0) || (MF.fmMeasAP.schEfElMode > 1))
 			{
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int j = 0; j < 80; j++)
+				for (int j = 0; j < AnProg.MAXEF; j++)
 				{
 					MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2250,7 +2250,7 @@ namespace MIROTRO
 		{
 			MainFm MF = (MainFm)Owner;
 			MF.fmAnProg.anProg.numEfEl[el] = 0;
-			for (int j = 0; j < 80; j++)
+			for (int j = 0; j < AnProg.MAXEF; j++)
 			{
 				MF.fmAnProg.anProg.indEfEl[j, el] = 0;
 				MF.fmMeasAP.apu[j, el] = 0;
@@ -2649,7 +2649,7 @@ namespace MIROTRO
 							else
 							{
 								MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-								for (int j = 0; j < 80; j++)
+								for (int j = 0; j < AnProg.MAXEF; j++)
 								{
 									MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 									MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2766,9 +2766,9 @@ namespace MIROTRO
 				}
 				chbASeek.Checked = true;
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = MF.nEfElSch;
-				for (int j = 0; j < 80; j++) MF.fmAnProg.anProg.fConcEq[j, MF.curElInd] = 0;
+				for (int j = 0; j < AnProg.MAXEF; j++) MF.fmAnProg.anProg.fConcEq[j, MF.curElInd] = 0;
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int j = 0; j < 80; j++)
+				for (int j = 0; j < AnProg.MAXEF; j++)
 				{
 					MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2778,7 +2778,7 @@ namespace MIROTRO
 				}
 				MF.fmMeasAP.approx(MF.curElInd);
 				if (MF.nEfElSch != 0) MF.fmMeasAP.AutoEfSearch(MF.curElInd, MF.nEfElSch);
-				for (int j = 79; j >= 0; j--)
+				for (int j = AnProg.MAXEF - 1; j >= 0; j--)
 					if (MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] > 0)
 					{
 						MF.fmAnProg.anProg.numEfEl[MF.curElInd] = j + 1;
@@ -2954,7 +2954,7 @@ namespace MIROTRO
 		private void SchOnModeTwo()
 		{
 			MainFm MF = (MainFm)Owner;
-			for (int k = 0; k < 80; k++)
+			for (int k = 0; k < AnProg.MAXEF; k++)
 			{
 				MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] = 0;
 				MF.fmMeasAP.apu[k, MF.curElInd] = 0;
