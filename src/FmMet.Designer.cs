@@ -191,7 +191,7 @@ namespace MIROTRO
 
 		private Label lA0;
 
-		private Label lA2;
+		private Label lA1;
 
 		public TextBox tbA0;
 
@@ -201,9 +201,9 @@ namespace MIROTRO
 
 		public TextBox tbA3;
 
-		private Label lA3;
+		private Label lA2;
 
-		private Label lA4;
+		private Label lA3;
 
 		public ComboBox chbElem;
 
@@ -294,14 +294,14 @@ namespace MIROTRO
             this.nudApprox = new System.Windows.Forms.NumericUpDown();
             this.lApprox = new System.Windows.Forms.Label();
             this.gbCorr = new System.Windows.Forms.GroupBox();
-            this.lA4 = new System.Windows.Forms.Label();
             this.lA3 = new System.Windows.Forms.Label();
+            this.lA2 = new System.Windows.Forms.Label();
             this.tbA3 = new System.Windows.Forms.TextBox();
             this.tbA2 = new System.Windows.Forms.TextBox();
             this.tbA1 = new System.Windows.Forms.TextBox();
             this.tbA0 = new System.Windows.Forms.TextBox();
             this.lA0 = new System.Windows.Forms.Label();
-            this.lA2 = new System.Windows.Forms.Label();
+            this.lA1 = new System.Windows.Forms.Label();
             this.chbASeek = new System.Windows.Forms.CheckBox();
             this.chbTabl = new System.Windows.Forms.CheckBox();
             this.gbGraph = new System.Windows.Forms.GroupBox();
@@ -472,14 +472,14 @@ namespace MIROTRO
             //
             // gbCorr
             //
-            this.gbCorr.Controls.Add(this.lA4);
             this.gbCorr.Controls.Add(this.lA3);
+            this.gbCorr.Controls.Add(this.lA2);
             this.gbCorr.Controls.Add(this.tbA3);
             this.gbCorr.Controls.Add(this.tbA2);
             this.gbCorr.Controls.Add(this.tbA1);
             this.gbCorr.Controls.Add(this.tbA0);
             this.gbCorr.Controls.Add(this.lA0);
-            this.gbCorr.Controls.Add(this.lA2);
+            this.gbCorr.Controls.Add(this.lA1);
             this.gbCorr.Controls.Add(this.chbASeek);
             this.gbCorr.ForeColor = System.Drawing.SystemColors.WindowText;
             this.gbCorr.Location = new System.Drawing.Point(0, 56);
@@ -489,21 +489,21 @@ namespace MIROTRO
             this.gbCorr.TabStop = false;
             this.gbCorr.Text = "Коэффициент";
             //
-            // lA4
-            //
-            this.lA4.Location = new System.Drawing.Point(8, 96);
-            this.lA4.Name = "lA4";
-            this.lA4.Size = new System.Drawing.Size(24, 16);
-            this.lA4.TabIndex = 17;
-            this.lA4.Text = "A3";
-            //
             // lA3
             //
-            this.lA3.Location = new System.Drawing.Point(8, 72);
+            this.lA3.Location = new System.Drawing.Point(8, 96);
             this.lA3.Name = "lA3";
             this.lA3.Size = new System.Drawing.Size(24, 16);
-            this.lA3.TabIndex = 16;
-            this.lA3.Text = "A2";
+            this.lA3.TabIndex = 17;
+            this.lA3.Text = "A3";
+            //
+            // lA2
+            //
+            this.lA2.Location = new System.Drawing.Point(8, 72);
+            this.lA2.Name = "lA2";
+            this.lA2.Size = new System.Drawing.Size(24, 16);
+            this.lA2.TabIndex = 16;
+            this.lA2.Text = "A2";
             //
             // tbA3
             //
@@ -550,13 +550,13 @@ namespace MIROTRO
             this.lA0.TabIndex = 10;
             this.lA0.Text = "A0";
             //
-            // lA2
+            // lA1
             //
-            this.lA2.Location = new System.Drawing.Point(8, 48);
-            this.lA2.Name = "lA2";
-            this.lA2.Size = new System.Drawing.Size(24, 16);
-            this.lA2.TabIndex = 11;
-            this.lA2.Text = "A1";
+            this.lA1.Location = new System.Drawing.Point(8, 48);
+            this.lA1.Name = "lA1";
+            this.lA1.Size = new System.Drawing.Size(24, 16);
+            this.lA1.TabIndex = 11;
+            this.lA1.Text = "A1";
             //
             // chbASeek
             //
