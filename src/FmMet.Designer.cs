@@ -2141,7 +2141,7 @@ namespace MIROTRO
 			float difOff = 0;
 			float critAdd = critAddEl[MF.curElInd];
 			int ordac = 0;
-			int ordacfin = 0;
+			int nEfElsFin = 0;
 			int ordDis = MF.fmAnProg.anProg.nEl;
 			int el = MF.curElInd;
 			int[] maxEfElsAS = new int[MF.fmAnProg.anProg.nEl];
@@ -2155,18 +2155,18 @@ namespace MIROTRO
 			}
 			for (int i = 0; i < maxEfElsAS[MF.curElInd]; i++)
 			{
-				difOff = dispErCsch[el, ordacfin] / dispErCsch[el, i + 1];
+				difOff = dispErCsch[el, nEfElsFin] / dispErCsch[el, i + 1];
 				if ((difOff > critAdd) && (fCrOrdDisp == 1))
 				{
-					ordacfin = i + 1;
+					nEfElsFin = i + 1;
 					critAdd = critAddEl[(MF.curElInd)];
 				}
 				else critAdd *= critAddEl[(MF.curElInd)];
 			}
-			maxEfElsAS[MF.curElInd] = ordacfin;
+			maxEfElsAS[MF.curElInd] = nEfElsFin;
 			if (MF.fmMeasAP.fEndGOrd > 0)
-				if ((MF.fmMeasAP.fEndGOrd <= ordacfin) ||
-					(dispErCsch[el, ordacfin] >= limDisEr))
+				if ((MF.fmMeasAP.fEndGOrd <= nEfElsFin) ||
+					(dispErCsch[el, nEfElsFin] >= limDisEr))
 					maxEfElsAS[MF.curElInd] = MF.fmMeasAP.fEndGOrd;
 			MF.fmAnProg.anProg.numEfEl[MF.curElInd] = maxEfElsAS[MF.curElInd];
 			MF.nEfElSch = maxEfElsAS[MF.curElInd];
