@@ -2269,7 +2269,7 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			int ordsch = 0;
-			int ndsch = 0;
+			int bestOrd = 0;
 			MF.fInitElCompare = 1;
 			minOff = 1000000;
 			off = 0;
@@ -2282,12 +2282,12 @@ namespace MIROTRO
 				off = dispErCsch[el, 0];
 				if ((ordsch > 0) && (off < minOff))
 				{
-					ndsch = ordsch;
+					bestOrd = ordsch;
 					minOff = off;
 					bestElCompare = j;
 				}
 			}
-			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
+			if (bestOrd > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = bestOrd;
 			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
 			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 			MF.fInitElCompare = 0;
@@ -2299,7 +2299,7 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			int ordsch = 0;
-			int ndsch = 0;
+			int bestOrd = 0;
 			minOff = 1000000;
 			off = 0;
 			bestElCompare = 0;
@@ -2313,12 +2313,12 @@ namespace MIROTRO
 				off = MF.fmMeasAP.disErCel[el];
 				if ((ordsch > 0) && (off < minOff))
 				{
-					ndsch = ordsch;
+					bestOrd = ordsch;
 					minOff = off;
 					bestElCompare = j;
 				}
 			}
-			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
+			if (bestOrd > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = bestOrd;
 			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
 			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 		}
