@@ -19,11 +19,11 @@ namespace MIROTRO
 
 		public int nCompEls = 1;
 
-		public int nce = 0;
+		public int bestElCompare = 0;
 
 		public int bCtrl = 0;
 
-		public int nud = 4;
+		public int nMaxEfElAS = 4;
 
 		public int fMaxInflecEnabl = 1;
 
@@ -63,7 +63,7 @@ namespace MIROTRO
 
 		public string kVar;
 
-		public string blank;
+		public string elNam;
 
 		public string refElNam;
 
@@ -191,7 +191,7 @@ namespace MIROTRO
 
 		private Label lA0;
 
-		private Label lA2;
+		private Label lA1;
 
 		public TextBox tbA0;
 
@@ -201,9 +201,9 @@ namespace MIROTRO
 
 		public TextBox tbA3;
 
-		private Label lA3;
+		private Label lA2;
 
-		private Label lA4;
+		private Label lA3;
 
 		public ComboBox chbElem;
 
@@ -294,14 +294,14 @@ namespace MIROTRO
             this.nudApprox = new System.Windows.Forms.NumericUpDown();
             this.lApprox = new System.Windows.Forms.Label();
             this.gbCorr = new System.Windows.Forms.GroupBox();
-            this.lA4 = new System.Windows.Forms.Label();
             this.lA3 = new System.Windows.Forms.Label();
+            this.lA2 = new System.Windows.Forms.Label();
             this.tbA3 = new System.Windows.Forms.TextBox();
             this.tbA2 = new System.Windows.Forms.TextBox();
             this.tbA1 = new System.Windows.Forms.TextBox();
             this.tbA0 = new System.Windows.Forms.TextBox();
             this.lA0 = new System.Windows.Forms.Label();
-            this.lA2 = new System.Windows.Forms.Label();
+            this.lA1 = new System.Windows.Forms.Label();
             this.chbASeek = new System.Windows.Forms.CheckBox();
             this.chbTabl = new System.Windows.Forms.CheckBox();
             this.gbGraph = new System.Windows.Forms.GroupBox();
@@ -472,14 +472,14 @@ namespace MIROTRO
             //
             // gbCorr
             //
-            this.gbCorr.Controls.Add(this.lA4);
             this.gbCorr.Controls.Add(this.lA3);
+            this.gbCorr.Controls.Add(this.lA2);
             this.gbCorr.Controls.Add(this.tbA3);
             this.gbCorr.Controls.Add(this.tbA2);
             this.gbCorr.Controls.Add(this.tbA1);
             this.gbCorr.Controls.Add(this.tbA0);
             this.gbCorr.Controls.Add(this.lA0);
-            this.gbCorr.Controls.Add(this.lA2);
+            this.gbCorr.Controls.Add(this.lA1);
             this.gbCorr.Controls.Add(this.chbASeek);
             this.gbCorr.ForeColor = System.Drawing.SystemColors.WindowText;
             this.gbCorr.Location = new System.Drawing.Point(0, 56);
@@ -489,21 +489,21 @@ namespace MIROTRO
             this.gbCorr.TabStop = false;
             this.gbCorr.Text = "Коэффициент";
             //
-            // lA4
-            //
-            this.lA4.Location = new System.Drawing.Point(8, 96);
-            this.lA4.Name = "lA4";
-            this.lA4.Size = new System.Drawing.Size(24, 16);
-            this.lA4.TabIndex = 17;
-            this.lA4.Text = "A3";
-            //
             // lA3
             //
-            this.lA3.Location = new System.Drawing.Point(8, 72);
+            this.lA3.Location = new System.Drawing.Point(8, 96);
             this.lA3.Name = "lA3";
             this.lA3.Size = new System.Drawing.Size(24, 16);
-            this.lA3.TabIndex = 16;
-            this.lA3.Text = "A2";
+            this.lA3.TabIndex = 17;
+            this.lA3.Text = "A3";
+            //
+            // lA2
+            //
+            this.lA2.Location = new System.Drawing.Point(8, 72);
+            this.lA2.Name = "lA2";
+            this.lA2.Size = new System.Drawing.Size(24, 16);
+            this.lA2.TabIndex = 16;
+            this.lA2.Text = "A2";
             //
             // tbA3
             //
@@ -550,13 +550,13 @@ namespace MIROTRO
             this.lA0.TabIndex = 10;
             this.lA0.Text = "A0";
             //
-            // lA2
+            // lA1
             //
-            this.lA2.Location = new System.Drawing.Point(8, 48);
-            this.lA2.Name = "lA2";
-            this.lA2.Size = new System.Drawing.Size(24, 16);
-            this.lA2.TabIndex = 11;
-            this.lA2.Text = "A1";
+            this.lA1.Location = new System.Drawing.Point(8, 48);
+            this.lA1.Name = "lA1";
+            this.lA1.Size = new System.Drawing.Size(24, 16);
+            this.lA1.TabIndex = 11;
+            this.lA1.Text = "A1";
             //
             // chbASeek
             //
@@ -1048,7 +1048,7 @@ namespace MIROTRO
             this.Name = "FmMet";
             this.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-            this.Load += new System.EventHandler(this.FmCond_Load);
+            this.Load += new System.EventHandler(this.FmMet_Load);
             this.MouseDown += new System.Windows.Forms.MouseEventHandler(this.FmMet_MouseDown);
             this.gbScale.ResumeLayout(false);
             this.gbCntEt.ResumeLayout(false);
@@ -1069,7 +1069,7 @@ namespace MIROTRO
 
 		}
 
-		private void FmCond_Load(object sender, System.EventArgs e)
+		private void FmMet_Load(object sender, System.EventArgs e)
 		{
 			no = "No";
 			titMet = "Methods. ";
@@ -1088,14 +1088,14 @@ namespace MIROTRO
 			rbRel.Text = "Relative";
 			bMatrCor.Text = "Criteria of Autosearch";
 			chbAbs.Text = "Absolute value of element";
-			FmCond_Fill();
+			FmMet_Fill();
 		}
 
-		public void FmCond_Fill()
+		public void FmMet_Fill()
 		{
 			
 			MainFm MF = (MainFm)Owner;
-			int ii = 0;
+			int indCmp = 0;
 			dGs = new float[MF.fmAnProg.anProg.nEl + 1];
 			maxCalcRoz = new string[(MF.fmAnProg.anProg.nEl)];
 			maxStagRoz = new string[(MF.fmAnProg.anProg.nEl)];
@@ -1160,11 +1160,11 @@ namespace MIROTRO
 			{
 				if (MF.fmAnProg.anProg.IsElCompare(i) == 1)
 				{
-					ii = i;
+					indCmp = i;
 				}
 				else
 				{
-					if (MF.fmAnProg.anProg.letElNam[i] != MF.fmAnProg.anProg.letElNam[ii])
+					if (MF.fmAnProg.anProg.letElNam[i] != MF.fmAnProg.anProg.letElNam[indCmp])
 					{
 						fstEl = i;
 						break;
@@ -1266,20 +1266,20 @@ namespace MIROTRO
 			chbShConProbStr.Checked = MF.fmAnProg.anProg.fShConProbStr == 1 ? true: false;
 			chbShConMeaStr.Checked = MF.fmAnProg.anProg.fShConMeaStr == 1 ? true: false;
 			chbNoShDel.Checked = MF.fmAnProg.anProg.fNoShDel == 1 ? true: false;
-			int rel = 1;
-			int abs = 1;
+			int fAllAbs = 1;
+			int fAllRel = 1;
 			for (int i = 1; i < MF.fmAnProg.anProg.nEl; i++)
 			{
-				if (MF.fmAnProg.anProg.fAbs[(i)] == 0) rel = 0;
-				else abs = 0;
+				if (MF.fmAnProg.anProg.fAbs[(i)] == 0) fAllAbs = 0;
+				else fAllRel = 0;
 			}
-			if (rel == 1) rbAbs.Checked = true;
-			else if (abs == 1) rbRel.Checked = true;
+			if (fAllAbs == 1) rbAbs.Checked = true;
+			else if (fAllRel == 1) rbRel.Checked = true;
 			refElNam = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[1].ToString());
 			for (int i = 2; i < MF.fmAnProg.anProg.nEl; i++)
 			{
-				blank = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[i].ToString());
-				if (blank == refElNam)
+				elNam = MF.fmAnProg.SplitElNam(MF.fmAnProg.anProg.dtAnProg.Columns[i].ToString());
+				if (elNam == refElNam)
 				{
 					numElCompares = i;
 				}
@@ -1378,7 +1378,7 @@ namespace MIROTRO
 				{
 				}
 
-				for (int i = 79; i >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; i--) MF.fmAnProg.anProg.indEfEl[i, MF.curElInd] = 0;
+				for (int i = AnProg.MAXEF - 1; i >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; i--) MF.fmAnProg.anProg.indEfEl[i, MF.curElInd] = 0;
 				chbEfEl.SelectedIndex = MF.fmAnProg.anProg.indEfEl[MF.curEfElInd, MF.curElInd];
 				nudNumEfEl.Value = MF.curEfElInd + 1;
 				if ((MF.fmAnProg.anProg.indEfEl[MF.curEfElInd, MF.curElInd] > 0) &&
@@ -1621,7 +1621,7 @@ namespace MIROTRO
 
 			if (MF.fmAnProg.anProg.indEfEl[0, MF.curElInd] == 0)
 			{
-				for (int k = 0; k <= 79; k++)
+				for (int k = 0; k <= AnProg.MAXEF - 1; k++)
 				{
 					MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[k, MF.curElInd] = 0;
@@ -1635,7 +1635,7 @@ namespace MIROTRO
 			if (MF.fmMeasAP.schEfElMode == 1)
 			{
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int kk = 79; kk >= 0; kk--)
+				for (int kk = AnProg.MAXEF - 1; kk >= 0; kk--)
 					if (MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] > 0)
 					{
 						MF.fmAnProg.anProg.numEfEl[MF.curElInd] = kk + 1;
@@ -1644,7 +1644,7 @@ namespace MIROTRO
 			}
 			else
 			{
-				for (int kk = 79; kk >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk--) MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] = 0;
+				for (int kk = AnProg.MAXEF - 1; kk >= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk--) MF.fmAnProg.anProg.indEfEl[kk, MF.curElInd] = 0;
 			}
 			MF.fmAnProg.anProg.numActivEfEl[MF.curElInd] = 0;
 			for (int kk = 0; kk <= MF.fmAnProg.anProg.numEfEl[MF.curElInd]; kk++)
@@ -1888,7 +1888,7 @@ namespace MIROTRO
 				MF.fmAnProg.anProg.fConcEq[MF.curEfElInd, MF.curElInd] = 0;
 			}
 			else MF.fmAnProg.anProg.fAddSeek[MF.curEfElInd, MF.curElInd] = 0;
-			for (int k = 79; k >= 0; k--)
+			for (int k = AnProg.MAXEF - 1; k >= 0; k--)
 				if (MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] > 0)
 				{
 					MF.fmAnProg.anProg.numEfEl[MF.curElInd] = k + 1;
@@ -1929,7 +1929,7 @@ namespace MIROTRO
 				else chbMulSeek.Checked = false;
 			}
 			else MF.fmAnProg.anProg.fMulSeek[MF.curEfElInd, MF.curElInd] = 0;
-			for (int k = 79; k >= 0; k--)
+			for (int k = AnProg.MAXEF - 1; k >= 0; k--)
 				if (MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] > 0)
 				{
 					MF.fmAnProg.anProg.numEfEl[MF.curElInd] = k + 1;
@@ -2090,7 +2090,7 @@ namespace MIROTRO
 			if ((nEls == 0) || (MF.fmMeasAP.schEfElMode > 1))
 			{
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int j = 0; j < 80; j++)
+				for (int j = 0; j < AnProg.MAXEF; j++)
 				{
 					MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2141,9 +2141,9 @@ namespace MIROTRO
 			float difOff = 0;
 			float critAdd = critAddEl[MF.curElInd];
 			int ordac = 0;
-			int ordacfin = 0;
+			int nEfElsFin = 0;
 			int ordDis = MF.fmAnProg.anProg.nEl;
-			int lo = MF.curElInd;
+			int el = MF.curElInd;
 			int[] maxEfElsAS = new int[MF.fmAnProg.anProg.nEl];
 			MF.fmMeasAP.fEndGOrd = 0;
 			for (int i = 0; i <= maxAsEls[MF.curElInd]; i++)
@@ -2151,29 +2151,29 @@ namespace MIROTRO
 				nudMaxEfElAS.Value = i;
 				maxEfElsAS[MF.curElInd] = i;
 				ordac = GetOrdOfNumEfEls(maxEfElsAS[MF.curElInd], critAdd);
-				asOrd[lo, maxEfElsAS[MF.curElInd]] = ordac;
+				asOrd[el, maxEfElsAS[MF.curElInd]] = ordac;
 			}
 			for (int i = 0; i < maxEfElsAS[MF.curElInd]; i++)
 			{
-				difOff = dispErCsch[lo, ordacfin] / dispErCsch[lo, i + 1];
+				difOff = dispErCsch[el, nEfElsFin] / dispErCsch[el, i + 1];
 				if ((difOff > critAdd) && (fCrOrdDisp == 1))
 				{
-					ordacfin = i + 1;
+					nEfElsFin = i + 1;
 					critAdd = critAddEl[(MF.curElInd)];
 				}
 				else critAdd *= critAddEl[(MF.curElInd)];
 			}
-			maxEfElsAS[MF.curElInd] = ordacfin;
+			maxEfElsAS[MF.curElInd] = nEfElsFin;
 			if (MF.fmMeasAP.fEndGOrd > 0)
-				if ((MF.fmMeasAP.fEndGOrd <= ordacfin) ||
-					(dispErCsch[lo, ordacfin] >= limDisEr))
+				if ((MF.fmMeasAP.fEndGOrd <= nEfElsFin) ||
+					(dispErCsch[el, nEfElsFin] >= limDisEr))
 					maxEfElsAS[MF.curElInd] = MF.fmMeasAP.fEndGOrd;
 			MF.fmAnProg.anProg.numEfEl[MF.curElInd] = maxEfElsAS[MF.curElInd];
 			MF.nEfElSch = maxEfElsAS[MF.curElInd];
 			nudMaxEfElAS.Value = maxEfElsAS[MF.curElInd];
-			if (asOrd[lo, maxEfElsAS[MF.curElInd]] > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = asOrd[lo, maxEfElsAS[MF.curElInd]];
+			if (asOrd[el, maxEfElsAS[MF.curElInd]] > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = asOrd[el, maxEfElsAS[MF.curElInd]];
 			if ((maxEfElsAS[MF.curElInd] == 0) &&
-				(asOrd[lo, 0] == 0))
+				(asOrd[el, 0] == 0))
 			{
 				MF.fmAnProg.anProg.apOrd[MF.curElInd] = 1;
 			}
@@ -2205,8 +2205,8 @@ namespace MIROTRO
 			int ind = 0;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == ""))
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == ""))
 				{
 				}
 				else
@@ -2224,21 +2224,21 @@ namespace MIROTRO
 		private int GetMaxDiv(int el)
 		{
 			MainFm MF = (MainFm)Owner;
-			float maxDis = 0;
+			float maxDiv = 0;
 			float div = 0;
 			int ind = 0;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == ""))
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == ""))
 				{
 				}
 				else
 				{
 					div = MF.fmAnProg.anProg.cEt[i, el] / MF.fmMeasAP.calcCEt[i, el];
-					if (div > maxDis)
+					if (div > maxDiv)
 					{
-						maxDis = div;
+						maxDiv = div;
 						ind = i;
 					}
 				}
@@ -2250,7 +2250,7 @@ namespace MIROTRO
 		{
 			MainFm MF = (MainFm)Owner;
 			MF.fmAnProg.anProg.numEfEl[el] = 0;
-			for (int j = 0; j < 80; j++)
+			for (int j = 0; j < AnProg.MAXEF; j++)
 			{
 				MF.fmAnProg.anProg.indEfEl[j, el] = 0;
 				MF.fmMeasAP.apu[j, el] = 0;
@@ -2269,11 +2269,11 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			int ordsch = 0;
-			int ndsch = 0;
+			int bestOrd = 0;
 			MF.fInitElCompare = 1;
 			minOff = 1000000;
 			off = 0;
-			nce = 0;
+			bestElCompare = 0;
 			for (int j = 0; j < numElCompares; j++)
 			{
 				MF.fmAnProg.anProg.elCompare[el] = j;
@@ -2282,14 +2282,14 @@ namespace MIROTRO
 				off = dispErCsch[el, 0];
 				if ((ordsch > 0) && (off < minOff))
 				{
-					ndsch = ordsch;
+					bestOrd = ordsch;
 					minOff = off;
-					nce = j;
+					bestElCompare = j;
 				}
 			}
-			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
-			MF.fmAnProg.anProg.elCompare[el] = nce;
-			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[nce + 1].ToString();
+			if (bestOrd > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = bestOrd;
+			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
+			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 			MF.fInitElCompare = 0;
 		}
 
@@ -2299,10 +2299,10 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			int ordsch = 0;
-			int ndsch = 0;
+			int bestOrd = 0;
 			minOff = 1000000;
 			off = 0;
-			nce = 0;
+			bestElCompare = 0;
 			for (int j = 0; j < numElCompares; j++)
 			{
 				MF.fmAnProg.anProg.elCompare[el] = j;
@@ -2313,14 +2313,14 @@ namespace MIROTRO
 				off = MF.fmMeasAP.disErCel[el];
 				if ((ordsch > 0) && (off < minOff))
 				{
-					ndsch = ordsch;
+					bestOrd = ordsch;
 					minOff = off;
-					nce = j;
+					bestElCompare = j;
 				}
 			}
-			if (ndsch > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = ndsch;
-			MF.fmAnProg.anProg.elCompare[el] = nce;
-			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[nce + 1].ToString();
+			if (bestOrd > 0) MF.fmAnProg.anProg.apOrd[MF.curElInd] = bestOrd;
+			MF.fmAnProg.anProg.elCompare[el] = bestElCompare;
+			MF.fmAnProg.anProg.dtAnProg.Rows[0][el + 1] = MF.fmAnProg.anProg.dtAnProg.Columns[bestElCompare + 1].ToString();
 		}
 
 		private int GetMaxDivErr(int el, float errMax, float divMax)
@@ -2335,8 +2335,8 @@ namespace MIROTRO
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
 				if (MF.fmMeasAP.etMAPDel[i, el] == 1) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				if (MF.fmMeasAP.calcCEt[i, el] != 0) div = MF.fmAnProg.anProg.cEt[i, el] / MF.fmMeasAP.calcCEt[i, el];
 				else div = 0;
 				if ((div > ddiv) && (div > divMax))
@@ -2368,8 +2368,8 @@ namespace MIROTRO
 			for (int k = 0; k < MF.fmAnProg.anProg.nEt; k++)
 			{
 				if (MF.fmMeasAP.etMAPDel[k, el] == 0) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				numd++;
 				MF.fmMeasAP.approx(el);
 				MF.fmMeasAP.Form_dtTmpRows();
@@ -2470,56 +2470,56 @@ namespace MIROTRO
 			MF.fmMeasAP.Form_dtTmpRows();
 		}
 
-		private void DelWrongPnt(int ee)
+		private void DelWrongPnt(int el)
 		{
 			MainFm MF = (MainFm)Owner;
-			GetMaxConcEts(ee);
-			string catchProb = "";
-			int num = 0;
-			int numm = 0;
+			GetMaxConcEts(el);
+			string concStr = "";
+			int etDel = 0;
+			int etMinSg = 0;
 			float sg = 0;
 			float min = 1000000;
-			float maxEt = 1000000;
-			float avc = maxCEndRow[ee, 0] / 2;
+			float minSg = 1000000;
+			float avc = maxCEndRow[el, 0] / 2;
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
-				catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][ee + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "") || (MF.fmMeasAP.etMAPDel[i, ee] == 1)) continue;
-				sg = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, ee]);
-				if (sg < maxEt)
+				concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "") || (MF.fmMeasAP.etMAPDel[i, el] == 1)) continue;
+				sg = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, el]);
+				if (sg < minSg)
 				{
-					maxEt = sg;
-					numm = i;
+					minSg = sg;
+					etMinSg = i;
 				}
-				if (MF.fmAnProg.anProg.cEt[i, ee] > avc)
+				if (MF.fmAnProg.anProg.cEt[i, el] > avc)
 				{
 					if (sg < min)
 					{
 						min = sg;
-						num = i;
+						etDel = i;
 					}
 				}
 			}
-			MF.fmMeasAP.etMAPDel[num, ee] = 1;
-			MF.fmMeasAP.fMousDel[num, ee] = 1;
-			for (int i = 0; i < MF.fmAnProg.anProg.nMeas[num] - 1; i++)
+			MF.fmMeasAP.etMAPDel[etDel, el] = 1;
+			MF.fmMeasAP.fMousDel[etDel, el] = 1;
+			for (int i = 0; i < MF.fmAnProg.anProg.nMeas[etDel] - 1; i++)
 			{
-				byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[num].Rows[i][ee].ToString());
-				MF.fmMeasAP.dtMAPDel[num].Rows[i][ee] = System.Convert.ToString(ch | 2);
+				byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el].ToString());
+				MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el] = System.Convert.ToString(ch | 2);
 			}
-			MF.fmMeasAP.approx(ee);
-			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, ee];
-			MF.fmMeasAP.badGraphs[ee] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[ee], MF.fmAnProg.anProg.fScaleLog, ref apcs);
-			if (((MF.fmMeasAP.badGraphs[ee] == 4)) && (numm != num))
+			MF.fmMeasAP.approx(el);
+			for (int i = 0; i < 5; i++) apcs[i] = MF.fmMeasAP.apc[i + 1, el];
+			MF.fmMeasAP.badGraphs[el] = MF.fmMeasAP.IsGraphBad(MF.fmAnProg.anProg.apOrd[el], MF.fmAnProg.anProg.fScaleLog, ref apcs);
+			if (((MF.fmMeasAP.badGraphs[el] == 4)) && (etMinSg != etDel))
 			{
-				for (int i = 0; i < MF.fmAnProg.anProg.nMeas[num] - 1; i++)
+				for (int i = 0; i < MF.fmAnProg.anProg.nMeas[etDel] - 1; i++)
 				{
-					byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[num].Rows[i][ee].ToString());
-					MF.fmMeasAP.dtMAPDel[num].Rows[i][ee] = System.Convert.ToString(ch & 253);
+					byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el].ToString());
+					MF.fmMeasAP.dtMAPDel[etDel].Rows[i][el] = System.Convert.ToString(ch & 253);
 				}
-				MF.fmMeasAP.etMAPDel[num, ee] = 0;
-				MF.fmMeasAP.fMousDel[num, ee] = 0;
-				MF.fmMeasAP.approx(ee);
+				MF.fmMeasAP.etMAPDel[etDel, el] = 0;
+				MF.fmMeasAP.fMousDel[etDel, el] = 0;
+				MF.fmMeasAP.approx(el);
 			}
 			MF.fmMeasAP.Form_dtTmpRows();
 		}
@@ -2532,8 +2532,8 @@ namespace MIROTRO
 			for (int i = 0; i < MF.fmAnProg.anProg.nEt; i++)
 			{
 				if (MF.fmMeasAP.etMAPDel[i, el] == 1) continue;
-				string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
-				if ((catchProb == " ") || (catchProb == "")) continue;
+				string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[i + 1][el + 1].ToString();
+				if ((concStr == " ") || (concStr == "")) continue;
 				float s = 0;
 				s = System.Convert.ToSingle(MF.fmMeasAP.gs[i + 1, el]);
 				if ((s == 0) && (MF.fmMeasAP.etMAPDel[i, el] != 0)) continue;
@@ -2554,7 +2554,7 @@ namespace MIROTRO
 			float minOff = 1000000;
 			float off = 0;
 			float l = 0;
-			nud = System.Convert.ToInt32(nudMaxEfElAS.Value);
+			nMaxEfElAS = System.Convert.ToInt32(nudMaxEfElAS.Value);
 			numDelPnts[MF.curElInd] = 0;
 			for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 			{
@@ -2604,7 +2604,7 @@ namespace MIROTRO
 
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 				{
-					maxAsEls[i] = nud;
+					maxAsEls[i] = nMaxEfElAS;
 					if (MF.fmMeasAP.numActivEts[i] < 6) maxAsEls[i] = 1;
 				}
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
@@ -2649,7 +2649,7 @@ namespace MIROTRO
 							else
 							{
 								MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-								for (int j = 0; j < 80; j++)
+								for (int j = 0; j < AnProg.MAXEF; j++)
 								{
 									MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 									MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2663,7 +2663,7 @@ namespace MIROTRO
 				for (i = fstEl; i < MF.fmAnProg.anProg.nEl; i++)
 					if ((MF.fmAnProg.anProg.distrEl[1, i] != 101) && (MF.fmMeasAP.disErCel[i] > limDisEr))
 					{
-						maxAsEls[i] = nud;
+						maxAsEls[i] = nMaxEfElAS;
 						if (MF.fmMeasAP.numActivEts[i] < 6) maxAsEls[i] = 1;
 						MF.curElInd = i;
 						float crAd = critAddEl[i];
@@ -2766,9 +2766,9 @@ namespace MIROTRO
 				}
 				chbASeek.Checked = true;
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = MF.nEfElSch;
-				for (int j = 0; j < 80; j++) MF.fmAnProg.anProg.fConcEq[j, MF.curElInd] = 0;
+				for (int j = 0; j < AnProg.MAXEF; j++) MF.fmAnProg.anProg.fConcEq[j, MF.curElInd] = 0;
 				MF.fmAnProg.anProg.numEfEl[MF.curElInd] = 0;
-				for (int j = 0; j < 80; j++)
+				for (int j = 0; j < AnProg.MAXEF; j++)
 				{
 					MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] = 0;
 					MF.fmMeasAP.apu[j, MF.curElInd] = 0;
@@ -2778,7 +2778,7 @@ namespace MIROTRO
 				}
 				MF.fmMeasAP.approx(MF.curElInd);
 				if (MF.nEfElSch != 0) MF.fmMeasAP.AutoEfSearch(MF.curElInd, MF.nEfElSch);
-				for (int j = 79; j >= 0; j--)
+				for (int j = AnProg.MAXEF - 1; j >= 0; j--)
 					if (MF.fmAnProg.anProg.indEfEl[j, MF.curElInd] > 0)
 					{
 						MF.fmAnProg.anProg.numEfEl[MF.curElInd] = j + 1;
@@ -2822,11 +2822,11 @@ namespace MIROTRO
 					}
 					else
 					{
-						string catchProb = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
-						if ((catchProb == " ") || (catchProb == "")) continue;
-						int itis = 0;
-						for (int j = 0; j < i; j++) if (k == maxCEndPoints[el, j]) itis = 1;
-						if (itis == 1) continue;
+						string concStr = MF.fmAnProg.anProg.dtAnProg.Rows[k + 1][el + 1].ToString();
+						if ((concStr == " ") || (concStr == "")) continue;
+						int fUsed = 0;
+						for (int j = 0; j < i; j++) if (k == maxCEndPoints[el, j]) fUsed = 1;
+						if (fUsed == 1) continue;
 					}
 					if (MF.fmAnProg.anProg.cEt[k, el] > concen)
 					{
@@ -2869,11 +2869,11 @@ namespace MIROTRO
 			if (numBad > 0)
 				for (int k = 0; k <= numBad; k++)
 				{
-					int l = delEndPoints[el, k];
-					for (int i = 0; i < MF.fmAnProg.anProg.nMeas[l] - 1; i++)
+					int et = delEndPoints[el, k];
+					for (int i = 0; i < MF.fmAnProg.anProg.nMeas[et] - 1; i++)
 					{
-						byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[l].Rows[i][el].ToString());
-						MF.fmMeasAP.dtMAPDel[l].Rows[i][el] = System.Convert.ToString(ch | 2);
+						byte ch = System.Convert.ToByte(MF.fmMeasAP.dtMAPDel[et].Rows[i][el].ToString());
+						MF.fmMeasAP.dtMAPDel[et].Rows[i][el] = System.Convert.ToString(ch | 2);
 					}
 				}
 		}
@@ -2954,7 +2954,7 @@ namespace MIROTRO
 		private void SchOnModeTwo()
 		{
 			MainFm MF = (MainFm)Owner;
-			for (int k = 0; k < 80; k++)
+			for (int k = 0; k < AnProg.MAXEF; k++)
 			{
 				MF.fmAnProg.anProg.indEfEl[k, MF.curElInd] = 0;
 				MF.fmMeasAP.apu[k, MF.curElInd] = 0;
@@ -2971,7 +2971,7 @@ namespace MIROTRO
 				MF.fmAnProg.anProg.fShErrEt = 1;
 				MF.fmMeasAP.AverageMAP();
 			}
-			maxAsEls[MF.curElInd] = nud;
+			maxAsEls[MF.curElInd] = nMaxEfElAS;
 			SchCurElEfEls();
 			ShowLbDispers();
 		}
