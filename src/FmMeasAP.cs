@@ -2455,7 +2455,7 @@ namespace MIROTRO
             double[] sv = new double[0];
             double[] omega = new double[0];
             double[] svm = new double[0];
-            bool thinu = new bool();
+            bool isUpper = new bool();
             int d = 0;
             int nfunc = 0;
             double t = 0;
@@ -2531,11 +2531,11 @@ namespace MIROTRO
             bidiagonal.tobidiagonal(ref fbases, nfunc, nfunc, ref tau, ref omega);
             bidiagonal.multiplybyqfrombidiagonal(ref fbases, nfunc, nfunc, ref tau, ref v, 1, nfunc, true, false);
             bidiagonal.unpackptfrombidiagonal(ref fbases, nfunc, nfunc, ref omega, nfunc, ref vt);
-            bidiagonal.unpackdiagonalsfrombidiagonal(ref fbases, nfunc, nfunc, ref thinu, ref sv, ref svm);
+            bidiagonal.unpackdiagonalsfrombidiagonal(ref fbases, nfunc, nfunc, ref isUpper, ref sv, ref svm);
             // If the bidiagonal SVD does not converge, the code falls back to zero singular values
             // and an identity vt. The threshold step below then zeroes every term, so all
             // coefficients come out 0 rather than garbage.
-            if (!bdsvd.bidiagonalsvddecomposition(ref sv, svm, nfunc, thinu, false, ref v, 1, ref fcbasis, 0, ref vt, nfunc))
+            if (!bdsvd.bidiagonalsvddecomposition(ref sv, svm, nfunc, isUpper, false, ref v, 1, ref fcbasis, 0, ref vt, nfunc))
             {
                 for (i = 1; i <= nfunc; i++)
                 {
