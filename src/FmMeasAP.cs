@@ -573,14 +573,14 @@ namespace MIROTRO
                 ++nRowTmpMAP;
                 if (nOpenRow == i)
                 {
-                    int nMeasat_i = m.fmAnProg.anProg.nMeas[i];                    
-                    for (k = 0; k < nMeasat_i; ++k)
+                    int nMeasEt = m.fmAnProg.anProg.nMeas[i];                    
+                    for (k = 0; k < nMeasEt; ++k)
                     {
                         dtTmpMAP.Rows.Add(new string[m.fmAnProg.anProg.nEl + 2]);
                         dtTmpMAP.Rows[nRowTmpMAP][1] = (k + 1).ToString();
                         for (int j = 0; j < m.fmAnProg.anProg.nEl; ++j)
                         {
-                            if (k < nMeasat_i - 1)          // результаты для измерений образцов сравнения
+                            if (k < nMeasEt - 1)          // результаты для измерений образцов сравнения
                             {
                                 if (m.fmAnProg.anProg.IsElCompare(j) == 0)      // присваивание по параметр. нескомпар. элементам
                                 {                                               // абсолютные зн. или урав. по отношению к элементам сравнения
