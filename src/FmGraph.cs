@@ -430,9 +430,10 @@ namespace MIROTRO
       dcdp = 1 / dpdc;
 	    dsdp = 1 / dpds;
       string s;
-      // The control standard's pixel position ends the two halves of the shifted curve; otherwise
-      // the fragment borders kA[4,..] are turned into pixel X positions.
-      if (fCtrlEt == 1)
+      // The control standard's pixel position ends the two halves of the shifted curve; otherwise,
+      // or when its concentration of this line is empty, the fragment borders kA[4,..] are turned
+      // into pixel X positions.
+      if (fCtrlEt == 1 && !Single.IsNaN(cContrEt))
       {
         if (efEnabl == 1)
         {

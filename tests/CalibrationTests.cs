@@ -229,6 +229,13 @@ namespace MIROTRO.Tests
 			System.Drawing.Point pt = ((System.Drawing.Point[])field("pntEt"))[1];
 			Assert.InRange((int)field("contrEtX"), pt.X - 1, pt.X + 1);
 			Assert.InRange((int)field("contrEtY"), pt.Y - 1, pt.Y + 1);
+			// Stand. 2's concentration cleared in Analytical conditions and applied: the graph draws on.
+			m.fmAnProg.anProg.dtAnProg.Rows[2][1] = "";
+			Application.ThreadException += seen;
+			m.fmAnProg.Apply(1);
+			m.fmGraph.Refresh();
+			Application.ThreadException -= seen;
+			Assert.Null(err);
 			m.Close();
 		}
 	}
